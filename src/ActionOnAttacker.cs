@@ -1,0 +1,40 @@
+using System.Collections;
+using UnityEngine;
+
+public class ActionOnAttacker : ScriptableObject, ActionInterface<CombatContextInterface>
+{
+	[EditInlineNew(typeof(ActionInterface<GameObject>))]
+	public Object Action;
+
+	#region ActionInterface implementation
+	public IEnumerator Run(CombatContextInterface context)
+	{
+		if (Action == null)
+		{
+			yield break;
+		}
+		GameObject attacker = context.Attack.Attacker;
+		if (attacker != null)
+		{
+			// Steps the inner action in this coroutine so its yields pass straight through.
+			IEnumerator actionRun = (Action as ActionInterface<GameObject>).Run(attacker);
+			while (actionRun.MoveNext())
+			{
+				yield return actionRun.Current;
+			}
+		}
+	}
+	
+	/// <summary>
+	/// The victim variant returns early when Action is null, which this one does not check.
+	/// </summary>
+	public void Finish(CombatContextInterface context, bool interrupted)
+	{
+		GameObject attacker = context.Attack.Attacker;
+		if (attacker != null)
+		{
+			(Action as ActionInterface<GameObject>).Finish(attacker, interrupted);
+		}
+	}
+	#endregion
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Unknown is last, so the default value zero is Forward.
+/// </summary>
+public enum AttackDirection
+{
+	Forward,
+	Backward,
+	InBetween,
+	Unknown,
+}

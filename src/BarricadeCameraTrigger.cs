@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class BarricadeCameraTrigger
+{
+    private CameraTransformPipe m_CameraPipe               = null;
+    private CameraTransformBase m_BarricadeCamera          = null;
+    private CameraTransformBase m_OldCamera                = null;
+    
+    public BarricadeCameraTrigger(CameraTransformPipe cameraPipe, CameraTransformBase barricadeCamera)
+    {
+        m_CameraPipe = cameraPipe;
+        m_BarricadeCamera = barricadeCamera;
+
+        // Static events, so these handlers run for every barricade flow, not only one tied to this
+        // instance.
+        BarricadeFlow.BarricadeFlowStarted += OnBarricadeFlowStarted;
+        BarricadeFlow.BarricadeFlowStopped += OnBarricadeFlowStopped;
+    }
+
+    private void OnBarricadeFlowStarted()
+    {
+        // ReplaceBase returns the displaced camera; keeping it lets the stop handler restore that
+        // view.
+        m_OldCamera = m_CameraPipe.ReplaceBase(m_BarricadeCamera);
+    }
+    
+    private void OnBarricadeFlowStopped()
+    {
+        m_CameraPipe.ReplaceBase(m_OldCamera);
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class FriendProgressCrownsTrackerFactory : ScriptableObject 
+{
+    /// <summary>
+    /// Adds the tracker as a component; its Awake runs Load from PlayerPrefs.
+    /// </summary>
+    public FriendProgressCrownsTracker ConstructCrownsTracker(GameObject owner)
+    {
+        FriendProgressCrownsTracker friendProgressCrownsTracker = owner.AddComponent<FriendProgressCrownsTracker>();
+        return friendProgressCrownsTracker;
+    }
+}

@@ -1,0 +1,156 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class FrontendGearSelectionPopulator : MonoBehaviour
+{
+	public FrontendGearMediator mediator;
+
+	public GameObject uiPrefab;
+
+	public CustomisationPlayer.GearType populatedGearTypes;
+
+	public float nearbyFraction = 0.1f;
+
+	private UIDraggablePanel parentDraggable;
+
+	public AudioClip nextTickClip;
+
+	public float minClipRepeatTime;
+
+	private int lastPanelPosition;
+
+	private float lastAudioPlayTime;
+
+	/// <summary>
+	/// Builds one button per non-hidden gear item of the configured type, then lays them out with
+	/// whichever layout component is present.
+	/// </summary>
+	private void Start()
+	{
+		// Assumes the direct parent carries the UIDraggablePanel; other methods use it without a
+		// null check.
+		this.parentDraggable = base.transform.parent.GetComponent<UIDraggablePanel>();
+		CustomisationMgr customisationMgr = this.mediator.GetCustomisationMgr();
+		List<CustomisationMgr.GearItem> allGearOfType = customisationMgr.GetAllGearOfType(this.populatedGearTypes);
+		foreach (CustomisationMgr.GearItem current in allGearOfType)
+		{
+			if (!current.hidden)
+			{
+				GameObject gameObject = NGUITools.AddChild(base.gameObject, this.uiPrefab);
+				// AddChild does not keep the prefab's scale, so it is copied back here.
+				gameObject.transform.localScale = this.uiPrefab.transform.localScale;
+				FrontendGearSelectorButton component = gameObject.GetComponent<FrontendGearSelectorButton>();
+				component.mediator = this.mediator;
+				component.uniqueTag = current.uniqueTag;
+				component.isComingSoon = current.comingSoon;
+				// The prefab must contain IMG_WEAPON, Label_NAME and Label_EQUIPPED children; only
+				// Label_COMINGSOON may be absent.
+				Transform transform = gameObject.transform.FindChild("IMG_WEAPON");
+				UISprite component2 = transform.GetComponent<UISprite>();
+				component2.atlas = this.mediator.iconAtlas;
+				component2.spriteName = current.iconName;
+				Transform transform2 = gameObject.transform.FindChild("Label_NAME");
+				UILabel component3 = transform2.GetComponent<UILabel>();
+				component3.text = current.name;
+				component3.MarkAsChanged();
+				Transform transform3 = gameObject.transform.FindChild("Label_EQUIPPED");
+				NGUITools.SetActive(transform3.gameObject, this.mediator.IsGearEquipped(current.uniqueTag));
+				Transform transform4 = gameObject.transform.FindChild("Label_COMINGSOON");
+				if (transform4 != null)
+				{
+					NGUITools.SetActive(transform4.gameObject, current.comingSoon);
+				}
+			}
+		}
+		if (base.gameObject.GetComponent<UIGrid>())
+		{
+			base.gameObject.GetComponent<UIGrid>().Reposition();
+		}
+		else if (base.gameObject.GetComponent<UIInfiniteRibbon>())
+		{
+			base.gameObject.GetComponent<UIInfiniteRibbon>().Reposition();
+			this.mediator.SetUsingInfiniteRibbon(this, this.populatedGearTypes);
+			// Only the ribbon layout gets the drag-finished callback that snaps the panel to the
+			// nearest cell.
+			this.parentDraggable.onDragFinished = new UIDraggablePanel.OnDragFinished(this.CallbackDragHasFinished);
+		}
+		// Floor of the starting position is the baseline for the tick sound in Update.
+		this.lastPanelPosition = Mathf.FloorToInt(FrontendUtils.GetClosestPanelPosition(base.gameObject, this.parentDraggable));
+	}
+
+	private void CallbackDragHasFinished()
+	{
+		FrontendUtils.SpringPanelToCell(base.gameObject, this.parentDraggable);
+	}
+
+	/// <summary>
+	/// Equipped labels are refreshed every frame because equipping can change outside this panel;
+	/// the label is toggled only on change.
+	/// </summary>
+	private void Update()
+	{
+		int childCount = base.transform.GetChildCount();
+		for (int i = 0; i < childCount; i++)
+		{
+			Transform child = base.transform.GetChild(i);
+			FrontendGearSelectorButton component = child.GetComponent<FrontendGearSelectorButton>();
+			Transform transform = child.FindChild("Label_EQUIPPED");
+			bool flag = component.mediator.IsGearEquipped(component.uniqueTag);
+			if (NGUITools.GetActive(transform.gameObject) != flag)
+			{
+				NGUITools.SetActive(transform.gameObject, flag);
+			}
+			Transform transform2 = child.FindChild("Label_COMINGSOON");
+			if (transform2 != null)
+			{
+				NGUITools.SetActive(transform2.gameObject, component.isComingSoon);
+			}
+		}
+		float closestPanelPosition = FrontendUtils.GetClosestPanelPosition(base.gameObject, this.parentDraggable);
+		// A tick plays once the panel moves nearly a full cell; with nearbyFraction 0.1, a move of
+		// more than 0.9 from the last cell counts.
+		if (Mathf.Abs(closestPanelPosition - (float)this.lastPanelPosition) > 1f - this.nearbyFraction)
+		{
+			// Uses real time so ticks still play and are rate-limited while timescale is zero.
+			if (Time.realtimeSinceStartup >= this.lastAudioPlayTime + this.minClipRepeatTime)
+			{
+				NGUITools.PlaySound(this.nextTickClip);
+				this.lastAudioPlayTime = Time.realtimeSinceStartup;
+			}
+			// Rounding re-anchors to the cell actually reached, so small back-and-forth moves do
+			// not retick.
+			this.lastPanelPosition = Mathf.RoundToInt(closestPanelPosition);
+		}
+	}
+
+	public string GetCenteredElementTag()
+	{
+		FrontendGearSelectorButton centeredElementTag = FrontendUtils.GetCenteredElementTag<FrontendGearSelectorButton>(base.gameObject);
+		if (centeredElementTag != null)
+		{
+			return centeredElementTag.GetUniqueTag();
+		}
+		// Returns an empty string when no element is centred.
+		return string.Empty;
+	}
+
+	public void MoveElementToCenter(string elementTag)
+	{
+		FrontendUtils.SpringCellToCenter<FrontendGearSelectorButton>(base.gameObject, this.parentDraggable, (FrontendGearSelectorButton x) => x.GetUniqueTag() == elementTag);
+	}
+
+	public void ForceSpringPanelToFinish()
+	{
+		SpringPanel component = this.parentDraggable.gameObject.GetComponent<SpringPanel>();
+		if (component != null)
+		{
+			component.ForceComplete();
+		}
+	}
+
+	public bool IsSettled()
+	{
+		// Counts as settled when there is no draggable panel.
+		return !(this.parentDraggable != null) || this.parentDraggable.IsSettled();
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class FrontendStaminaFailContainer : MonoBehaviour
+{
+	public GameObject staminaFailPanel;
+}

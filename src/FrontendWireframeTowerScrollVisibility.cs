@@ -1,0 +1,59 @@
+using UnityEngine;
+
+public class FrontendWireframeTowerScrollVisibility : MonoBehaviour
+{
+	public FrontendWireframeTowerScroll[] scrollButtons;
+
+	/// <summary>
+	/// Registers itself with each button so a button can ask for its own visibility to be refreshed
+	/// later.
+	/// </summary>
+	private void Start()
+	{
+		FrontendWireframeTowerScroll[] array = scrollButtons;
+		foreach (FrontendWireframeTowerScroll frontendWireframeTowerScroll in array)
+		{
+			if (!(frontendWireframeTowerScroll == null))
+			{
+				frontendWireframeTowerScroll.RegisterVisibilityController(this);
+				SetVisibility(frontendWireframeTowerScroll);
+			}
+		}
+	}
+
+	private void OnEnable()
+	{
+		FrontendWireframeTowerScroll[] array = scrollButtons;
+		foreach (FrontendWireframeTowerScroll thisScrollButton in array)
+		{
+			SetVisibility(thisScrollButton);
+		}
+	}
+
+	/// <summary>
+	/// Only updates myScroll if it is in scrollButtons; isEnabled is written only when it differs.
+	/// </summary>
+	public void SetVisibility(FrontendWireframeTowerScroll myScroll)
+	{
+		if (myScroll == null)
+		{
+			return;
+		}
+		FrontendWireframeTowerScroll[] array = scrollButtons;
+		foreach (FrontendWireframeTowerScroll frontendWireframeTowerScroll in array)
+		{
+			if (!(frontendWireframeTowerScroll == null) && myScroll == frontendWireframeTowerScroll)
+			{
+				UIButton uIButton = frontendWireframeTowerScroll.gameObject.GetComponent<UIButton>();
+				if (uIButton != null && uIButton.isEnabled != frontendWireframeTowerScroll.GetDesiredVisibility())
+				{
+					uIButton.isEnabled = frontendWireframeTowerScroll.GetDesiredVisibility();
+				}
+			}
+		}
+	}
+
+	private void OnDestroy()
+	{
+	}
+}

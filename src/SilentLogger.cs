@@ -1,0 +1,15 @@
+public class SilentLogger : Logger
+{
+    
+    public override void Log(object message)
+    {
+    }
+
+    public override void Warning(object message)
+    {
+    }
+
+    public override void Error(object message)
+    {
+    }
+}

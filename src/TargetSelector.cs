@@ -1,0 +1,60 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class SingleTarget : TargetSelector
+{
+    private GameObject Target;
+    public SingleTarget(GameObject target)
+    {
+        Target = target;
+    }
+
+    public IEnumerable<GameObject> Targets(Facing AttackDirection)
+    {
+        yield return Target;
+    }
+
+    public GameObject PrimaryTarget(Facing AttackDirection)
+    {
+        return Target;
+    }
+}
+public class TargetWithinRadius : TargetSelector
+{
+    private Transform center;
+    private float radius;
+    private Transform attackerTransform;
+    private GameObject[] allTargets;
+
+    public TargetWithinRadius (Transform attackerTransform, Transform center, float radius, string targetTag)
+    {
+        this.center = center;
+        this.radius = radius;
+        this.attackerTransform = attackerTransform;
+        allTargets = GameObject.FindGameObjectsWithTag(targetTag);
+    }
+
+    public IEnumerable<GameObject> Targets(Facing SearchDirection)
+    {
+        foreach (GameObject enemy in allTargets)
+        {
+            if (enemy == null)
+                continue;
+
+            float distance = Mathf.Abs(center.position.x - enemy.transform.position.x);
+            if (distance > radius) continue;
+
+            if (SearchDirection == Facing.Undecided)
+                yield return enemy;
+
+            if((enemy.transform.position.x < attackerTransform.position.x) == 
+                (SearchDirection == Facing.Left))
+                yield return enemy;
+        }
+    }
+    
+    public GameObject PrimaryTarget(Facing AttackDirection)
+    {
+        return Targets(AttackDirection).Min(go => Mathf.Abs(center.position.x - go.transform.position.x) );
+    }
+}

@@ -1,0 +1,44 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds the boss tracking effect to the pipe only while a boss wave flow runs.
+/// </summary>
+public class TrackBossCameraTrigger
+{
+	private CameraTransformPipe m_CameraPipe;
+
+	private CameraTrackBossEffect m_TrackBossEffect;
+
+	public TrackBossCameraTrigger(CameraTransformPipe cameraPipe, CameraTrackBossEffect TrackBossEffect)
+	{
+		m_CameraPipe = cameraPipe;
+		m_TrackBossEffect = TrackBossEffect;
+		LevelFlowBossWave.FlowStarted += TrackBossCameraStarted;
+		LevelFlowBossWave.FlowStopped += TrackBossCameraStopped;
+	}
+
+	private void TrackBossCameraStarted()
+	{
+		Transform playerTransform = null;
+		Transform bossTransform = null;
+		// Takes the first object with each tag found; either transform may stay null.
+		GameObject gameObject = GameObject.FindGameObjectWithTag("Player");
+		if (gameObject != null)
+		{
+			playerTransform = gameObject.transform;
+		}
+		GameObject gameObject2 = GameObject.FindGameObjectWithTag("Enemy");
+		if (gameObject2 != null)
+		{
+			bossTransform = gameObject2.transform;
+		}
+		m_TrackBossEffect.AssignTransforms(playerTransform, bossTransform);
+		m_TrackBossEffect.Start();
+		m_CameraPipe.AddEffect(m_TrackBossEffect);
+	}
+
+	private void TrackBossCameraStopped()
+	{
+		m_CameraPipe.RemoveEffect(m_TrackBossEffect);
+	}
+}
