@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Base of the game's singleton behaviours (SingletonBehaviour).
+/// </summary>
+public class CachedBehaviour : MonoBehaviour
+{
+}

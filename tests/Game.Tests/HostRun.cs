@@ -1,0 +1,42 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+namespace Game.Tests
+{
+	// Runs the start program (host/) as a player would: a new process, commands typed on its
+	// standard input, its own save folder. Runs again in the same folder are restarts.
+	public sealed class HostRun : IDisposable
+	{
+		public readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+		public string Run(params string[] commands)
+		{
+			string host = typeof(Host.Program).Assembly.Location;
+			ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + host + "\"")
+			{
+				RedirectStandardInput = true,
+				RedirectStandardOutput = true,
+				RedirectStandardError = true,
+				WorkingDirectory = Path.GetDirectoryName(host),
+			};
+			start.Environment["GAME_DATA_PATH"] = DataPath;
+			using (Process process = Process.Start(start))
+			{
+				process.StandardInput.Write(string.Join("\n", commands) + "\n");
+				process.StandardInput.Close();
+				string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
+				process.WaitForExit();
+				return output;
+			}
+		}
+
+		public void Dispose()
+		{
+			if (Directory.Exists(DataPath))
+			{
+				Directory.Delete(DataPath, true);
+			}
+		}
+	}
+}
