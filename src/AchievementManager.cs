@@ -68,7 +68,7 @@ public class AchievementManager : SingletonBehaviour<AchievementManager>
 			if (activeAchievements[i].AcceptTypes.FindIndex(x => (x == cEvent.type)) >= 0)
 			{
 				Challenge.CompleteStatus status = activeAchievements[i].RecieveEvent(cEvent);
-				if (status == Challenge.CompleteStatus.OnComplete)
+				if (status == Challenge.CompleteStatus.Complete)
 				{
 					activeAchievements.RemoveAt(i);
 					// Step back after removal so the element that shifted into slot i is not

@@ -17,6 +17,19 @@ public abstract class AnalyticsEvent : IAnalyticsEvent
 	public AnalyticsEvent (string name, IEnumerable<IAnalyticsEventAttribute> attributes) : this (name, AnalyticsSubmitter.StatTier.Regular, attributes)
 	{
 	}
+
+	/// <summary>
+	/// Initializes a new instance of the <see cref="AnalyticsEvent"/> class.
+	/// </summary>
+	/// <param name='name'>
+	/// The name of the event for analytics services receiving it.
+	/// </param>
+	/// <param name='attributes'>
+	/// The attributes of the event to be submitted.
+	/// </param>
+	public AnalyticsEvent (string name, params IAnalyticsEventAttribute[] attributes) : this (name, AnalyticsSubmitter.StatTier.Regular, attributes)
+	{
+	}
 	
 	/// <summary>
 	/// Initializes a new instance of the <see cref="AnalyticsEvent"/> class.
@@ -32,7 +45,7 @@ public abstract class AnalyticsEvent : IAnalyticsEvent
 	/// </param>
 	AnalyticsEvent (string name, AnalyticsSubmitter.StatTier tier, IEnumerable<IAnalyticsEventAttribute> attributes)
 	{
-		// The public constructor always passes StatTier.Regular, so every event built through it
+		// The public constructors always pass StatTier.Regular, so every event built through them
 		// carries the Regular tier.
 		Name = name;
 		Attributes = attributes;
@@ -60,7 +73,7 @@ public abstract class AnalyticsEvent : IAnalyticsEvent
 	/// <summary>
 	/// The tier of the event (<see cref="AnalyticsSubmitter.StatTier"/>) for determining if the submitted events go through a successful receipt verification (or pass-through).
 	/// </summary>
-	public AnalyticsSubmitter.StatTier Tier
+	public virtual AnalyticsSubmitter.StatTier Tier
 	{
 		get;
 		private set;

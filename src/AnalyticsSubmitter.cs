@@ -992,7 +992,7 @@ public class AnalyticsSubmitter : MonoBehaviour
 
         CustomisationPlayer customPlayer = CustomisationPlayer.GetPersistentInstance();
         AnalyticsAttributes.CurrencyUsed.CurrencyType currencyUsed = isCoins
-            ? AnalyticsAttributes.CurrencyUsed.CurrencyType.Coins
+            ? AnalyticsAttributes.CurrencyUsed.CurrencyType.Cash
             : AnalyticsAttributes.CurrencyUsed.CurrencyType.Gold;
         int currentCurrency = isCoins ? customPlayer.GetCurrentCoins() : customPlayer.GetCurrentGold();
 
@@ -1207,7 +1207,7 @@ public class AnalyticsSubmitter : MonoBehaviour
         CustomisationPlayer customPlayer = CustomisationPlayer.GetPersistentInstance();
         LevelManager levelManager = SingletonBehaviour<LevelManager>.Instance;
         AnalyticsAttributes.CurrencyUsed.CurrencyType currencyUsed = isCoins
-            ? AnalyticsAttributes.CurrencyUsed.CurrencyType.Coins
+            ? AnalyticsAttributes.CurrencyUsed.CurrencyType.Cash
             : AnalyticsAttributes.CurrencyUsed.CurrencyType.Gold;
         int currentCurrency = isCoins ? customPlayer.GetCurrentCoins() : customPlayer.GetCurrentGold();
         string upgradeName = gunSwrveID + "_Upgrade";
@@ -1423,7 +1423,7 @@ public class AnalyticsSubmitter : MonoBehaviour
         // Key: ( ) = optional, (n) = option number.
 
         // Toggle pause on open. Off on close.
-        if (eventType == FrontendSendAnalyticsEvent.PauseEventType.Open)
+        if (eventType == FrontendSendAnalyticsEvent.PauseEventType.StartPause)
         {
             IsPaused = true;
 
@@ -1789,7 +1789,7 @@ public class AnalyticsSubmitter : MonoBehaviour
                 continue;
             }
 
-            if (gearType == CustomisationPlayer.GearType.Vests)
+            if (gearType == CustomisationPlayer.GearType.Clothing)
             {
                 int durability = customPlayer.GetEquippedVestDurability();
                 AddItemID(durability + "x" + gearItem.swrveID);
@@ -1925,7 +1925,9 @@ public class AnalyticsSubmitter : MonoBehaviour
     public enum StatTier
     {
         TierTwo = 0,
-        TierOne = 1
+        TierOne = 1,
+        Regular,
+        PassThrough
     }
     #endregion //Other Classes
 }

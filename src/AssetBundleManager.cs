@@ -63,7 +63,7 @@ public class AssetBundleManager : SingletonBehaviour<AssetBundleManager>
             }
 
             // add to the queue
-            AssetBundleData data = new AssetBundleData(url, version);
+            AssetBundleData data = new AssetBundleData(url, version, null);
             downloadRequestQueue.Enqueue(data);
 
             // start download

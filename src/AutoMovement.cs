@@ -79,7 +79,7 @@ public class AutoMovement : MonoBehaviour
 	
 	private IEnumerator Move()
 	{
-		if(facing.CurrentFacing != Facing.eRight)
+		if(facing.CurrentFacing != Facing.Right)
 		{			
 			gameObject.PlayAnimation(TurnAnim, 1, AnimBlendTime);
 			// The rotation snaps to face right only after the turn clip has fully played.

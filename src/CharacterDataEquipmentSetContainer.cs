@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds two sets. The save-data set is used in Faerie mode; every other mode gets a separate
+/// Holds two sets. The save-data set is used in Story mode; every other mode gets a separate
 /// alternate set.
 /// </summary>
 public class CharacterDataEquipmentSetContainer
@@ -11,7 +11,7 @@ public class CharacterDataEquipmentSetContainer
 	
 	public CharacterDataEquipmentSet GetCurrentModeEquipmentSet()
 	{
-		if (LevelManager.Instance.CurrentGameMode == GameplayMode.Faerie)
+		if (LevelManager.Instance.CurrentGameMode == Mode.Story)
 		{
 			return saveDataEquipmentSet;
 		}
@@ -29,9 +29,9 @@ public class CharacterDataEquipmentSetContainer
 	
 	public void ResetCurrentModeEquipmentSet()
 	{
-		// In Faerie mode the current set is the save-data set, so resetting is skipped rather than
+		// In Story mode the current set is the save-data set, so resetting is skipped rather than
 		// wiping saved equipment.
-		if (LevelManager.Instance.CurrentGameMode == GameplayMode.Faerie)
+		if (LevelManager.Instance.CurrentGameMode == Mode.Story)
 		{
 			// We can't clear the players current data when there using it...
 			return;

@@ -13,6 +13,6 @@ public class CharacterFacing : MonoBehaviour
 	private void Update() 
 	{
 		CurrentFacing = 	transform.eulerAngles.y > 0f && 
-							transform.eulerAngles.y < 180f ? Facing.eRight : Facing.eLeft;
+							transform.eulerAngles.y < 180f ? Facing.Right : Facing.Left;
 	}
 }

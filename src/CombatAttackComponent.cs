@@ -156,7 +156,7 @@ public class CombatAttackComponent : MonoBehaviour
 		
 		m_BreakoutController.CancelAction();
 		m_StrikeController.CancelAllStrikes();
-		m_ActionController.FinishAllActions(success:true);
+		m_ActionController.FinishAllActions(interrupted:true);
 		
 		m_Targets.Victim = null;
 		m_Targets.Attacker = null;
@@ -190,7 +190,7 @@ public class CombatAttackComponent : MonoBehaviour
 		// Cancels every pending Invoke on this component, including a previous attack's
 		// FinishAttack or PlayHoldAnimation.
 		CancelInvoke();
-		m_ActionController.FinishAllActions(success:true);
+		m_ActionController.FinishAllActions(interrupted:true);
 		
 		float duration = DetermineDuration(parameters);
 
@@ -327,7 +327,7 @@ public class CombatAttackComponent : MonoBehaviour
 			AttackFinished(m_CurrentAttack);
 		}
 		
-		// Actions end unsuccessfully here, unlike the successful finish used by Interrupt.
+		// Actions end as not interrupted here, unlike the interrupted finish used by Interrupt.
 		if (m_CurrentAttack != null)
 			m_ActionController.FinishAllActions(false);
 		

@@ -38,6 +38,7 @@ public class CustomisationMgr : MonoBehaviour
 		Multiplier_Thug_Power,
         Modifier_Reload_Weapon,
         Multiplier_Defense_Triggered,
+        None,
     }
 
     public enum VanityType

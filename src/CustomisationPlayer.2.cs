@@ -326,7 +326,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 	/// Each body slot holds at most one item. Equipping into an occupied slot replaces its tag, and
 	/// an empty slot gets a new entry.
 	/// </summary>
-	private static void SetItemEquipped(List<EquippedThing> equippedThings, string uniqueTag, string bodySlot) {
+	private void SetItemEquipped(List<EquippedThing> equippedThings, string uniqueTag, string bodySlot) {
 		foreach (EquippedThing equippedThing in equippedThings) {
 			if (equippedThing.bodyPart == bodySlot) {
 				equippedThing.uniqueTag = uniqueTag;
@@ -559,11 +559,11 @@ public partial class CustomisationPlayer : MonoBehaviour
 	
 	public int GetExtraTimeModifier() {
 		int modifier = 0;
-		// Matching seconds-per-combo modifiers from both lists are summed.
+		// Matching extra-level-time modifiers from both lists are summed.
 		foreach (TemporaryUpgrade upgrade in temporaryUpgrades) {
 			ModifierUpgrade dbUpgrade = upgrade.upgrade as ModifierUpgrade;
 			if (dbUpgrade != null) { 
-				if (dbUpgrade.toWhat == ModifierToWhat.SecondsPerCombo) {
+				if (dbUpgrade.toWhat == ModifierToWhat.ExtraLevelTime) {
 					modifier += dbUpgrade.modifier;
 				}
 			}
@@ -574,7 +574,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 			ModifierUpgrade dbUpgrade = upgrade.upgrade as ModifierUpgrade;
 			if (dbUpgrade != null)
 			{
-				if (dbUpgrade.toWhat == ModifierToWhat.SecondsPerCombo)
+				if (dbUpgrade.toWhat == ModifierToWhat.ExtraLevelTime)
 				{
 					modifier += dbUpgrade.modifier;
 				}
@@ -589,8 +589,8 @@ public partial class CustomisationPlayer : MonoBehaviour
 		foreach (TemporaryUpgrade upgrade in temporaryUpgrades) {
 			ModifierUpgrade dbUpgrade = upgrade.upgrade as ModifierUpgrade;
 			if (dbUpgrade != null) { 
-				if (dbUpgrade.toWhat == ModifierToWhat.SecondsPerCombo) {
-					// Each use takes one charge from every temporary seconds-per-combo upgrade.
+				if (dbUpgrade.toWhat == ModifierToWhat.ExtraLevelTime) {
+					// Each use takes one charge from every temporary extra-level-time upgrade.
 					// The flag marks the upgrade list as changed.
 					--upgrade.numOfLimit;
 					upgradesUpdated = true;

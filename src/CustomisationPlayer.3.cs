@@ -880,8 +880,8 @@ public partial class CustomisationPlayer : MonoBehaviour
 				
 				case "TemporaryBuff":
 					TemporaryUpgrade tempBuffTemp = new TemporaryUpgrade();
-					// Any value other than "Floors" is read as Games.
-					tempBuffTemp.howLimited = array[i + 1] == "Floors" ? TemporaryUpgrade.LimitedBy.Floors : TemporaryUpgrade.LimitedBy.Games;
+					// Any value other than "Floors" is read as Uses.
+					tempBuffTemp.howLimited = array[i + 1] == "Floors" ? TemporaryUpgrade.LimitedBy.Floors : TemporaryUpgrade.LimitedBy.Uses;
 					tempBuffTemp.numOfLimit = int.Parse(array[i + 2]);
 					tempBuffTemp.originalLimit = int.Parse(array[i + 3]);
 					// If the parsed upgrade is null or not a BaseUpgrade, the entry is dropped,

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using PlayerDataMigration;
-using SaveData;
 using UnityEngine;
 
 public partial class CustomisationPlayer : MonoBehaviour

@@ -879,7 +879,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 		}
 		else
 		{
-			if (giftByIndex.category == CustomisationMgr.GiftCategory.Coin)
+			if (giftByIndex.category == CustomisationMgr.GiftCategory.Cash)
 			{
 				this.AddCoinEarned(giftByIndex.amount);
 				this.isSaveDirty = true;

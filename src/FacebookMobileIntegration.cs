@@ -137,13 +137,13 @@ public class FacebookMobileIntegration : IDisposable, IFacebookIntegration
     /// <inheritdoc />
     public void StartGetProfileData(string subSection, string[] fields, Action<IDictionary> onCompleted)
     {
-        BackgroundPriorityQueue.StartJobs(new ISocialMediaJob[] { new FacebookGetProfileData(subSection, fields, onCompleted), }, null);
+        BackgroundPriorityQueue.StartJobs(new ISocialMediaJob[] { new FacebookGetProfileData(subSection, fields, onCompleted), }, (a,b)=>{});
     }
 
     /// <inheritdoc />
     public void StartGetProfilePicture(string userId, string pictureType, Action<Texture2D> onCompleted)
     {
-        BackgroundPriorityQueue.StartJobs(new ISocialMediaJob[] { new FacebookGetProfilePictureJob(userId, pictureType, onCompleted), }, null);
+        BackgroundPriorityQueue.StartJobs(new ISocialMediaJob[] { new FacebookGetProfilePictureJob(userId, pictureType, onCompleted), }, (a,b)=>{});
     }
 
     /// <inheritdoc />

@@ -29,8 +29,8 @@ public abstract class FrontendBasePerkPurchaseButton : MonoBehaviour
 	public abstract int GetPrice();
 	protected abstract CustomisationMgr.ConsumableGroup GetGroup();
 	protected abstract CustomisationMgr.ConsumableType GetItem();
-	protected abstract void CollectAnalytics();
-	protected abstract void SubmitAnalytics();
+	protected virtual void CollectAnalytics() {}
+	protected virtual void SubmitAnalytics() {}
 	protected abstract void ApplyPurchase(CustomisationMgr.ConsumableType consumableType, ref bool success);
 	
 	public FrontendDelayTrigger delay = new FrontendDelayTrigger();
@@ -69,7 +69,7 @@ public abstract class FrontendBasePerkPurchaseButton : MonoBehaviour
 		
 		// Ammo cannot be bought with no weapon equipped; this returns before any charge and
 		// without failure feedback.
-		if (GetGroup ().effect == CustomisationMgr.UseEffect.Ammo 
+		if (GetGroup ().effect == CustomisationMgr.ConsumedEffect.Ammo 
 			&& !player.HasEquippedWeapon()) {
 			return false;		
 		}
@@ -89,7 +89,7 @@ public abstract class FrontendBasePerkPurchaseButton : MonoBehaviour
 			{
 			    OnSuccess();
 				// analytics
-				if(GetGroup().effect == CustomisationMgr.UseEffect.Ammo && IsOneShot)
+				if(GetGroup().effect == CustomisationMgr.ConsumedEffect.Ammo && IsOneShot)
 				{
 					AnalyticsSubmitter.Instance.SubmitAnyPurchase(AnalyticsSubmitter.PurchaseStatType.Perk_Any, "PRK_AMMO", 1, isCoins, purchasePrice, AnalyticsAttributes.PurchaseOriginType.OriginType.Shop, false);
 				}

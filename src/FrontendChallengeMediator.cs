@@ -49,8 +49,8 @@ public class FrontendChallengeMediator : MonoBehaviour
 		CustomisationMgr.ChallengeReward.RewardType typeOf = challenge.reward.type;
 		int value = challenge.reward.rewardValue;
 
-		// Reward types other than Coins and Gold award nothing here.
-		if (typeOf == CustomisationMgr.ChallengeReward.RewardType.Coins)
+		// Reward types other than Cash and Gold award nothing here.
+		if (typeOf == CustomisationMgr.ChallengeReward.RewardType.Cash)
 		{
 			player.AddCoinEarned(value);
 		}

@@ -173,7 +173,7 @@ public class FrontendConsumablesMediator : MonoBehaviour,IFrontendShopMediator
 		int counter = 0;
 		foreach (CustomisationMgr.ConsumableGroup group in allGroups)
 		{
-			if (group.effect == CustomisationMgr.ConsumedEffect.Unused)
+			if (group.effect == CustomisationMgr.ConsumedEffect.None)
 			{
 				continue;
 			}

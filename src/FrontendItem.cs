@@ -6,27 +6,27 @@ public abstract class FrontendItem : MonoBehaviour
 
 	public FrontendPurchaseButton purchaseButton;
 
-	public abstract bool IsPurchasable { get; }
+	public virtual bool IsPurchasable => false;
 
 	public abstract string Sprite { get; }
 
 	public abstract string Name { get; }
 
-	public abstract string Description { get; }
+	public virtual string Description => string.Empty;
 
-	public abstract float Price { get; }
+	public virtual float Price => 0f;
 
-	public abstract float OriginalPrice { get; }
+	public virtual float OriginalPrice => 0f;
 
-	public abstract float StarPrice { get; }
+	public virtual float StarPrice => 0f;
 
-	public abstract bool StarLocked { get; }
+	public virtual bool StarLocked => false;
 
-	public abstract int TypeOfCurrency { get; }
+	public virtual int TypeOfCurrency => 0;
 
-	public abstract string OriginalPriceString { get; }
+	public virtual string OriginalPriceString => string.Empty;
 
-	public abstract string DiscountPriceString { get; }
+	public virtual string DiscountPriceString => string.Empty;
 
 	public virtual float Discount => CustomisationPlayer.GetPersistentInstance().GetDiscountContainer().GetDiscountModifier(swrveId);
 
@@ -49,5 +49,5 @@ public abstract class FrontendItem : MonoBehaviour
 
 	protected abstract void ApplyItemIndex(int index);
 
-	public abstract bool Buy();
+	public virtual bool Buy() => false;
 }

@@ -1,4 +1,3 @@
-using PlayerProfile;
 using UnityEngine;
 
 /// <summary>

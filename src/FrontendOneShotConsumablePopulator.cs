@@ -73,7 +73,7 @@ public class FrontendOneShotConsumablePopulator : MonoBehaviour {
 				{
 					// A coinPrice of -1 marks an item bought with gold.
 					Frontend.PaymentMethod paymentMethod = consumable.coinPrice == -1 ? Frontend.PaymentMethod.Gold : Frontend.PaymentMethod.Coins;
-					if ( consumableType.effect == CustomisationMgr.ConsumedEffect.AmmoRefill )
+					if ( consumableType.effect == CustomisationMgr.ConsumedEffect.Ammo )
 					{
 						// Ammo refills are always paid in coins, whatever the item's own prices
 						// say.
@@ -84,7 +84,7 @@ public class FrontendOneShotConsumablePopulator : MonoBehaviour {
 						
 					// Ammo and target-count perks apply to the equipped weapon, so their buttons
 					// are disabled when none is equipped.
-					if ( consumableType.effect == CustomisationMgr.ConsumedEffect.AmmoRefill || consumableType.effect == CustomisationMgr.ConsumedEffect.Modifier_Target_Count )
+					if ( consumableType.effect == CustomisationMgr.ConsumedEffect.Ammo || consumableType.effect == CustomisationMgr.ConsumedEffect.Modifier_Target_Count )
 					{
 						//Turn off if no weapon selected
 						if ( !cPlayer.HasEquippedWeapon() )
@@ -140,7 +140,7 @@ public class FrontendOneShotConsumablePopulator : MonoBehaviour {
 				if ( cPlayer.HasFoundUpgrade( consumable ) ) {
 					priceText.text = Localization.instance.Get( "Free" );
 				} else if (hasPrice) {
-					if ( consumableType.effect == CustomisationMgr.ConsumedEffect.AmmoRefill )
+					if ( consumableType.effect == CustomisationMgr.ConsumedEffect.Ammo )
 					{
 						var weaponName = cPlayer.GetEquippedWeaponTag();
 						var weaponLevel = cPlayer.GetEquippedWeaponLevel();
@@ -177,7 +177,7 @@ public class FrontendOneShotConsumablePopulator : MonoBehaviour {
 					equippedPanel.gameObject.SetActive(true);
 					border.gameObject.SetActive(false);
 				}
-				else if ( consumableType.effect == CustomisationMgr.ConsumedEffect.AmmoRefill && cPlayer.GetEquippedWeaponAmmo() == equippedWeaponMax)
+				else if ( consumableType.effect == CustomisationMgr.ConsumedEffect.Ammo && cPlayer.GetEquippedWeaponAmmo() == equippedWeaponMax)
 				{
 					var equippedWord = equippedPanel.FindChild("Label_EQUIPPED");
 					if(equippedWord != null)

@@ -34,7 +34,7 @@ public class FrontendOneShotPurchaseButton : FrontendPerkPurchaseButton {
 						return 0;
 					}
 					
-					if ( consumableType.effect == CustomisationMgr.ConsumedEffect.AmmoRefill )
+					if ( consumableType.effect == CustomisationMgr.ConsumedEffect.Ammo )
 					{
 						//Get the players weapon
 						var weaponName = player.GetEquippedWeaponTag();

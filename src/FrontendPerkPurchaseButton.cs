@@ -8,7 +8,7 @@ public abstract class FrontendPerkPurchaseButton : FrontendBasePerkPurchaseButto
 	/// </summary>
 	protected override void ApplyPurchase(CustomisationMgr.ConsumableType consumableType, ref bool success)
 	{
-		if (GetGroup().effect == CustomisationMgr.ConsumedEffect.AmmoRefill)
+		if (GetGroup().effect == CustomisationMgr.ConsumedEffect.Ammo)
 		{
 			int currentAmmo = player.GetEquippedWeaponAmmo();
 			int maxClip = player.GetEquippedWeaponStats().maxClip;					

@@ -12,7 +12,7 @@ public class FrontendRewardNoisyIcon : MonoBehaviour
 		myMediator.RegisterNoisyIcon(this, whatFiresMe);
 	}
 	
-	public void Fire(bool isVariableSprite, string inSpriteName, UIAtlas inAtlas)
+	public void Fire(bool isVariableSprite = false, string inSpriteName = null, UIAtlas inAtlas = null)
 	{
 		if(isVariableSprite)
 		{

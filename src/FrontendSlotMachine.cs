@@ -308,7 +308,7 @@ public class FrontendSlotMachine : MonoBehaviour
                         saveLoadHandler.MaxHoursBetweenOpenWithMultiplier = hours;
                     }
                     // update accumulation time value for open count
-                    saveLoadHandler.AccumulatedTimeOpenWithMultiplier.Add(ts);
+                    saveLoadHandler.AccumulatedTimeOpenWithMultiplier = saveLoadHandler.AccumulatedTimeOpenWithMultiplier.Add(ts);
                 }
             }
             else // otherwise reset value
@@ -481,7 +481,7 @@ public class FrontendSlotMachine : MonoBehaviour
                 customisationPlayer.AddGoldEarned(winAmount);
 
                 // store total amount earned
-                saveLoadHandler.TotalSlotCashEarned += goldEarned;
+                saveLoadHandler.TotalSlotGoldEarned += goldEarned;
 
                 break;
 

@@ -134,17 +134,17 @@ public class FrontendValuePack : FrontendItem
             switch(TypeOfCurrency)
             {
             	// Coin
-            	case((int)CustomisationMgr.CurrencyType.Coin):
+            	case((int)CurrencyType.Cash):
             		// The leading glyph in braces is the currency icon and the hex codes are
             		// colour tags; {0:n0} shows the price with group separators and no decimals.
             		return "[FFFFFF]{[-][D8D4D5]" + string.Format("{0:n0}",originalPrice) + "[-]";
 
                 // Gold
-            	case((int)CustomisationMgr.CurrencyType.Gold):
+            	case((int)CurrencyType.Gold):
             		return "[FFFFFF]^[-][FBC321]" + string.Format("{0:n0}",originalPrice) + "[-]";
 
                 // Real Money
-            	case((int)CustomisationMgr.CurrencyType.RealMoney):
+            	case((int)CurrencyType.Real):
             		return "real money purchase not supported yet";
 
             	default:
@@ -168,15 +168,15 @@ public class FrontendValuePack : FrontendItem
             switch(TypeOfCurrency)
             {
                 // Coin
-                case((int)CustomisationMgr.CurrencyType.Coin):
+                case((int)CurrencyType.Cash):
                     return "[FFFFFF]{[-][D8D4D5]" + string.Format("{0:n0}",originalPrice) + "[-]";
 
                 // Gold
-                case((int)CustomisationMgr.CurrencyType.Gold):
+                case((int)CurrencyType.Gold):
                     return "[FFFFFF]^[-][FBC321]" + string.Format("{0:n0}",originalPrice) + "[-]";
 
                 // Real Money
-                case((int)CustomisationMgr.CurrencyType.RealMoney):
+                case((int)CurrencyType.Real):
                     return "real money purchase not supported yet";
 
                 default:

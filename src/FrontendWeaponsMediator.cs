@@ -1327,7 +1327,8 @@ public class FrontendWeaponsMediator : MonoBehaviour, IFrontendShopMediator {
         Soldout,
         Buyable,
         Inactive,
-        InsufficientStars
+        InsufficientStars,
+        Uninitiailised
     };
     
     public InteractionStatus GetCurrentPatternStatus(out int coinPrice, out int goldPrice) {

@@ -103,7 +103,7 @@ public class GiftDetailsContainer : MonoBehaviour
 		CustomisationMgr.GiftItem gift = cMgr.allGiftItems[whichGift];
 		switch( gift.category )
 		{
-		case( CustomisationMgr.GiftCategory.Coins ):
+		case( CustomisationMgr.GiftCategory.Cash ):
 			// The leading symbol and the closing [-] are NGUI markup around the amount, which has
 			// group separators: 12500 becomes "12,500".
 			return "{" + System.String.Format( "{0:n0}", gift.amount ) + "[-]"; 

@@ -33,8 +33,8 @@ public class HUDChallengeNotifier : TweenerNotifier {
     
     private void OnChallengePartialComplete(Challenge challenge)
     {
-        // Success-type challenges and inactive challenges show nothing on partial completion.
-        if(challenge.type != Challenge.ChallengeType.Success && SingletonBehaviour<ChallengeMgr>.Instance.IsActiveChallenge(challenge))
+        // Survive challenges and inactive challenges show nothing on partial completion.
+        if(challenge.type != Challenge.ChallengeType.Survive && SingletonBehaviour<ChallengeMgr>.Instance.IsActiveChallenge(challenge))
         {
             ToggleFirstTweener(challenge);
         }

@@ -16,9 +16,9 @@ public class HUDObjectiveNotifier : TweenerNotifier
 	
 	void OnObjectiveUpdate (Challenge challenge)
 	{
-		// Start challenges are reported only once completed. Progress on every other challenge
+		// Survive challenges are reported only once completed. Progress on every other challenge
 		// type fires the first tweener straight away.
-		if(challenge.type != Challenge.Type.Start || (challenge.type == Challenge.Type.Start && challenge.Completed))
+		if(challenge.type != Challenge.ChallengeType.Survive || (challenge.type == Challenge.ChallengeType.Survive && challenge.Completed))
 		{
 			ToggleFirstTweener(challenge);
 		}

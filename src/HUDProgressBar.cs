@@ -44,7 +44,7 @@ public class HUDProgressBar : MonoBehaviour
 
 		if( myChallenge != null )
 		{
-			if ( myChallenge.type == ChallengeType.Time )
+			if ( myChallenge.type == Challenge.ChallengeType.Survive )
 			{
 				progressP1 += (int)myChallenge.TimeTaken + "/" + myChallenge.TimeLimit;
 			}
@@ -71,9 +71,9 @@ public class HUDProgressBar : MonoBehaviour
 
 		if( myChallenge != null )
 		{
-			if ( myChallenge.type == ChallengeType.Time )
+			if ( myChallenge.type == Challenge.ChallengeType.Survive )
 			{
-				// Time challenges fill by elapsed over limit, capped at 1; e.g. 12 of 30 seconds
+				// Survive challenges fill by elapsed over limit, capped at 1; e.g. 12 of 30 seconds
 				// gives 0.4.
 				fillPercent = myChallenge.TimeTaken / myChallenge.TimeLimit;
 				if( fillPercent > 1.0f )

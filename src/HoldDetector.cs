@@ -99,9 +99,9 @@ public class HoldDetector : SingletonBehaviour<HoldDetector>, TouchInputListener
 
     public static void UnRegisterListener(HoldListener sl)
     {
-        if (s_instance != null)
+        if (Instance != null)
         {
-            s_instance.m_Listeners.Remove(sl);
+            Instance.m_Listeners.Remove(sl);
         }
     }
 }

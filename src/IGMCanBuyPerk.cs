@@ -13,7 +13,7 @@ public class IGMCanBuyPerk : IGMCondition
 		foreach( CustomisationMgr.ConsumableGroup groupIndexed in custMgr.allConsumableGroups )
 		{
 			// Only healing groups are considered.
-			if( groupIndexed.effect != CustomisationMgr.ConsumableGroup.Effects.Healing ) continue;
+			if( groupIndexed.effect != CustomisationMgr.ConsumedEffect.Health ) continue;
 			foreach( CustomisationMgr.ConsumableType itemIndexed in groupIndexed.consumables )
 			{
 				// Dlc artifacts can't recur in the IGM

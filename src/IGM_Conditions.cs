@@ -143,10 +143,10 @@ public class IGM_EndlessComplete : IGMConditionEvent {
          if(menuBridge != null) {
              FrontendEndlessReportCard endlessReport = menuBridge.endlessReport;
              if(endlessReport != null) {
-                 if(endlessReport.Status == FrontendEndlessReportCard.EndlessStatus.None) return false;
+                 if(endlessReport.Status == FrontendEndlessReportCard.EndlessStatus.NotPlayed) return false;
                  if(endlessReport.Status == FrontendEndlessReportCard.EndlessStatus.Died && completeType == CompleteType.Died) return true;
                  if(endlessReport.Status == FrontendEndlessReportCard.EndlessStatus.Quit && completeType == CompleteType.Quit) return true;
-                 if(endlessReport.Status != FrontendEndlessReportCard.EndlessStatus.None && completeType == CompleteType.Any) return true;
+                 if(endlessReport.Status != FrontendEndlessReportCard.EndlessStatus.NotPlayed && completeType == CompleteType.Any) return true;
              }
          }
 

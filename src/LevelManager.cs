@@ -738,9 +738,11 @@ public partial class LevelManager : SingletonBehaviour<LevelManager>
 		}
 
         // This path shows no reward screen, so the level is stopped and the enemy callbacks are
-        // removed here, as LoadRewardScreen does on the other paths. Requires InternalLevel to be
-        // non-null.
-        InternalLevel.Stop();
+        // removed here, as LoadRewardScreen does on the other paths.
+        if (InternalLevel != null)
+        {
+            InternalLevel.Stop();
+        }
         InternalLevel = null;
         EnemyController.EnemySpawned -= RegisterEnemyCallbacks;
         EnemyController.EnemyDestroyed -= UnregisterEnemyCallbacks;
@@ -780,8 +782,7 @@ public partial class LevelManager : SingletonBehaviour<LevelManager>
 	}
 
     /// <summary>
-    /// Registered with LevelTime in Start. InternalLevel must not be null here; it is cleared
-    /// whenever a level is left.
+    /// Registered with LevelTime in Start. InternalLevel is null once a level has been left.
     /// </summary>
     private void TimesUp()
     {
@@ -792,7 +793,10 @@ public partial class LevelManager : SingletonBehaviour<LevelManager>
             SingletonBehaviour<AICoordinator>.Instance.StopAllEnemiesAttacking();
         }
 
-        InternalLevel.Stop();
+        if (InternalLevel != null)
+        {
+            InternalLevel.Stop();
+        }
     }
 
 	/// <summary>
@@ -988,6 +992,11 @@ public partial class LevelManager : SingletonBehaviour<LevelManager>
 
         if (currentLevelDataContainer.currentTowerParams != null)
         {
+            if (LevelChanged != null)
+            {
+                LevelChanged(currentLevelDataContainer.currentDistrictParams.Index, currentLevelDataContainer.currentTowerParams.TowerIndex, currentLevelDataContainer.currentFloorIdx);
+            }
+
             StartCoroutine(LoadLevelInternalWithLoadingMap(currentLevelDataContainer.currentTowerParams.TowerName, false));
         }
 	}
@@ -1023,6 +1032,11 @@ public partial class LevelManager : SingletonBehaviour<LevelManager>
 		if (!currentPolicy.LoadLevelByIndex(TowerName, SubLevelIndex, currentLevelDataContainer, historicalLevelDataContainer))
 		{
 			return false;
+		}
+
+		if (LevelChanged != null)
+		{
+			LevelChanged(currentLevelDataContainer.currentDistrictParams.Index, currentLevelDataContainer.currentTowerParams.TowerIndex, currentLevelDataContainer.currentFloorIdx);
 		}
 
 		StartCoroutine(LoadLevelInternalWithLoadingMap(currentLevelDataContainer.currentTowerParams.TowerName, false));
@@ -1129,7 +1143,10 @@ public partial class LevelManager : SingletonBehaviour<LevelManager>
 
             // InternalLevel stays null until the next StartLevelFlowSystem; Update checks for
             // that.
-            InternalLevel.Stop();
+            if (InternalLevel != null)
+            {
+                InternalLevel.Stop();
+            }
             InternalLevel = null;
             EnemyController.EnemySpawned -= RegisterEnemyCallbacks;
             EnemyController.EnemyDestroyed -= UnregisterEnemyCallbacks;

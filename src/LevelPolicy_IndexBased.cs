@@ -277,7 +277,7 @@ public class LevelPolicy_IndexBased : LevelPolicy
 
         FrontendReportCard report = new FrontendReportCard()
         {
-            result = (success ? FrontendReportCard.Result.VICTORY : FrontendReportCard.Result.DEFEAT),
+            result = (success ? FrontendReportCard.Result.Success : FrontendReportCard.Result.Failure),
             levelTime = System.TimeSpan.FromSeconds(LevelTime.ElapsedTime),
             district = districtIndex + 1,
             tower = towerIndex+1,

@@ -49,6 +49,40 @@ public static class NTExtensions
 		}
 	}
 
+	public static void ForEachComponent<T>(this Component component, Action<T> action) where T : class
+	{
+		component.gameObject.ForEachComponent(action);
+	}
+
+	/// <summary>
+	/// Parents the child to the transform, keeping the child's world placement until the caller
+	/// sets its local one.
+	/// </summary>
+	public static void Attach(this Transform transform, Transform child)
+	{
+		child.parent = transform;
+	}
+
+	/// <summary>
+	/// The item at the index, or the default when the list is shorter.
+	/// </summary>
+	public static T GetSafe<T>(this List<T> list, int index)
+	{
+		return index >= 0 && index < list.Count ? list[index] : default(T);
+	}
+
+	/// <summary>
+	/// Sets the item at the index, first growing the list with defaults when it is shorter.
+	/// </summary>
+	public static void SetSafe<T>(this List<T> list, int index, T value)
+	{
+		while (list.Count <= index)
+		{
+			list.Add(default(T));
+		}
+		list[index] = value;
+	}
+
 	/// <summary>
 	/// Searches the whole hierarchy below the transform, depth first, for a child of that name.
 	/// </summary>
@@ -133,6 +167,38 @@ public static class NTExtensions
 		}
 	}
 
+	/// <summary>
+	/// Whether the device's quality level is the given one or higher.
+	/// </summary>
+	public static bool AtLeastQualityLevel(this int minQuality)
+	{
+		return QualitySettings.GetQualityLevel() >= minQuality;
+	}
+
+	/// <summary>
+	/// Whether the device's quality level is the given one or lower.
+	/// </summary>
+	public static bool LowerQualityLevel(this int maxQuality)
+	{
+		return QualitySettings.GetQualityLevel() <= maxQuality;
+	}
+
+	/// <summary>
+	/// Whether the device's quality level is exactly the given one.
+	/// </summary>
+	public static bool MatchQualityLevel(this int quality)
+	{
+		return QualitySettings.GetQualityLevel() == quality;
+	}
+
+	/// <summary>
+	/// Whether the device's quality level is one of the given ones; an unset list matches none.
+	/// </summary>
+	public static bool MatchQualityLevel(this QualityLevel[] qualities)
+	{
+		return qualities != null && qualities.Any(quality => ((int)quality).MatchQualityLevel());
+	}
+
 	public static Vector2 GetCurrentResolution()
 	{
 		return new Vector2(Screen.width, Screen.height);
@@ -180,5 +246,36 @@ public static class NTExtensions
 			}
 		}
 		return best;
+	}
+
+	/// <summary>
+	/// The camera's current placement and field of view, as a starting point for camera pipes.
+	/// </summary>
+	public static CameraTransform GetCameraTransform(this Camera camera)
+	{
+		CameraTransform camTransform = new CameraTransform();
+		camTransform.Position = camera.transform.position;
+		camTransform.Rotation = camera.transform.rotation;
+		camTransform.FOV = camera.fieldOfView;
+		return camTransform;
+	}
+
+	public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
+	{
+		foreach (T item in source)
+		{
+			action(item);
+		}
+	}
+
+	/// <summary>
+	/// Adds count newly made elements to the end of the list.
+	/// </summary>
+	public static void EnlargeNew<T>(this List<T> list, int count) where T : new()
+	{
+		for (int i = 0; i < count; i++)
+		{
+			list.Add(new T());
+		}
 	}
 }

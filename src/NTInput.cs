@@ -40,6 +40,13 @@ public class NTInput : SingletonBehaviour<NTInput>
 
         // update our synthetic mouse stuff
         UpdateMouseInput();
+        foreach(InputListener listener in listeners)
+        {
+            if(listener.HandleMouse(mouse))
+            {
+                break;
+            }
+        }
 
         // Each touch is offered separately, so different listeners may take different touches.
         for(int i = 0; i < Input.touchCount; i++)

@@ -1,12 +1,5 @@
 using System;
 
-public enum OpenGraphShopItemType
-{
-  Unknown,
-  Tattoo,
-  Vest,
-}
-
 public static class OpenGraphShopItemTypeExtensions
 {
   /// <summary>

@@ -6,5 +6,6 @@ public enum OpenGraphShopItemType{
 	Weapon,
 	Vest,
 	Tattoo,
-	Perk
+	Perk,
+	Invalid
 };

@@ -13,7 +13,7 @@ public class ReceiptVerifier : SingletonBehaviour<ReceiptVerifier>
         decimal localCurrencySpent);
     public event ReceiptVerificationCompleteDelegate ReceiptVerificationComplete;
 
-    public const string ReceiptServerURL = "https://receipts.example/api/GoogleReceiptVerifier";
+    public static string ReceiptServerURL { get { return BuildPublisherSettings.GetReceiptServerUrl(); } }
 
     private Hashtable SendHeaders = new Hashtable();
 

@@ -18,6 +18,17 @@ public class SingletonBehaviour<T> : CachedBehaviour where T : CachedBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Creates the instance on a new object named after the type when the scene has none.
+	/// </summary>
+	public static void EnsureExists()
+	{
+		if (Instance == null)
+		{
+			instance = new UnityEngine.GameObject(typeof(T).Name).AddComponent<T>();
+		}
+	}
+
 	protected static T SetMyInstance()
 	{
 		SingletonBehaviour<T>.instance = UnityEngine.Object.FindObjectOfType(typeof(T)) as T;

@@ -62,9 +62,8 @@ public class SlotMachine
     {
         get
         {
-            // Find is an extension not shown here; LastWinSet is null before the first spin or
-            // when the spin did not win.
-            return winSets.Find(LastWinSet);
+            // -1 before the first spin or when the spin did not win, as LastWinSet is then null.
+            return System.Array.IndexOf(winSets, LastWinSet);
         }
     }
 

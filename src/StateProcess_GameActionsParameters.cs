@@ -63,9 +63,9 @@ public class StateProcess_GameActions : StateProcess
         GameObject holder = m_GameObjectContext.GetGameObject;
         ActionController controller = holder.GetComponent<ActionController>();
         
-        // Every action on the controller ends with success, including ones scheduled by other
+        // Every action on the controller ends as interrupted, including ones scheduled by other
         // owners.
-        controller.FinishAllActions(success:true);
+        controller.FinishAllActions(true);
     }
     #endregion
 }

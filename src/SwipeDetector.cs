@@ -206,8 +206,8 @@ public class SwipeDetector : SingletonBehaviour<SwipeDetector>, TouchInputListen
 
 	public static void UnRegisterListener(SwipeListener sl)
 	{
-		if (s_instance != null)
-			s_instance.m_Listeners.Remove(sl);
+		if (Instance != null)
+			Instance.m_Listeners.Remove(sl);
 	}
 	#endregion
 

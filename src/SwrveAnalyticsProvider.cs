@@ -147,6 +147,24 @@ public partial class SwrveAnalyticsProvider : IDisposable, IAnalyticsSolutionPro
 		this.SubmitEvent(AnalyticsSubmitter.StatTier.TierTwo, input);
 	}
 
+	/// <summary>
+	/// The first value is the event name; the values after it are its payload as key, value pairs.
+	/// </summary>
+	public void SubmitEvent( AnalyticsSubmitter.StatTier tier, params string[] input )
+	{
+		if (tier != AnalyticsSubmitter.StatTier.TierTwo || input.Length == 0)
+		{
+			return;
+		}
+
+		System.Collections.Generic.Dictionary<string, string> payload = new System.Collections.Generic.Dictionary<string, string>();
+		for (int i = 1; i + 1 < input.Length; i += 2)
+		{
+			payload[input[i]] = input[i + 1];
+		}
+		SwrveComponent.SDK.NamedEvent(input[0], payload);
+	}
+
 	public void SubmitEvent( IAnalyticsEvent analyticsEvent )
 	{
 		// Events of any other tier are dropped here.

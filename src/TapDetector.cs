@@ -163,7 +163,7 @@ public class TapDetector : SingletonBehaviour<TapDetector>, TouchInputListener
 
 	public static void UnRegisterListener(TapListener sl)
 	{
-		if (s_instance != null)
-			s_instance.m_Listeners.Remove(sl);
+		if (Instance != null)
+			Instance.m_Listeners.Remove(sl);
 	}
 }

@@ -1,6 +1,15 @@
 using UnityEngine;
 using System.Collections.Generic;
 
+/// <summary>
+/// Chooses whom an attack's strikes can reach, for an attack going to the given side.
+/// </summary>
+public interface TargetSelector
+{
+    IEnumerable<GameObject> Targets(Facing AttackDirection);
+    GameObject PrimaryTarget(Facing AttackDirection);
+}
+
 public class SingleTarget : TargetSelector
 {
     private GameObject Target;
@@ -55,6 +64,6 @@ public class TargetWithinRadius : TargetSelector
     
     public GameObject PrimaryTarget(Facing AttackDirection)
     {
-        return Targets(AttackDirection).Min(go => Mathf.Abs(center.position.x - go.transform.position.x) );
+        return NTExtensions.Min(Targets(AttackDirection), go => Mathf.Abs(center.position.x - go.transform.position.x) );
     }
 }

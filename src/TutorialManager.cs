@@ -463,6 +463,11 @@ public class TutorialManager : SingletonBehaviour<TutorialManager>
 						i += 2;
 						break;
 					}
+				default:
+					{
+						i++;
+						break;
+					}
 			}
 		}
 	}

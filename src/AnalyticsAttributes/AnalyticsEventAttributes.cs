@@ -1007,9 +1007,9 @@ namespace AnalyticsAttributes
 
 		public string Id { get { return "game_mode"; } }
 		/// <summary>
-		/// Only Mode.Normal maps to "Story". Every other Mode value, including any added later, is
+		/// Only Mode.Story maps to "Story". Every other Mode value, including any added later, is
 		/// reported as "Challenge".
 		/// </summary>
-		public string TextValue { get { return Value == Mode.Normal ? "Story" : "Challenge"; } }
+		public string TextValue { get { return Value == Mode.Story ? "Story" : "Challenge"; } }
 	}
 }

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BlockParameters : ScriptableObject
+{
+	public AnimationClip AnimationToPlay;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// A camera that works out where it is each frame.
+/// </summary>
+public interface CameraTransformBase
+{
+	CameraTransform Update(float deltaTime);
+}

@@ -1,0 +1,7 @@
+namespace DortaRa
+{
+  public interface StateProcessConstructionInterface
+  {
+    StateProcess Construct(StateContext context);
+  }
+}

@@ -1,0 +1,7 @@
+namespace DortaRa
+{
+  public interface StateTransitionCondition
+  {
+    bool IsValid(StateContext context, StateEvent evt);
+  }
+}

@@ -1,0 +1,9 @@
+public static class Frontend
+{
+	public enum PaymentMethod
+	{
+		Coins,
+		Gold,
+		Stars,
+	}
+}

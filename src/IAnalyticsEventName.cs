@@ -1,0 +1,7 @@
+/// <summary>
+/// A piece of an analytics event name, as text.
+/// </summary>
+public interface IAnalyticsEventName
+{
+	string TextValue { get; }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// What a barricade does when a strike lands on it.
+/// </summary>
+public interface IBarricadeReaction
+{
+	void PlayReaction();
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks the map's clickable districts and towers.
+/// </summary>
+public interface IFrontendMapInfo
+{
+}

@@ -1,0 +1,7 @@
+public enum IGMTimeType
+{
+	Minutes,
+	Hours,
+	Days,
+	Sessions,
+}

@@ -1,0 +1,7 @@
+public enum ProgressRetrieveStatus
+{
+	RetrieveInProgress,
+	RetrieveSucceeded,
+	RetrieveFailed,
+	RetrieveNotAuthenticated
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks the assets from which ProjectileFactory builds a ProjectileMover.
+/// </summary>
+public interface ProjectileMoverParameters
+{
+}

@@ -1,0 +1,4 @@
+public interface ReactionSelectorInterface
+{
+	ReactionInterface SelectReaction(CombatContact contact);
+}

@@ -1,0 +1,5 @@
+public interface SwipeListener
+{
+	void OnSwipeBegin(SwipeType swipeType);
+	void OnSwipeEnd(SwipeType swipeType);
+}

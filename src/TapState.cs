@@ -1,0 +1,7 @@
+public enum TapState
+{
+	Inactive,
+	FirstTap,
+	BetweenTaps,
+	SecondTap,
+}
