@@ -1,11 +1,13 @@
 // The scenes of the build, in the build's order, as the game finds them: each builder creates the
 // objects a scene holds (names, tags, components and the field values the inspector would have
-// set), and the part of each PlayMaker graph that the scene's data would run. No art.
+// set), and the part of each PlayMaker graph that the scene's data would run. No art. This file
+// holds the boot chain and the registration; the menus are in Scenes.Menus.cs, the levels in
+// Scenes.Levels.cs.
 using UnityEngine;
 
 namespace Host
 {
-	public static class Scenes
+	public static partial class Scenes
 	{
 		public const string First = "Startup";
 
@@ -15,15 +17,33 @@ namespace Host
 			Engine.RegisterScene(First, Startup);
 			Engine.RegisterScene("TermsAndConditions", TermsAndConditions);
 			Engine.RegisterScene("TitleScreen", TitleScreen);
+			Engine.RegisterScene("MainMenu", MainMenu);
+			Engine.RegisterScene("LoadingMap", LoadingMap);
+			Engine.RegisterScene("Tower1", Tower);
+			Engine.RegisterScene("Tower1_Floor1", Tower1_Floor1);
+			Engine.RegisterScene("Tower1_Floor2", Tower1_Floor2);
 		}
 
-		// The first scene: the persistent managers and the expansion file check.
+		// A prefab from src/Resources/Prefabs placed in the scene: it keeps the prefab's name, as
+		// Unity's scene instances do.
+		static GameObject Place(string prefab)
+		{
+			GameObject asset = (GameObject)Resources.Load("Prefabs/" + prefab);
+			GameObject placed = (GameObject)Object.Instantiate(asset);
+			placed.name = asset.name;
+			return placed;
+		}
+
+		// The first scene: the persistent managers, the shop catalogue, the player's profile, the
+		// menu bridge, the map data, in-game messaging, and the expansion file check.
 		static void Startup()
 		{
-			GameObject managers = new GameObject("Managers");
-			managers.AddComponent<PersistentLevel>();
-			managers.AddComponent<EventDistributor>();
-			managers.AddComponent<DebugManager>();
+			Place("Managers");
+			Place("MenuBridge");
+			Place("CustomisationCentralStandalone");
+			Place("CustomisationPlayer");
+			Place("CustomisationMapData");
+			Place("InGameMessaging");
 			new GameObject("SingletonBehaviourManager").AddComponent<SingletonBehaviourManager>();
 			new GameObject("DownloadObb").AddComponent<DownloadObb>();
 		}
@@ -36,8 +56,10 @@ namespace Host
 			terms.AddComponent<TermsSDK_BridgeTrigger>().fsm = fsm;
 		}
 
+		// The title: pressing it loads the main menu.
 		static void TitleScreen()
 		{
+			new GameObject("Button_Start").AddComponent<FrontendLoadLevelOnClick>().levelName = "MainMenu";
 		}
 	}
 }

@@ -1569,6 +1569,11 @@ public class AnalyticsSubmitter : MonoBehaviour
 
     private void UnregisterCallbacks()
     {
+        if(SingletonBehaviour<LevelManager>.Instance == null)
+        {
+            return;
+        }
+
         SingletonBehaviour<LevelManager>.Instance.LevelStarted -= RegisterPlayerControllerCallbacks;
         SingletonBehaviour<LevelManager>.Instance.LevelExit -= UnregisterPlayerControllerCallbacks;
         CustomisationMgr.RemoveCustomisationLoadedListener(OnCustomisationLoaded);

@@ -28,8 +28,8 @@ public class CurrentLevelDataContainer
 	}
 
 	/// <summary>
-	/// Makes the given floor the current level and the latest level. Null parameters clear the
-	/// current level and leave the latest level as it was.
+	/// Makes the given floor the current level and the latest level, which is the latest floor
+	/// unlocked. Null parameters clear the current level and leave the latest level as it was.
 	/// </summary>
 	public void SetLatestLevelData(DistrictParameters districtParams, TowerParameters towerParams, int floorIdx, HistoricalLevelDataContainer historicalLevelData)
 	{
@@ -41,6 +41,7 @@ public class CurrentLevelDataContainer
 		if (districtParams != null && towerParams != null)
 		{
 			historicalLevelData.SetLatestLevel(districtParams.Index, towerParams.TowerIndex, floorIdx);
+			SingletonBehaviour<LevelProgressionData>.Instance.Unlock(0, districtParams.Index, towerParams.TowerIndex, floorIdx);
 		}
 	}
 

@@ -29,7 +29,8 @@ namespace UnityEngine
 		}
 	}
 
-	// There is no Java: each call is logged as "[android] Class.method(args)" and gives default(T).
+	// There is no Java: each call is logged as "[android] Class.method(args)" and gives default(T),
+	// except the device's locale (en-US) and the current activity, which the game reads.
 	public class AndroidJavaObject : IDisposable
 	{
 		readonly string className;
@@ -78,7 +79,7 @@ namespace UnityEngine
 		public T Call<T>(string methodName, params object[] args)
 		{
 			Log(className + "." + methodName, args);
-			return default(T);
+			return Answer<T>(methodName);
 		}
 
 		public void CallStatic(string methodName, params object[] args)
@@ -89,7 +90,20 @@ namespace UnityEngine
 		public T CallStatic<T>(string methodName, params object[] args)
 		{
 			Log(className + "." + methodName, args);
-			return default(T);
+			return Answer<T>(methodName);
+		}
+
+		static readonly Dictionary<string, Func<object>> answers = new Dictionary<string, Func<object>>
+		{
+			{ "java.util.Locale.getDefault", () => new AndroidJavaClass("java.util.Locale") },
+			{ "java.util.Locale.getCountry", () => "US" },
+			{ "java.util.Locale.getLanguage", () => "en" },
+			{ "com.unity3d.player.UnityPlayer.currentActivity", () => new AndroidJavaClass("com.unity3d.player.UnityPlayerActivity") },
+		};
+
+		T Answer<T>(string methodName)
+		{
+			return answers.TryGetValue(className + "." + methodName, out Func<object> answer) ? (T)answer() : default(T);
 		}
 
 		public T Get<T>(string fieldName)
@@ -101,7 +115,7 @@ namespace UnityEngine
 		public T GetStatic<T>(string fieldName)
 		{
 			Log(className + "." + fieldName, null);
-			return default(T);
+			return Answer<T>(fieldName);
 		}
 
 		public IntPtr GetRawClass()
