@@ -6,6 +6,14 @@ namespace Host
 {
 	public static partial class Scenes
 	{
+		static void RegisterLevels()
+		{
+			Engine.RegisterScene("LoadingMap", LoadingMap);
+			Engine.RegisterScene("Tower1", Tower);
+			Engine.RegisterScene("Tower1_Floor1", Tower1_Floor1);
+			Engine.RegisterScene("Tower1_Floor2", Tower1_Floor2);
+		}
+
 		// Shown between a menu and a tower, and between a floor and the menu; LevelManager drives it.
 		static void LoadingMap()
 		{
@@ -35,6 +43,9 @@ namespace Host
 			new GameObject("PossiblePlayerStart_Right").AddComponent<PossiblePlayerStart>().transform.position = new Vector3(10f, 0f, 0f);
 			new GameObject("PlayerStart").AddComponent<PlayerStart>().transform.position = new Vector3(-8f, 0f, 0f);
 			new GameObject("LevelObjectSpawner").AddComponent<LevelObjectSpawner>().OtherPrefabs = new GameObject[0];
+			GameObject root = new GameObject("Level");
+			AddFloorFight(root);
+			AddFloorMeta(root);
 		}
 	}
 }

@@ -2,7 +2,7 @@
 // objects a scene holds (names, tags, components and the field values the inspector would have
 // set), and the part of each PlayMaker graph that the scene's data would run. No art. This file
 // holds the boot chain and the registration; the menus are in Scenes.Menus.cs, the levels in
-// Scenes.Levels.cs.
+// Scenes.Levels.cs, and each area's additions in its own file.
 using UnityEngine;
 
 namespace Host
@@ -17,12 +17,18 @@ namespace Host
 			Engine.RegisterScene(First, Startup);
 			Engine.RegisterScene("TermsAndConditions", TermsAndConditions);
 			Engine.RegisterScene("TitleScreen", TitleScreen);
-			Engine.RegisterScene("MainMenu", MainMenu);
-			Engine.RegisterScene("LoadingMap", LoadingMap);
-			Engine.RegisterScene("Tower1", Tower);
-			Engine.RegisterScene("Tower1_Floor1", Tower1_Floor1);
-			Engine.RegisterScene("Tower1_Floor2", Tower1_Floor2);
+			RegisterMenus();
+			RegisterLevels();
 		}
+
+		// What each area adds to the shared scenes, in its own file: the fight (Scenes.Fight.cs),
+		// the online services (Scenes.Online.cs), the meta game (Scenes.Meta.cs).
+		static partial void AddOnlineObjects();
+		static partial void AddMetaObjects();
+		static partial void AddMainMenuOnline(GameObject root);
+		static partial void AddMainMenuMeta(GameObject root);
+		static partial void AddFloorFight(GameObject root);
+		static partial void AddFloorMeta(GameObject root);
 
 		// A prefab from src/Resources/Prefabs placed in the scene: it keeps the prefab's name, as
 		// Unity's scene instances do.
@@ -46,6 +52,8 @@ namespace Host
 			Place("InGameMessaging");
 			new GameObject("SingletonBehaviourManager").AddComponent<SingletonBehaviourManager>();
 			new GameObject("DownloadObb").AddComponent<DownloadObb>();
+			AddOnlineObjects();
+			AddMetaObjects();
 		}
 
 		static void TermsAndConditions()
