@@ -166,13 +166,13 @@ public class AchievementManager : SingletonBehaviour<AchievementManager>
 				case "Version":
 				{
 					saveVersion = int.Parse(dataStrings[i + 1]);
-					i += 2;
+					i += 1;
 					break;
 				}
 				case "Timestamp":
 				{
 					timestamp = DateTime.Parse(dataStrings[i + 1], System.Globalization.CultureInfo.InvariantCulture);
-					i += 2;
+					i += 1;
 					break;
 				}
 				case "Achievement":
@@ -194,7 +194,7 @@ public class AchievementManager : SingletonBehaviour<AchievementManager>
 						}
 						newChallenge.SetSuccessesLeft(successesLeft);
 					}
-					i += 4;
+					i += 3;
 					break;
 				}
 			}

@@ -1931,8 +1931,10 @@ public class AnalyticsSubmitter : MonoBehaviour
     {
         TierTwo = 0,
         TierOne = 1,
-        Regular,
-        PassThrough
+        // An event's tier unless it says otherwise: the tier Swrve takes (TierTwo) and the one
+        // Flurry lets through (PassThrough).
+        Regular = TierTwo,
+        PassThrough = Regular
     }
     #endregion //Other Classes
 }

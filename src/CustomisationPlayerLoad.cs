@@ -687,7 +687,12 @@ public partial class CustomisationPlayer : MonoBehaviour
 			EquipDefaultGearItem(checkGearType);
 		}
 
+		// A new profile has bought nothing that a later change of the shop would refund.
 		reimbursementSaveData.SetHasRecievedVestReimbursement();
+		reimbursementSaveData.SetHasRecievedPermanentPerkReimbursement();
+		reimbursementSaveData.SetHasRecievedEndlessTattooPerkReimbursement();
+		reimbursementSaveData.SetHasRecievedEndlessPerkReimbursement();
+		reimbursementSaveData.SetHasRecievedEndlessProgressReimbursement();
 	}
 
 	void EquipDefaultGearItem(GearType gear)

@@ -356,7 +356,7 @@ public class FrontendWeaponsItemPopulator : MonoBehaviour
 		for( int i = 0, c = transform.GetChildCount(); i < c; ++i )
 		{
 			int gold, credits, requiredStars;
-			FrontendWeaponsMediator.InteractionStatus currentStatus = myMediator.GetInteractionStatus( i, out gold, out credits, out requiredStars );
+			FrontendWeaponsMediator.InteractionStatus currentStatus = myMediator.GetInteractionStatus( i, out credits, out gold, out requiredStars );
 
 			Transform tm = transform.GetChild( i );
 			FrontendWeaponsRow row = tm.gameObject.GetComponent<FrontendWeaponsRow>();

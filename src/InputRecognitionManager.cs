@@ -232,15 +232,42 @@ public class InputRecognitionManager : SingletonBehaviour<InputRecognitionManage
 		}
 	}
 
+	/// <summary>
+	/// The detectors belong to the floor, which this manager outlives: it listens to them while the
+	/// floor's player is there.
+	/// </summary>
 	private void OnPlayerSpawned(PlayerController player)
 	{
 		OnPlayerDestroyed(player);
+		if (SingletonBehaviour<SwipeDetector>.Instance != null)
+		{
+			SwipeDetector.RegisterListener(this);
+		}
+		if (SingletonBehaviour<TapDetector>.Instance != null)
+		{
+			TapDetector.RegisterListener(this);
+		}
+		if (SingletonBehaviour<HoldDetector>.Instance != null)
+		{
+			HoldDetector.RegisterListener(this);
+		}
+		if (SingletonBehaviour<HyperGlyphCircleDetector>.Instance != null)
+		{
+			SingletonBehaviour<HyperGlyphCircleDetector>.Instance.OnCircleGesture += OnCircleGesture;
+		}
 		m_PlayerStrikeController = player.gameObject.GetOrCreateComponent<CombatStrikeController>();
 		m_PlayerStrikeController.StrikeImpacted += OnPlayerStrikeImpacted;
 	}
 
 	private void OnPlayerDestroyed(PlayerController player)
 	{
+		SwipeDetector.UnRegisterListener(this);
+		TapDetector.UnRegisterListener(this);
+		HoldDetector.UnRegisterListener(this);
+		if (SingletonBehaviour<HyperGlyphCircleDetector>.Instance != null)
+		{
+			SingletonBehaviour<HyperGlyphCircleDetector>.Instance.OnCircleGesture -= OnCircleGesture;
+		}
 		if (m_PlayerStrikeController != null)
 		{
 			m_PlayerStrikeController.StrikeImpacted -= OnPlayerStrikeImpacted;
@@ -266,22 +293,6 @@ public class InputRecognitionManager : SingletonBehaviour<InputRecognitionManage
 
 	private void Start()
 	{
-		if (SingletonBehaviour<SwipeDetector>.Instance != null)
-		{
-			SwipeDetector.RegisterListener(this);
-		}
-		if (SingletonBehaviour<TapDetector>.Instance != null)
-		{
-			TapDetector.RegisterListener(this);
-		}
-		if (SingletonBehaviour<HoldDetector>.Instance != null)
-		{
-			HoldDetector.RegisterListener(this);
-		}
-		if (SingletonBehaviour<HyperGlyphCircleDetector>.Instance != null)
-		{
-			SingletonBehaviour<HyperGlyphCircleDetector>.Instance.OnCircleGesture += OnCircleGesture;
-		}
 		PlayerController.AddLocalPlayerListener(OnPlayerSpawned, OnPlayerDestroyed);
 	}
 
@@ -296,13 +307,6 @@ public class InputRecognitionManager : SingletonBehaviour<InputRecognitionManage
 
 	private void OnDestroy()
 	{
-		SwipeDetector.UnRegisterListener(this);
-		TapDetector.UnRegisterListener(this);
-		HoldDetector.UnRegisterListener(this);
-		if (SingletonBehaviour<HyperGlyphCircleDetector>.Instance != null)
-		{
-			SingletonBehaviour<HyperGlyphCircleDetector>.Instance.OnCircleGesture -= OnCircleGesture;
-		}
 		PlayerController.RemoveLocalPlayerListener(OnPlayerSpawned, OnPlayerDestroyed);
 		OnPlayerDestroyed(null);
 	}

@@ -2,7 +2,9 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Endless mode itself: the easy, medium and hard chains in turn, then the hard chain again and
-/// again (reshuffled each time) for as long as the player lasts. It never completes.
+/// again (reshuffled each time) for as long as the player lasts. It never completes. The chains are
+/// built from its first Update: building one looks up the player, whom the floor's spawner brings in
+/// on the scene's Start, after the level's flows have started.
 /// </summary>
 public class LevelFlowEndlessRunner : LevelFlow
 {
@@ -10,6 +12,7 @@ public class LevelFlowEndlessRunner : LevelFlow
 	private LevelFlowFactory flowFactory;
 	private FlowEndlessChainParameters repeatedChain;
 	private EndlessEnemyScaleUpMonitor monitor;
+	private bool startPending;
 
 	public LevelFlowEndlessRunner(FlowRunner runner, LevelFlowFactory flowFactory, FlowEndlessChainParameters repeatedChain, EndlessEnemyScaleUpMonitor monitor)
 	{
@@ -21,11 +24,18 @@ public class LevelFlowEndlessRunner : LevelFlow
 
 	public override void Start()
 	{
-		runner.Start();
+		startPending = true;
 	}
 
 	public override void Update()
 	{
+		if (startPending)
+		{
+			startPending = false;
+			runner.Start();
+			return;
+		}
+
 		runner.Update();
 	}
 
@@ -34,6 +44,7 @@ public class LevelFlowEndlessRunner : LevelFlow
 	/// </summary>
 	public override void Stop()
 	{
+		startPending = false;
 		runner.Stop();
 		monitor.enabled = false;
 	}

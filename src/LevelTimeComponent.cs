@@ -73,8 +73,10 @@ public class LevelTimeComponent
 
     public void ResetTimer()
     {
-        // Time-up delegates registered on the old counter are not carried over to the new one.
-        floorTimer = new TimeCounter();
+        // The counter is reset in place, so the time-up delegates registered on it (LevelManager's
+        // from Start) still fire on the next floor. It is left paused, as a new counter starts.
+        floorTimer.Reset();
+        floorTimer.Pause();
         Init();
     }
 

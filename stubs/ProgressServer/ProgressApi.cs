@@ -48,6 +48,10 @@ internal sealed class ProgressApi
 				return request.Method == "POST" ? Signed(request, SendGift) : NotAllowed();
 			case ProgressServer.GiftClaimPath:
 				return request.Method == "POST" ? Signed(request, ClaimGift) : NotAllowed();
+			case ProgressServer.ReceiptPath:
+				// The receipt verifier: no receipt passes, for the stand-in billing signs none. The
+				// answer is a ReceiptVerifyReturnCode name, as plain text.
+				return request.Method == "POST" ? Reply.Text(200, "InvalidReceipt") : NotAllowed();
 			default:
 				return null;
 		}

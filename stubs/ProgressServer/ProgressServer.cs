@@ -16,7 +16,9 @@
 //   POST progress/weekly  JSON {"PlayerId","MaxEndless","EnemiesKilled","PerksUsed"}
 //   POST gift/send?targetPlayerId=fb.ID       a gift from the signed-in player into a free slot
 //   POST gift/claim?slotId=1..3               hands the gift in that slot over, once
-// Every request but sign-in carries the session in the headers X-Auth-Prov, X-Auth-ID, X-Auth-AID
+//   POST receipt          the receipt verifier (GAME_RECEIPT_URL = BaseUrl + "receipt"): refuses
+//        every receipt, answering "InvalidReceipt" as ReceiptVerifier reads it
+// Every request but sign-in and the receipt check carries the session in the headers X-Auth-Prov, X-Auth-ID, X-Auth-AID
 // and X-Auth-SKey; a missing, wrong or expired session is answered 403.
 //
 // Graph API (paths as FB.API asks them, with access_token):
@@ -48,6 +50,7 @@ public sealed class ProgressServer : IDisposable
 	public const string SaveWeeklyProgressPath = "progress/weekly";
 	public const string GiftSendPath = "gift/send";
 	public const string GiftClaimPath = "gift/claim";
+	public const string ReceiptPath = "receipt";
 
 	private readonly HttpListener listener;
 	private readonly Thread loop;

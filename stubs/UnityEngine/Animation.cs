@@ -24,6 +24,8 @@ namespace UnityEngine
 		[field: SerializeField] public float length { get; set; }
 		[field: SerializeField] public WrapMode wrapMode { get; set; }
 		[field: SerializeField] public float frameRate { get; set; } = 60f;
+		// The root motion, in the object's own space, per second of the clip; set by the asset's data.
+		[field: SerializeField] public Vector3 averageSpeed { get; set; }
 	}
 
 	// Equals null once what it refers to is gone, as Unity's does.
@@ -391,6 +393,15 @@ namespace UnityEngine
 		{
 			AnimationState state = this[name];
 			return state != null && state.enabled;
+		}
+
+		// After Update, the clips that are playing move the object by their root motion.
+		internal void ApplyRootMotion(float deltaTime)
+		{
+			foreach (AnimationState state in States.Where(s => s.enabled && s.clip != null && s.clip.averageSpeed != Vector3.zero).ToList())
+			{
+				transform.position += transform.rotation * (state.clip.averageSpeed * (deltaTime * state.speed));
+			}
 		}
 	}
 }

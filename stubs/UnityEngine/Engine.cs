@@ -181,6 +181,17 @@ namespace UnityEngine
 		{
 			if (!typeCache.TryGetValue(name, out Type found))
 			{
+				// As in Unity, every script assembly counts as loaded, even one no code has touched yet.
+				foreach (AssemblyName reference in AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetReferencedAssemblies()).ToList())
+				{
+					try
+					{
+						Assembly.Load(reference);
+					}
+					catch (Exception)
+					{
+					}
+				}
 				found = AppDomain.CurrentDomain.GetAssemblies().SelectMany(SafeTypes).FirstOrDefault(t => t.Name == name || t.FullName == name);
 				typeCache[name] = found;
 			}
@@ -668,6 +679,10 @@ namespace UnityEngine
 				RunInvocations(behaviour);
 			}
 			RunCoroutines(false);
+			foreach (Animation animation in SceneObjects(typeof(Animation), false).Cast<Animation>().Where(a => a.enabled))
+			{
+				animation.ApplyRootMotion(Time.deltaTime);
+			}
 			CallAll("LateUpdate");
 			RunCoroutines(true);
 			foreach (KeyValuePair<float, Object> due in timedDestroy.Where(p => p.Key <= Time.time).ToList())

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 
@@ -9,6 +10,9 @@ namespace Game.Tests
 	public sealed class HostRun : IDisposable
 	{
 		public readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+		// Further settings for the program, such as the servers' addresses.
+		public readonly Dictionary<string, string> Settings = new Dictionary<string, string>();
 
 		public string Run(params string[] commands)
 		{
@@ -21,6 +25,10 @@ namespace Game.Tests
 				WorkingDirectory = Path.GetDirectoryName(host),
 			};
 			start.Environment["GAME_DATA_PATH"] = DataPath;
+			foreach (KeyValuePair<string, string> setting in Settings)
+			{
+				start.Environment[setting.Key] = setting.Value;
+			}
 			using (Process process = Process.Start(start))
 			{
 				process.StandardInput.Write(string.Join("\n", commands) + "\n");

@@ -1,0 +1,223 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text.Json.Nodes;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class MetaTests
+	{
+		static readonly string[] ToMainMenu = { "frames 30", "click Button_Start", "frames 60" };
+
+		static string[] Play(params string[] commands)
+		{
+			return ToMainMenu.Concat(commands).Concat(new[] { "quit" }).ToArray();
+		}
+
+		static JsonObject Prefs(HostRun host)
+		{
+			return JsonNode.Parse(File.ReadAllText(Path.Combine(host.DataPath, "PlayerPrefs.json"))).AsObject();
+		}
+
+		static string Pref(HostRun host, string key)
+		{
+			return Prefs(host)[key]["v"].ToString();
+		}
+
+		static void SetPrefs(HostRun host, Action<JsonObject> change)
+		{
+			JsonObject prefs = Prefs(host);
+			change(prefs);
+			File.WriteAllText(Path.Combine(host.DataPath, "PlayerPrefs.json"), prefs.ToJsonString());
+		}
+
+		// Taps to the right and the left in turn, with a swipe to the right now and then.
+		static string[] Fight(int rounds)
+		{
+			return Enumerable.Range(1, rounds).SelectMany(i => (i % 5 == 0 ? new[] { "swipe right", "frames 4" } : new string[0])
+				.Concat(new[] { "tap 1000 360", "frames 4", "tap 280 360", "frames 4" })).ToArray();
+		}
+
+		// The welcome message answered, the slot machine opened.
+		static readonly string[] OpenSlotMachine = { "click Button_NO", "frames 5", "click Button_2_Slot_Machine", "frames 30" };
+
+		// One pull of the slot machine's handle, and the reels' spin.
+		static readonly string[] Spin = { "swipe down", "frames 150" };
+
+		// Off to the map: the menu, and the slot machine's attempts with it, are saved.
+		static readonly string[] LeaveMenu = { "click Button_Map", "frames 10" };
+
+		// Job 7: on the first floor the first hit the player takes starts the tutorial stage; a tap
+		// is refused while it asks for a swipe to the right, two swipes to the right complete it,
+		// and once saved it does not start again.
+		[Fact]
+		public void FirstFloorTutorialAdvancesOnMatchingInputAndStaysDone()
+		{
+			using (HostRun host = new HostRun())
+			{
+				string first = host.Run(Play("click Button_NO", "frames 5", "click Button_PlayLatestLevel", "frames 400", "scene",
+					"tap 900 360", "frames 5", "scene", "swipe right", "frames 5", "swipe right", "frames 30"));
+				string[] steps = first.Split("[host] scene ");
+				Assert.Contains("[fsm] Managers: OnTutorialStarted", steps[0]);
+				Assert.DoesNotContain("OnTutorialFinished", steps[1]);
+				Assert.Contains("[fsm] Managers: OnTutorialFinished", steps[2]);
+				Assert.Contains("|Stage||Completed|True|Index|0|", Pref(host, "TutorialState"));
+
+				string second = host.Run(Play("click Button_PlayLatestLevel", "frames 400", "scene"));
+				Assert.Contains("Tower1_Floor1", second);
+				Assert.DoesNotContain("OnTutorialStarted", second);
+				Assert.DoesNotContain("[exception]", first + second);
+			}
+		}
+
+		// Job 12: each floor started costs stamina once the first twenty minutes are played; with
+		// none left the fight button opens the stamina panel instead; a point comes back after the
+		// regeneration time; ten can be bought.
+		[Fact]
+		public void StaminaIsSpentRefusedRegeneratedAndBought()
+		{
+			using (HostRun host = new HostRun())
+			{
+				string[] spendOne = { "click Button_Fight", "frames 100", "click Button_Pause", "frames 10", "click Button_Quit", "frames 100" };
+				string first = host.Run(Play(new[] { "click Button_Debug_CompleteUX" }
+					.Concat(Enumerable.Repeat(spendOne, 10).SelectMany(c => c))
+					.Concat(new[] { "click Button_Fight", "frames 100", "scene" }).ToArray()));
+				Assert.Equal(10, first.Split("[scene] Tower1_Floor1").Length - 1);
+				Assert.EndsWith("LoadingMap, MainMenu", first.Split("[host] scene ")[1].Split('\n')[0]);
+				Assert.Equal("0", Pref(host, "player.stamina.current"));
+
+				// Ten minutes pass before the next start.
+				SetPrefs(host, prefs =>
+				{
+					DateTime start = DateTime.Parse(prefs["player.stamina.regenstarttime"]["v"].ToString(), CultureInfo.InvariantCulture);
+					prefs["player.stamina.regenstarttime"]["v"] = start.AddSeconds(-601).ToString(CultureInfo.InvariantCulture);
+				});
+				host.Run(Play("frames 5"));
+				Assert.Equal("1", Pref(host, "player.stamina.current"));
+
+				string second = host.Run(Play(spendOne.Concat(new[] { "click Button_Fight", "frames 10", "click Button_Debug_EarnGold", "click Button_BuyTenStamina", "frames 5" }).ToArray()));
+				Assert.Contains("[fsm] Panel_StaminaFail: StaminaPurchaseSuccessful", second);
+				Assert.Equal("10", Pref(host, "player.stamina.current"));
+				Assert.DoesNotContain("[exception]", first + second);
+			}
+		}
+
+		// A friend's own game sends the player a gift: it signs in to the progress server as the
+		// friend and posts the gift.
+		static void FriendSendsGift(ProgressServer server, string friendId)
+		{
+			using (HttpClient http = new HttpClient())
+			{
+				JsonObject session = JsonNode.Parse(http.GetStringAsync(server.BaseUrl + "auth?providerName=fb&providerUserId=" + friendId + "&providerToken=FRIENDZZ" + friendId).Result).AsObject();
+				HttpRequestMessage send = new HttpRequestMessage(HttpMethod.Post, server.BaseUrl + "gift/send?targetPlayerId=fb.100000000000001") { Content = new StringContent("") };
+				send.Headers.Add("X-Auth-Prov", "fb");
+				send.Headers.Add("X-Auth-ID", friendId);
+				send.Headers.Add("X-Auth-AID", session["AccessId"].ToString());
+				send.Headers.Add("X-Auth-SKey", session["SecretKey"].ToString());
+				Assert.Equal(200, (int)http.SendAsync(send).Result.StatusCode);
+			}
+		}
+
+		// Job 13: signed in, the player sends a friend today's gift and claims the one the friend
+		// sent (the first gift: cash); the slot machine's free attempts are given on the first
+		// visit, a pull of the handle spins the reels and pays the win set, and the attempts left
+		// outlive a restart; a vending machine in an endless run sells a perk.
+		[Fact]
+		public void GiftsAreSentAndClaimedTheSlotMachinePaysAndAVendingMachineSellsAPerk()
+		{
+			using (ProgressServer server = ProgressServer.Start(0, "200000000000002:Friend Two", null))
+			using (HostRun host = new HostRun())
+			{
+				StringWriter requests = new StringWriter();
+				server.Log = requests;
+				host.Settings["GAME_PROGRESS_URL"] = server.BaseUrl;
+				host.Settings["FACEBOOK_GRAPH_URL"] = server.BaseUrl;
+				FriendSendsGift(server, "200000000000002");
+
+				string first = host.Run(Play(new[]
+				{
+					"click Button_NO", "click Button_SignInToFacebook", "frames 100", "click Button_JumpToGifts", "frames 30",
+					"click Button_SendGift", "frames 30", "click Button_CollectGift_1", "frames 60", "click Button_2_Slot_Machine", "frames 30"
+				}.Concat(Spin).Concat(LeaveMenu).ToArray()));
+				Assert.Contains("POST /gift/send?targetPlayerId=fb.200000000000002 -> 200", requests.ToString());
+				Assert.Contains("POST /gift/claim?slotId=1 -> 200", requests.ToString());
+				Assert.Contains("[fsm] Panel_DailyGifts: GiftClaimSucceeded", first);
+				Assert.Contains("|GiftStatus|0|0|", Pref(host, "GiftTrackerData"));
+				Assert.Contains("|GiftedFriend|fb.200000000000002|", Pref(host, "GiftTrackerData"));
+				Assert.Contains("[fsm] Panel_SlotMachine: SpinEnded", first);
+				string state = Pref(host, "SlotMachineState");
+				Assert.Contains("|AttemptsLeft|4|", state);
+				Assert.Contains("|TotalAmountSlotMachineUsed|1|", state);
+				string won = state.Split("|TotalSlotCashEarned|")[1].Split('|')[0];
+				Assert.NotEqual("0", won);
+				string[] coins = first.Split('\n').Where(l => l.StartsWith("[screen] Label_Coins")).Select(l => l.Substring(l.LastIndexOf(']') + 1)).Distinct().ToArray();
+				Assert.Equal(new[] { "0", "100", (100 + int.Parse(won)).ToString() }, coins);
+
+				// An endless run, entered through the endless promotion's message: the machine lit
+				// after the second wave is tapped during the break, and its shop sells the punch perk,
+				// paid with the gift's cash.
+				string[] tappingTheMachine = Fight(80).SelectMany(c => c == "tap 1000 360" ? new[] { "tap 640 266", "frames 4", c } : new[] { c }).ToArray();
+				string second = host.Run(Play(OpenSlotMachine.Concat(Spin).Concat(new[] { "click Button_Endless", "frames 5", "click Button_EndlessPromotion_YES", "frames 150" })
+					.Concat(Fight(40)).Concat(new[] { "click Button_NextSection", "frames 150" }).Concat(tappingTheMachine)
+					.Concat(new[] { "click Button_BuyVendingPerk_1", "frames 10", "click Button_CloseVendingPerks", "frames 10" }).ToArray()));
+				Assert.Contains("|AttemptsLeft|3|", Pref(host, "SlotMachineState"));
+				Assert.Contains("[fsm] VendingMachine: TurnOn", second);
+				Assert.Contains("[fsm] Panel_VendingPerks: OnPurchaseSucceeded", second);
+				Assert.Contains("|PRK_PUNCH_ENDLESS_2", ShopTests.Profile(host));
+				Assert.DoesNotContain("[exception]", first + second);
+			}
+		}
+
+		// Job 14: the cash the slot machine pays is collected toward the first challenge, whose
+		// reward is claimed; the collecting achievement moves on, is posted, and keeps its progress
+		// after a restart.
+		[Fact]
+		public void ChallengeIsClaimedAndAchievementProgressIsPostedAndKept()
+		{
+			using (HostRun host = new HostRun())
+			{
+				string first = host.Run(Play(OpenSlotMachine.Concat(Spin).Concat(Spin)
+					.Concat(new[] { "click Button_JumpToChallenges", "frames 5", "click Button_ClaimChallenge_1", "frames 5" }).ToArray()));
+				string challenges = Pref(host, "ChallengeState");
+				Assert.Contains("|Challenge|Collect50|Completed|True|Claimed|True|", challenges);
+				Assert.DoesNotContain("|CurrentChallenge|Collect50|", challenges);
+				Assert.Contains("[gamecenter] fightback: achievement ACH_COLLECT_1000 at ", first);
+				string left = Pref(host, "AchievementState").Split("ACH_COLLECT_1000|SuccessesLeft|")[1];
+				Assert.NotEqual("1000", left);
+
+				string second = host.Run(Play(OpenSlotMachine.Concat(Spin).Concat(LeaveMenu).ToArray()));
+				int before = 1000 - int.Parse(left);
+				string posted = second.Split("achievement ACH_COLLECT_1000 at ")[1].Split('%')[0];
+				Assert.True(int.Parse(posted) * 10 > before, posted + "% after " + before + " collected");
+				Assert.DoesNotContain("[exception]", first + second);
+			}
+		}
+
+		// Job 15: entering the main menu raises the welcome message once, and its yes starts the
+		// latest floor; finishing the first floor raises the pistol's discount, whose yes opens the
+		// weapons shop on it at half price.
+		[Fact]
+		public void MessagesRaisedOnMainMenuEntryAndFloorCompleteAct()
+		{
+			using (HostRun host = new HostRun())
+			{
+				string first = host.Run(Play(new[] { "click Button_YES", "frames 150" }.Concat(Fight(90)).Concat(new[]
+				{
+					"frames 300", "click Button_RewardDone", "frames 100", "click Button_LevelUp", "frames 60",
+					"click Button_YES", "frames 30", "click Button_Purchase_Coin", "frames 60", "scene"
+				}).ToArray()));
+				Assert.Contains("[fsm] Panel_IGM_Choice: DoYesAction", first);
+				Assert.Contains("passed through: Startup, TermsAndConditions, TitleScreen, MainMenu, LoadingMap, Tower1, Tower1_Floor1, LoadingMap, MainMenu", first);
+				string[] coins = first.Split('\n').Where(l => l.StartsWith("[screen] Label_Coins")).Select(l => l.Substring(l.LastIndexOf(']') + 1)).ToArray();
+				Assert.Equal(new[] { "0", "310", "270" }, coins.Distinct());
+
+				string second = host.Run(Play("click Button_YES"));
+				Assert.Contains("[host] nothing named Button_YES to click", second);
+				Assert.DoesNotContain("[exception]", first + second);
+			}
+		}
+	}
+}
