@@ -406,6 +406,7 @@ namespace Host
 					}
 				}
 			}
+			AddMapOnline(root);
 		}
 
 		// Shared pieces.

@@ -27,6 +27,7 @@ namespace Host
 		static partial void AddMetaObjects();
 		static partial void AddMainMenuOnline(GameObject root);
 		static partial void AddMainMenuMeta(GameObject root);
+		static partial void AddMapOnline(GameObject root);
 		static partial void AddFloorFight(GameObject root);
 		static partial void AddFloorMeta(GameObject root);
 
