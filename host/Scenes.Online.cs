@@ -4,7 +4,8 @@
 // sign-out buttons, the invite and share buttons, the leaderboards and the weekly crown, the funds
 // screen with the gold and cash buttons, and the purchase result panels. Buttons whose PlayMaker
 // graph calls a method on a click carry a PlayMakerFSM and the NGUI event proxy (Scenes.Menus.cs);
-// the builder registers what the graph does. The map's friend markers are Prefabs/OnlineMapFriend.
+// the builder registers what the graph does. On the map, the camera's controller that starts the
+// friends' loading and each district's grid of friend markers (Prefabs/OnlineMapFriend).
 using System;
 using UnityEngine;
 
@@ -25,6 +26,31 @@ namespace Host
 			if (mapFriend.GetComponent<OnlineFriendShown>() == null)
 			{
 				mapFriend.AddComponent<OnlineFriendShown>().shownAs = "Map friend";
+			}
+		}
+
+		// The map's friends: the map camera's controller starts the friends' loading when it is
+		// enabled (its slerper follows the finger, which the camera's zooms move), and each
+		// district's grid shows the friends whose furthest floor is in that district.
+		static partial void AddMapOnline(GameObject root)
+		{
+			GameObject camera = new GameObject("Camera_Map");
+			Transform finger = MenuChild(camera, "Finger").transform;
+			camera.AddComponent<FrontendCameraSlerper>().fingerPoint = finger;
+			FrontendMapCameraController controller = camera.AddComponent<FrontendMapCameraController>();
+			controller.fingerObject = finger;
+			camera.GetComponent<FrontendCameraSlerper>().cameraController = controller;
+
+			GameObject uiPrefab = (GameObject)Resources.Load("Prefabs/OnlineMapFriend");
+			GameObject uiSprite = (GameObject)Resources.Load("Prefabs/OnlineFriendSprite");
+			foreach (DistrictParameters district in Resources.Load<GameParameters>("GameParams").Districts)
+			{
+				GameObject friends = MenuChild(root.transform.Find("Map/" + district.DistrictName).gameObject, "Grid_Friends");
+				friends.AddComponent<UIGrid>();
+				FriendProgressDistrictPopulator populator = friends.AddComponent<FriendProgressDistrictPopulator>();
+				populator.uiPrefab = uiPrefab;
+				populator.uiSprite = uiSprite;
+				populator.districtID = district.Index;
 			}
 		}
 

@@ -742,15 +742,6 @@ public class EventDelegate
 		list.Add(new EventDelegate(callback) { oneShot = oneShot });
 	}
 
-	public static void Set(List<EventDelegate> list, Callback callback)
-	{
-		if (list != null)
-		{
-			list.Clear();
-			Add(list, callback);
-		}
-	}
-
 	public static bool Remove(List<EventDelegate> list, Callback callback)
 	{
 		return list != null && list.RemoveAll(d => d != null && d.callback == callback) > 0;

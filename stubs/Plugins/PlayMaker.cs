@@ -105,11 +105,6 @@ namespace HutongGames.PlayMaker
 	{
 		public Fsm Fsm { get; set; }
 
-		public GameObject Owner
-		{
-			get { return Fsm != null ? Fsm.Owner : null; }
-		}
-
 		// Set by Finish(); the host clears it when it enters the state again.
 		public bool Finished { get; set; }
 

@@ -301,7 +301,9 @@ internal sealed class ProgressApi
 			weekly["LastUpdatedAt"] = run.UpdatedAt.ToString(TimeFormat, CultureInfo.InvariantCulture);
 		}
 		answer["Weekly"] = weekly;
-		answer["ServerTimeUtc"] = now.ToString(TimeFormat, CultureInfo.InvariantCulture);
+		// To the tick: the game sets its clock from this time, and a clock set back by a cut-off
+		// fraction of a second looks to FriendTrackerProxy like a weekly reset, reloading the friends.
+		answer["ServerTimeUtc"] = now.ToString("yyyy-MM-ddTHH:mm:ss.fffffff", CultureInfo.InvariantCulture);
 		return answer;
 	}
 

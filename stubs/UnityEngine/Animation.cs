@@ -23,7 +23,6 @@ namespace UnityEngine
 		// In seconds; set by the asset's data, since there are no curves to measure.
 		[field: SerializeField] public float length { get; set; }
 		[field: SerializeField] public WrapMode wrapMode { get; set; }
-		[field: SerializeField] public float frameRate { get; set; } = 60f;
 		// The root motion, in the object's own space, per second of the clip; set by the asset's data.
 		[field: SerializeField] public Vector3 averageSpeed { get; set; }
 	}
@@ -47,11 +46,6 @@ namespace UnityEngine
 		public static bool operator !=(TrackedReference x, TrackedReference y)
 		{
 			return !(x == y);
-		}
-
-		public static implicit operator bool(TrackedReference r)
-		{
-			return !IsNull(r);
 		}
 
 		public override bool Equals(object o)
@@ -150,12 +144,6 @@ namespace UnityEngine
 			}
 		}
 
-		public float normalizedTime
-		{
-			get { return length > 0f ? time / length : 0f; }
-			set { time = value * length; }
-		}
-
 		public bool enabled
 		{
 			get
@@ -221,7 +209,6 @@ namespace UnityEngine
 		List<AnimationState> states;
 
 		[field: SerializeField] public WrapMode wrapMode { get; set; }
-		[field: SerializeField] public bool playAutomatically { get; set; } = true;
 
 		List<AnimationState> States
 		{
@@ -253,19 +240,9 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isPlaying
-		{
-			get { return States.Any(s => s.enabled); }
-		}
-
 		public IEnumerator GetEnumerator()
 		{
 			return States.ToList().GetEnumerator();
-		}
-
-		public int GetClipCount()
-		{
-			return States.Count;
 		}
 
 		public void AddClip(AnimationClip clip, string newName)
@@ -279,11 +256,6 @@ namespace UnityEngine
 		public void RemoveClip(string clipName)
 		{
 			RemoveWhere(s => s.name == clipName);
-		}
-
-		public void RemoveClip(AnimationClip clip)
-		{
-			RemoveWhere(s => s.clip == clip);
 		}
 
 		void RemoveWhere(Func<AnimationState, bool> match)
@@ -369,14 +341,6 @@ namespace UnityEngine
 			if (state != null)
 			{
 				state.Start(targetWeight, 0f);
-			}
-		}
-
-		public void Stop()
-		{
-			foreach (AnimationState state in States)
-			{
-				state.Stop();
 			}
 		}
 

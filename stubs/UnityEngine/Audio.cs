@@ -21,7 +21,6 @@ namespace UnityEngine
 		[field: SerializeField] public bool loop { get; set; }
 		[field: SerializeField] public float volume { get; set; } = 1f;
 		[field: SerializeField] public bool playOnAwake { get; set; } = true;
-		[field: SerializeField] public bool mute { get; set; }
 
 		static float Now
 		{
@@ -36,34 +35,6 @@ namespace UnityEngine
 		float Length
 		{
 			get { return clip != null ? clip.length : 0f; }
-		}
-
-		public float pitch
-		{
-			get { return sourcePitch; }
-			set
-			{
-				startPosition = Position;
-				startedAt = Now;
-				sourcePitch = value;
-			}
-		}
-
-		public float time
-		{
-			get
-			{
-				if (!playing && !paused)
-				{
-					return 0f;
-				}
-				return loop && Length > 0f ? Mathf.Repeat(Position, Length) : Mathf.Clamp(Position, 0f, Length);
-			}
-			set
-			{
-				startPosition = value;
-				startedAt = Now;
-			}
 		}
 
 		public bool isPlaying
@@ -107,16 +78,6 @@ namespace UnityEngine
 			oneShotsEnd = 0f;
 		}
 
-		public void Pause()
-		{
-			if (playing)
-			{
-				startPosition = Position;
-				playing = false;
-				paused = true;
-			}
-		}
-
 		public void PlayOneShot(AudioClip clip)
 		{
 			if (clip != null && isActiveAndEnabled)
@@ -129,7 +90,6 @@ namespace UnityEngine
 	public class AudioListener : Behaviour
 	{
 		public static float volume { get; set; } = 1f;
-		public static bool pause { get; set; }
 	}
 
 	public static class AudioSettings

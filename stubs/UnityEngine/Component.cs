@@ -38,36 +38,20 @@ namespace UnityEngine
 			return owner.CompareTag(tag);
 		}
 
-		public Component GetComponent(Type type) { return owner.GetComponent(type); }
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
-		public Component GetComponent(string type) { return owner.GetComponent(type); }
-		public Component[] GetComponents(Type type) { return owner.GetComponents(type); }
 		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
-		public Component GetComponentInChildren(Type type) { return owner.GetComponentInChildren(type); }
 		public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return owner.GetComponentsInChildren(type, includeInactive); }
-		public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
 
 		public void SendMessage(string methodName) { owner.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
-		public void SendMessage(string methodName, SendMessageOptions options) { owner.SendMessage(methodName, options); }
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { owner.SendMessageUpwards(methodName, value, options); }
 		public void BroadcastMessage(string methodName) { owner.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object parameter) { owner.BroadcastMessage(methodName, parameter); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { owner.BroadcastMessage(methodName, parameter, options); }
 
 		public Camera camera { get { return owner.camera; } }
 		public Animation animation { get { return owner.animation; } }
 		public Renderer renderer { get { return owner.renderer; } }
 		public Collider collider { get { return owner.collider; } }
-		public Rigidbody rigidbody { get { return owner.rigidbody; } }
 		public AudioSource audio { get { return owner.audio; } }
-		public ParticleSystem particleSystem { get { return owner.particleSystem; } }
-		public Light light { get { return owner.light; } }
-		public GUIText guiText { get { return owner.guiText; } }
 	}
 
 	public class Behaviour : Component
@@ -121,11 +105,6 @@ namespace UnityEngine
 			invocations.RemoveAll(i => i.MethodName == methodName);
 		}
 
-		public bool IsInvoking()
-		{
-			return invocations.Count > 0;
-		}
-
 		public bool IsInvoking(string methodName)
 		{
 			return invocations.Any(i => i.MethodName == methodName);
@@ -137,46 +116,6 @@ namespace UnityEngine
 			coroutines.Add(coroutine);
 			coroutine.Step();
 			return coroutine;
-		}
-
-		public Coroutine StartCoroutine(string methodName)
-		{
-			return StartCoroutine(methodName, null);
-		}
-
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			if (!(Engine.Call(this, methodName, value, true) is IEnumerator routine))
-			{
-				return null;
-			}
-			Coroutine coroutine = StartCoroutine(routine);
-			coroutine.MethodName = methodName;
-			return coroutine;
-		}
-
-		public void StopCoroutine(Coroutine coroutine)
-		{
-			if (coroutine != null)
-			{
-				coroutine.Stop();
-			}
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine coroutine in coroutines.Where(c => c.Routine == routine).ToList())
-			{
-				coroutine.Stop();
-			}
-		}
-
-		public void StopCoroutine(string methodName)
-		{
-			foreach (Coroutine coroutine in coroutines.Where(c => c.MethodName == methodName).ToList())
-			{
-				coroutine.Stop();
-			}
 		}
 
 		public void StopAllCoroutines()

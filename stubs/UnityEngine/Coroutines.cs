@@ -29,21 +29,12 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-
-		public float progress
-		{
-			get { return isDone ? 1f : 0f; }
-		}
-
-		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 	}
 
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly IEnumerator Routine;
 		internal readonly MonoBehaviour Owner;
-		internal string MethodName;
 		internal bool Finished;
 		object waitingFor;
 		float resumeTime;

@@ -71,11 +71,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void Call(string methodName, params object[] args)
-		{
-			Log(className + "." + methodName, args);
-		}
-
 		public T Call<T>(string methodName, params object[] args)
 		{
 			Log(className + "." + methodName, args);
@@ -104,12 +99,6 @@ namespace UnityEngine
 		T Answer<T>(string methodName)
 		{
 			return answers.TryGetValue(className + "." + methodName, out Func<object> answer) ? (T)answer() : default(T);
-		}
-
-		public T Get<T>(string fieldName)
-		{
-			Log(className + "." + fieldName, null);
-			return default(T);
 		}
 
 		public T GetStatic<T>(string fieldName)
@@ -179,11 +168,6 @@ namespace UnityEngine
 	// A bundle holds no assets.
 	public class AssetBundle : Object
 	{
-		public Object mainAsset
-		{
-			get { return null; }
-		}
-
 		public bool Contains(string name)
 		{
 			return false;
@@ -213,15 +197,10 @@ namespace UnityEngine
 		readonly CancellationTokenSource cancel = new CancellationTokenSource();
 		byte[] body = new byte[0];
 		string failure;
-		Dictionary<string, string> headers = new Dictionary<string, string>();
 		Texture2D image;
 		volatile bool done;
 
 		public WWW(string url) : this(url, null, null)
-		{
-		}
-
-		public WWW(string url, byte[] postData) : this(url, postData, null)
 		{
 		}
 
@@ -247,30 +226,14 @@ namespace UnityEngine
 			}
 		}
 
-		public float progress
-		{
-			get { return isDone ? 1f : 0f; }
-		}
-
 		public string error
 		{
 			get { return isDone ? failure : null; }
 		}
 
-		public byte[] bytes
-		{
-			get { return isDone ? body : new byte[0]; }
-		}
-
 		public string text
 		{
 			get { return isDone ? Encoding.UTF8.GetString(body) : ""; }
-		}
-
-		// Keys in capitals, and "STATUS" for the status line, as in Unity.
-		public Dictionary<string, string> responseHeaders
-		{
-			get { return isDone ? headers : new Dictionary<string, string>(); }
 		}
 
 		// Blank, of the size a PNG or JPEG download declares; anything else gives Unity's 8x8
@@ -299,16 +262,6 @@ namespace UnityEngine
 		public void Dispose()
 		{
 			cancel.Cancel();
-		}
-
-		public static string EscapeURL(string s)
-		{
-			return WebUtility.UrlEncode(s);
-		}
-
-		public static string UnEscapeURL(string s)
-		{
-			return WebUtility.UrlDecode(s);
 		}
 
 		public static WWW LoadFromCacheOrDownload(string url, int version)
@@ -345,11 +298,6 @@ namespace UnityEngine
 					{
 						body = await response.Content.ReadAsByteArrayAsync(cancel.Token);
 						string status = (int)response.StatusCode + " " + (response.ReasonPhrase ?? response.StatusCode.ToString());
-						foreach (KeyValuePair<string, IEnumerable<string>> header in response.Headers.Concat(response.Content.Headers))
-						{
-							headers[header.Key.ToUpperInvariant()] = string.Join(", ", header.Value);
-						}
-						headers["STATUS"] = "HTTP/" + response.Version + " " + status;
 						if ((int)response.StatusCode >= 400)
 						{
 							failure = status;

@@ -602,11 +602,6 @@ namespace UnityEngine
 			return load.Operation;
 		}
 
-		internal static string SceneName(int index)
-		{
-			return index >= 0 && index < sceneNames.Count ? sceneNames[index] : null;
-		}
-
 		static void LoadScene(SceneLoad load)
 		{
 			load.Operation.isDone = true;

@@ -158,11 +158,6 @@ namespace UnityEngine
 			return LiveComponents().FirstOrDefault(c => c.GetType().Name == type);
 		}
 
-		public Component[] GetComponents(Type type)
-		{
-			return (Component[])ToTypedArray(type, LiveComponents().Where(type.IsInstanceOfType));
-		}
-
 		public T[] GetComponents<T>()
 		{
 			return LiveComponents().OfType<T>().ToArray();
@@ -189,11 +184,6 @@ namespace UnityEngine
 			return GetComponentsInChildren<T>(false).FirstOrDefault();
 		}
 
-		public Component GetComponentInChildren(Type type)
-		{
-			return SelfAndDescendants(false).Select(go => go.GetComponent(type)).FirstOrDefault(c => c != null);
-		}
-
 		public T[] GetComponentsInChildren<T>()
 		{
 			return GetComponentsInChildren<T>(false);
@@ -202,24 +192,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			return SelfAndDescendants(includeInactive).SelectMany(go => go.GetComponents<T>()).ToArray();
-		}
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			return (Component[])ToTypedArray(type, SelfAndDescendants(includeInactive).SelectMany(go => go.GetComponents(type)));
-		}
-
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = transform; t != null; t = t.parent)
-			{
-				T found = t.gameObject.GetComponent<T>();
-				if (found != null)
-				{
-					return found;
-				}
-			}
-			return default(T);
 		}
 
 		public void SendMessage(string methodName)
@@ -245,22 +217,9 @@ namespace UnityEngine
 			}
 		}
 
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			for (Transform t = transform; t != null; t = t.parent)
-			{
-				Engine.SendMessage(t.gameObject, methodName, value);
-			}
-		}
-
 		public void BroadcastMessage(string methodName)
 		{
 			BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
 		}
 
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
@@ -284,8 +243,6 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
-		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 
 		public static GameObject Find(string name)
 		{

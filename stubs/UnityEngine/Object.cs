@@ -25,11 +25,6 @@ namespace UnityEngine
 
 		public HideFlags hideFlags { get; set; }
 
-		public int GetInstanceID()
-		{
-			return instanceID;
-		}
-
 		public override string ToString()
 		{
 			return name + " (" + GetType().FullName + ")";
@@ -92,11 +87,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-		{
-			DestroyImmediate(obj);
-		}
-
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -104,11 +94,6 @@ namespace UnityEngine
 			{
 				go.transform.root.gameObject.keptOnLoad = true;
 			}
-		}
-
-		public static Object Instantiate(Object original)
-		{
-			return Engine.Clone(original, null, null);
 		}
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
@@ -124,11 +109,6 @@ namespace UnityEngine
 		public static Object FindObjectOfType(Type type)
 		{
 			return FindObjectsOfType(type).Cast<Object>().FirstOrDefault();
-		}
-
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			return (T)FindObjectOfType(typeof(T));
 		}
 
 		// The array is of the element type, so that callers may cast it with "as T[]".

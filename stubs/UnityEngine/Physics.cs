@@ -5,7 +5,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		[field: SerializeField] public bool enabled { get; set; } = true;
-		[field: SerializeField] public bool isTrigger { get; set; }
 
 		internal virtual Vector3 LocalCenter
 		{
@@ -65,21 +64,8 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		bool sleeping;
-
 		public void Sleep()
 		{
-			sleeping = true;
-		}
-
-		public void WakeUp()
-		{
-			sleeping = false;
-		}
-
-		public bool IsSleeping()
-		{
-			return sleeping;
 		}
 	}
 
@@ -88,11 +74,6 @@ namespace UnityEngine
 		public Collider collider { get; internal set; }
 		public Vector3 point { get; internal set; }
 		public float distance { get; internal set; }
-
-		public Transform transform
-		{
-			get { return collider != null ? collider.transform : null; }
-		}
 	}
 
 	public static class Physics

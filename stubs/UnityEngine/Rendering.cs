@@ -247,14 +247,11 @@ namespace UnityEngine
 		[field: SerializeField] public Transform[] bones { get; set; } = new Transform[0];
 		[field: SerializeField] public Mesh sharedMesh { get; set; }
 		[field: SerializeField] public bool updateWhenOffscreen { get; set; }
-		[field: SerializeField] public Bounds localBounds { get; set; }
 	}
 
 	public class LineRenderer : Renderer
 	{
 		[SerializeField] Vector3[] positions = new Vector3[0];
-		[SerializeField] float startWidth = 1f, endWidth = 1f;
-		[SerializeField] Color startColor = Color.white, endColor = Color.white;
 
 		public void SetVertexCount(int count)
 		{
@@ -269,18 +266,6 @@ namespace UnityEngine
 				return;
 			}
 			positions[index] = position;
-		}
-
-		public void SetWidth(float start, float end)
-		{
-			startWidth = start;
-			endWidth = end;
-		}
-
-		public void SetColors(Color start, Color end)
-		{
-			startColor = start;
-			endColor = end;
 		}
 	}
 
@@ -370,11 +355,6 @@ namespace UnityEngine
 		public void SetFloat(string propertyName, float value)
 		{
 			properties[propertyName] = value;
-		}
-
-		public float GetFloat(string propertyName)
-		{
-			return properties.TryGetValue(propertyName, out object value) && value is float f ? f : 0f;
 		}
 
 		public void SetTexture(string propertyName, Texture texture)
@@ -568,8 +548,6 @@ namespace UnityEngine
 	{
 		[field: SerializeField] public LightType type { get; set; } = LightType.Point;
 		[field: SerializeField] public Flare flare { get; set; }
-		[field: SerializeField] public float intensity { get; set; } = 1f;
-		[field: SerializeField] public Color color { get; set; } = Color.white;
 	}
 
 	public class Flare : Object
@@ -646,28 +624,8 @@ namespace UnityEngine
 			}
 		}
 
-		public void Pause()
-		{
-			foreach (ParticleSystem system in GetComponentsInChildren<ParticleSystem>(true))
-			{
-				system.paused = system.playing || system.paused;
-				system.playing = false;
-			}
-		}
-
 		public void Clear()
 		{
-		}
-
-		// Fast-forwards to the given time and leaves the system paused.
-		public void Simulate(float t)
-		{
-			foreach (ParticleSystem system in GetComponentsInChildren<ParticleSystem>(true))
-			{
-				system.time = t;
-				system.playing = false;
-				system.paused = true;
-			}
 		}
 	}
 
@@ -720,14 +678,6 @@ namespace UnityEngine
 		public static Color color { get; set; } = Color.white;
 
 		public static void DrawSphere(Vector3 center, float radius)
-		{
-		}
-
-		public static void DrawWireSphere(Vector3 center, float radius)
-		{
-		}
-
-		public static void DrawLine(Vector3 from, Vector3 to)
 		{
 		}
 

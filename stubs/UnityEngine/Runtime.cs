@@ -19,8 +19,6 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
-		public static float timeSinceLevelLoad { get { return time; } }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static int frameCount { get; private set; }
 
 		public static float timeScale
@@ -83,26 +81,15 @@ namespace UnityEngine
 		}
 
 		public static int targetFrameRate { get; set; }
-		public static string unityVersion { get { return "4.6"; } }
 
 		public static void LoadLevel(string name)
 		{
 			Engine.RequestLoad(name, false);
 		}
 
-		public static void LoadLevel(int index)
-		{
-			Engine.RequestLoad(Engine.SceneName(index), false);
-		}
-
 		public static AsyncOperation LoadLevelAsync(string name)
 		{
 			return Engine.RequestLoad(name, false);
-		}
-
-		public static void LoadLevelAdditive(string name)
-		{
-			Engine.RequestLoad(name, true);
 		}
 
 		public static AsyncOperation LoadLevelAdditiveAsync(string name)
@@ -133,19 +120,9 @@ namespace UnityEngine
 			Engine.Log.WriteLine(message);
 		}
 
-		public static void Log(object message, Object context)
-		{
-			Log(message);
-		}
-
 		public static void LogWarning(object message)
 		{
 			Engine.Log.WriteLine("[warning] " + message);
-		}
-
-		public static void LogWarning(object message, Object context)
-		{
-			LogWarning(message);
 		}
 
 		public static void LogError(object message)
@@ -153,26 +130,9 @@ namespace UnityEngine
 			Engine.Log.WriteLine("[error] " + message);
 		}
 
-		public static void LogError(object message, Object context)
-		{
-			LogError(message);
-		}
-
 		public static void LogException(Exception exception)
 		{
 			Engine.Log.WriteLine("[exception] " + exception);
-		}
-
-		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f)
-		{
-		}
-
-		public static void DrawRay(Vector3 start, Vector3 direction, Color color = default(Color), float duration = 0f)
-		{
-		}
-
-		public static void Break()
-		{
 		}
 	}
 
@@ -184,17 +144,13 @@ namespace UnityEngine
 	{
 		public static int width { get; internal set; } = 1280;
 		public static int height { get; internal set; } = 720;
-		public static float dpi { get { return 160f; } }
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-		public static int sleepTimeout { get; set; }
 	}
 
 	public static class SystemInfo
 	{
 		public static string deviceModel { get { return "Stand-in device"; } }
 		public static int systemMemorySize { get { return 2048; } }
-		public static string deviceUniqueIdentifier { get { return "stand-in-device"; } }
-		public static string operatingSystem { get { return "Android OS (stand-in)"; } }
 	}
 
 	public static class QualitySettings
@@ -252,12 +208,6 @@ namespace UnityEngine
 			}
 		}
 
-		// Forgets what is held in memory, so that the next read comes from the file.
-		public static void Reload()
-		{
-			values = null;
-		}
-
 		static T Get<T>(string key, T defaultValue)
 		{
 			return Values.TryGetValue(key, out object v) && v is T t ? t : defaultValue;
@@ -265,16 +215,12 @@ namespace UnityEngine
 
 		public static string GetString(string key) { return Get(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
-		public static int GetInt(string key) { return Get(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
-		public static float GetFloat(string key) { return Get(key, 0f); }
 		public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
 		public static void SetString(string key, string value) { Values[key] = value ?? ""; }
 		public static void SetInt(string key, int value) { Values[key] = value; }
 		public static void SetFloat(string key, float value) { Values[key] = value; }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { Values.Remove(key); }
-		public static void DeleteAll() { Values.Clear(); }
 
 		public static void Save()
 		{
@@ -291,8 +237,6 @@ namespace UnityEngine
 		public Vector2 position { get; }
 		public Vector2 deltaPosition { get; }
 		public TouchPhase phase { get; }
-		public float deltaTime { get { return Time.unscaledDeltaTime; } }
-		public int tapCount { get { return 1; } }
 
 		internal Touch(int fingerId, Vector2 position, Vector2 deltaPosition, TouchPhase phase)
 		{
@@ -310,8 +254,6 @@ namespace UnityEngine
 		static bool mouseHeld, mouseDown, mouseUp;
 		static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 
-		public static bool multiTouchEnabled { get; set; } = true;
-
 		internal static void Queue(Touch touch)
 		{
 			queued.Enqueue(touch);
@@ -320,12 +262,6 @@ namespace UnityEngine
 		internal static int QueuedFrames
 		{
 			get { return queued.Count; }
-		}
-
-		// A key pressed on the device (the back button is Escape).
-		public static void PressKey(KeyCode key)
-		{
-			keysDown.Add(key);
 		}
 
 		internal static void NextFrame()

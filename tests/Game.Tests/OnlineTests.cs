@@ -64,9 +64,11 @@ namespace Game.Tests
 		}
 
 		// Job 17: signed in, the friends and their progress load: the leaderboards rank them and last
-		// week's best takes the crown; a finished floor is uploaded.
+		// week's best takes the crown; a finished floor is uploaded, the map shows where the friends
+		// and the player are, and an endless run (left to die on its first wave) is uploaded at its
+		// end, to the all-time and the weekly records.
 		[Fact]
-		public void FriendsProgressFillsTheLeaderboardsAndLastWeeksBestTakesTheCrown()
+		public void FriendsProgressFillsTheLeaderboardsAndTheMapLastWeeksBestTakesTheCrownAndRunsAreUploaded()
 		{
 			string data = FriendsOnServer();
 			try
@@ -76,7 +78,9 @@ namespace Game.Tests
 				{
 					string output = host.Run(ShopTests.Commands(ToMainMenu,
 						new[] { "click Button_SignInToFacebook", "frames 10", "click Button_Leaderboards", "frames 60" },
-						ShopTests.PlayLatestFloor, new[] { "quit" }));
+						ShopTests.PlayLatestFloor,
+						new[] { "click Button_Map", "frames 30", "click Button_Back", "frames 10" },
+						new[] { "click Button_ArcadeMode", "frames 10", "click Button_PlayEndless", "frames 3600", "quit" }));
 					string[] shown = output.Split('\n').Where(line => line.StartsWith("[screen] Friend ")).ToArray();
 					// All-time endless rank, then this week's (the player has no run yet).
 					Assert.Equal(new[]
@@ -90,13 +94,23 @@ namespace Game.Tests
 					Assert.Contains("[screen] Label_CrownName: Ann Lee", output);
 					Assert.Contains("[screen] Label_CrownRecord: 9", output);
 					Assert.Contains("(weeklyLeaderboardReset)", output);
+					Assert.Equal(new[]
+					{
+						"Stand-in Player (district 1, tower 1, floor 1)",
+						"Ann Lee (district 1, tower 1, floor 2)",
+						"Bob Roe (district 1, tower 1, floor 2)"
+					}, output.Split('\n').Where(line => line.StartsWith("[screen] Map friend: ")).Select(line => line.Substring("[screen] Map friend: ".Length).Trim()));
+					Assert.Contains("[screen] Label_WaveReached: 1", output);
 					Assert.DoesNotContain("[exception]", output);
 				}
-				// The finished floor was uploaded: the server keeps it as the player's furthest.
+				// The server keeps the finished floor as the player's furthest, and the endless wave
+				// as the all-time best and this week's run.
 				using (JsonDocument kept = JsonDocument.Parse(File.ReadAllText(data)))
 				{
-					JsonElement lifetime = kept.RootElement.GetProperty("Players").GetProperty("fb." + Facebook.FB.StandInUserId).GetProperty("Lifetime");
-					Assert.Equal("0 0 0", string.Join(" ", new[] { "MaxDistrict", "MaxTower", "MaxFloor" }.Select(name => lifetime.GetProperty(name).GetInt32())));
+					JsonElement player = kept.RootElement.GetProperty("Players").GetProperty("fb." + Facebook.FB.StandInUserId);
+					JsonElement lifetime = player.GetProperty("Lifetime");
+					Assert.Equal("0 0 0 1", string.Join(" ", new[] { "MaxDistrict", "MaxTower", "MaxFloor", "MaxEndless" }.Select(name => lifetime.GetProperty(name).GetInt32())));
+					Assert.Equal(new[] { 1 }, player.GetProperty("Weeks").EnumerateObject().Select(week => week.Value.GetProperty("MaxEndless").GetInt32()));
 				}
 			}
 			finally
