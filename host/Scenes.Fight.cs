@@ -1,6 +1,6 @@
 // The fight's part of a floor (see Scenes.cs): the gesture detectors that turn the player's
-// touches (through the persistent InputFacade) into swipes, taps and holds, the singletons the
-// combat code looks up in a floor, and the HUD pieces it reports to.
+// touches (through the persistent InputFacade) into swipes, taps, holds and circles, the finger's
+// trail, the singletons the combat code looks up in a floor, and the HUD pieces it reports to.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -24,12 +24,20 @@ namespace Host
 			// A touch held past TapMaxDuration is a hold, not a tap.
 			input.AddComponent<TapDetector>().TapHoldMinDuration = 0.5f;
 			input.AddComponent<HoldDetector>().MinDuration = 0.2f;
+			input.AddComponent<HyperGlyphCircleDetector>().CircleGestureSet = Resources.Load<GestureSet>("Combat/Input/CircleGesture");
+			// The finger's trail, drawn by a camera of its own, and the swipe sectors' debug lines.
+			Place("HUD/SwipeCamera");
 
 			CharacterPositionMonitor monitor = new GameObject("CharacterPositionMonitor").AddComponent<CharacterPositionMonitor>();
 			monitor.DisableEnemyPlayerMonitorTag = Resources.Load<CharacterTag>("Combat/Tags/NoEnemyPushback");
 			monitor.DisablePlayerFromSideMonitorTags = new[] { Resources.Load<CharacterTag>("Combat/Tags/NoSideMonitor") };
 			new GameObject("PickupPool").AddComponent<PickupPool>();
 			new GameObject("EnemyScaleUpManager").AddComponent<EnemyScaleUpManager>();
+			new GameObject("PlayerHealthRegen").AddComponent<PlayerHealthRegen>();
+			// The designers' markers left in the floor: a measuring ruler and a location check.
+			GameObject markers = new GameObject("Markers");
+			markers.AddComponent<Ruler>();
+			markers.AddComponent<ActionCond_IsNearLocation>();
 
 			// The fight's HUD pieces join the floor's HUD and draw through its camera. The list of
 			// combo notifiers is the one field a prefab cannot name.

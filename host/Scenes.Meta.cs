@@ -1,7 +1,9 @@
 // The meta game's part of the scenes (see Scenes.cs): the persistent objects it needs beside the
-// managers prefab, the main menu's slot machine, stamina purchase, challenges, daily gifts and
-// in-game message panels, and the floor's tutorial and challenge HUD pieces.
+// managers prefab, the main menu's slot machine, stamina bar and purchase, challenges, daily gifts,
+// notifications and in-game messages (the message graph of IGM/Messages and its panels), and the
+// floor's tutorial, challenge and attack-challenge pieces.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Host
@@ -27,10 +29,12 @@ namespace Host
 				new GameObject("NTInput").AddComponent<NTInput>();
 			}
 			MetaInGameMessaging(root);
+			MetaTutorialButtons(root);
 			MetaSlotMachine(root);
 			MetaStamina(root);
 			MetaChallenges(root);
 			MetaGifts(root);
+			MetaNotifications(root);
 		}
 
 		// The floor's HUD pieces that the tutorial stages and the challenges report to; in endless,
@@ -42,6 +46,10 @@ namespace Host
 			if (SingletonBehaviour<LevelManager>.Instance.CurrentLevelType == LevelType.Endless)
 			{
 				MetaVendingShop(root);
+			}
+			else
+			{
+				MetaAttackChallenges(root);
 			}
 		}
 
@@ -100,14 +108,102 @@ namespace Host
 			});
 			chain.On("DoNoAction", () => NGUITools.SetActive(offer, false));
 
-			// Leaving a floor's reward screen asks for the floor's messages.
+			// The message graph of IGM/Messages, with its panel.
+			GameObject messages = (GameObject)Object.Instantiate(Resources.Load("IGM/Messages"));
+			messages.name = "IGM_Messages";
+			messages.transform.parent = root.transform;
+			MetaMessageGraph graph = messages.GetComponent<MetaMessageGraph>();
+			graph.messagePanel = MetaMessagePopup(root, messages);
+			PlayMakerFSM messageGraph = messages.GetComponent<PlayMakerFSM>();
+			intro.onFinished.Add(new EventDelegate(() => messageGraph.Fsm.Event("MainMenuEntry")));
+
+			// Each shop's jump button enters the shop's messages, and each shop's panel, as it opens,
+			// tells the message manager that its menu was entered.
+			MetaEntryPoint(root, "Button_JumpToWeapons", "WeaponsMenuEntry", messages);
+			MetaEntryPoint(root, "Button_JumpToGear", "GearsMenuEntry", messages);
+			MetaEntryPoint(root, "Button_JumpToClothing", "GearsMenuEntry", messages);
+			MetaEntryPoint(root, "Button_JumpToTattoos", "GearsMenuEntry", messages);
+			MetaEntryPoint(root, "Button_JumpToDojo", "DojoMenuEntry", messages);
+			MetaEntryPoint(root, "Button_JumpToSupplies", "SuppliesMenuEntry", messages);
+			MetaMenuTrigger(root, "Panel_Weapons", IGMMenuTrigger.MenuTriggerEnum.WeaponsMenu);
+			MetaMenuTrigger(root, "Panel_Gear", IGMMenuTrigger.MenuTriggerEnum.GearsMenu);
+			MetaMenuTrigger(root, "DojoRoot/Panel_Dojo", IGMMenuTrigger.MenuTriggerEnum.DojoMenu);
+			MetaMenuTrigger(root, "Panel_Supplies", IGMMenuTrigger.MenuTriggerEnum.SuppliesMenu);
+
+			// Leaving a floor's reward screen asks for the floor's messages, of the manager and of
+			// the graph.
 			Transform rewardDone = root.transform.Find("Panel_FloorComplete/Button_RewardDone");
 			if (rewardDone != null)
 			{
 				FrontendRequestIGMButton request = rewardDone.gameObject.AddComponent<FrontendRequestIGMButton>();
 				request.delay = new FrontendDelayTrigger();
 				request.igmDelay = 0.5f;
+				IGMEntryPoint floorComplete = MetaEntryPoint(root, "Panel_FloorComplete/Button_RewardDone", "FloorComplete", messages);
+				floorComplete.delay.time = 0.5f;
 			}
+		}
+
+		static IGMEntryPoint MetaEntryPoint(GameObject root, string button, string entry, GameObject graph)
+		{
+			IGMEntryPoint entryPoint = root.transform.Find(button).gameObject.AddComponent<IGMEntryPoint>();
+			entryPoint.entryPointEventName = entry;
+			entryPoint.igmFsmObject = graph;
+			entryPoint.delay = new FrontendDelayTriggerIgnoreTimescale();
+			return entryPoint;
+		}
+
+		static void MetaMenuTrigger(GameObject root, string panel, IGMMenuTrigger.MenuTriggerEnum menu)
+		{
+			MetaChild(root.transform.Find(panel).gameObject, "IGM_MenuTrigger").AddComponent<IGMMenuTrigger>().whichMenu = menu;
+		}
+
+		// The graph's message panel: its text (written to the log as it shows) and its yes and no,
+		// which answer the graph (they take clicks only, so that a message left open does not catch
+		// the swipes meant for the screen behind it).
+		static GameObject MetaMessagePopup(GameObject root, GameObject graph)
+		{
+			GameObject panel = MetaChild(root, "Panel_IGM_Message");
+			panel.SetActive(false);
+			panel.AddComponent<UIPanel>();
+			panel.AddComponent<IGMPanel>().panelType = IGMPanel.ButtonsType.YesNoChoice;
+			MetaLabel(panel, "Label_MESSAGE").gameObject.AddComponent<MenuShownOnScreen>().shownAs = panel.name;
+			IGMDisplayYesButton yes = MetaPopupButton(panel, "Button_Message_YES").AddComponent<IGMDisplayYesButton>();
+			yes.igmFsmObject = graph;
+			yes.delay = new FrontendDelayTriggerIgnoreTimescale();
+			IGMDisplayNoButton no = MetaPopupButton(panel, "Button_Message_NO").AddComponent<IGMDisplayNoButton>();
+			no.igmFsmObject = graph;
+			no.delay = new FrontendDelayTriggerIgnoreTimescale();
+			return panel;
+		}
+
+		static GameObject MetaPopupButton(GameObject panel, string name)
+		{
+			GameObject button = MetaChild(panel, name);
+			button.AddComponent<UIButton>();
+			return button;
+		}
+
+		// The tutorial's ways into the shops, which its messages press: the weapon tutorial opens
+		// the weapons shop on the default weapon and, once that weapon is bought (or cannot be),
+		// shows its done panel; the dojo tutorial opens the dojo and makes sure the first attack
+		// upgrade can be paid for.
+		static void MetaTutorialButtons(GameObject root)
+		{
+			GameObject weaponTutorial = MetaChild(root, "Button_JumpToWeaponTutorial");
+			FrontendWeaponsPurchaseTutorialTrigger trigger = weaponTutorial.AddComponent<FrontendWeaponsPurchaseTutorialTrigger>();
+			FrontendArbitaryButtonRedirect toWeapons = weaponTutorial.AddComponent<FrontendArbitaryButtonRedirect>();
+			toWeapons.redirectTarget = root.transform.Find("Button_JumpToWeapons").gameObject;
+			GameObject done = MetaChild(root, "Panel_WeaponTutorialDone");
+			done.SetActive(false);
+			done.AddComponent<MenuShownOnScreen>().shownAs = "Panel_WeaponTutorialDone";
+			FrontendPanelEnabling showDone = MetaChild(weaponTutorial, "WeaponTutorialDone").AddComponent<FrontendPanelEnabling>();
+			showDone.panel = done;
+			showDone.action = FrontendPanelEnabling.Action.Enable;
+			trigger.onWeaponPurchaseTrigger = showDone.gameObject;
+
+			GameObject dojoTutorial = MetaChild(root, "Button_JumpToDojoTutorial");
+			dojoTutorial.AddComponent<FrontendDojoPurchaseTutorialTrigger>();
+			dojoTutorial.AddComponent<FrontendDojoEnableButton>().delay = new FrontendDelayTrigger();
 		}
 
 		static void MetaMessagePanel(GameObject guiRoot, string name, IGMPanel.ButtonsType type)
@@ -203,11 +299,24 @@ namespace Host
 			slotHandle.bar = handle.transform;
 			slotHandle.frontendSlotMachine = machine;
 			slotHandle.guiCamera = guiCamera;
+
+			// The pay table: what each win set pays, as the screen first shows.
+			GameObject payTable = MetaChild(screen, "PayTable");
+			for (int i = 0; i < CustomisationMgr.GetFromCustomisationCentral().allSlotMachineWinSets.Count; i++)
+			{
+				GameObject row = MetaChild(payTable, "WinSet_" + (i + 1));
+				FrontendSlotWinSet winSet = row.AddComponent<FrontendSlotWinSet>();
+				winSet.slotButton = slotButton;
+				winSet.SetIndex = i;
+				UILabel pays = MetaLabel(row, "Label_Pays");
+				pays.gameObject.AddComponent<MenuShownOnScreen>().shownAs = row.name;
+				row.AddComponent<FsmStartState>().Enter = () => pays.text = winSet.DisplayString;
+			}
 		}
 
 		// The fight button's graph asks whether there is stamina enough: if so the latest floor
 		// loads, if not the stamina panel opens, where ten stamina can be bought for the
-		// catalogue's price.
+		// catalogue's price, or a stamina supply. The button commits the fight on the stamina bar.
 		static void MetaStamina(GameObject root)
 		{
 			GameObject failPanel = MetaChild(root, "Panel_StaminaFail");
@@ -218,8 +327,44 @@ namespace Host
 			FrontendTenStaminaBuyButton buy = MetaChild(failPanel, "Button_BuyTenStamina").AddComponent<FrontendTenStaminaBuyButton>();
 			buy.delay = new FrontendDelayTrigger();
 			buy.fsm = purchase;
+			MetaLabel(buy.gameObject, "Label_TenStaminaPrice").gameObject.AddComponent<FrontendTenStaminaPriceLabel>();
+
+			// The supplies that refill stamina, each with its buy button.
+			purchase.On("OnPurchaseSucceeded", () => NGUITools.SetActive(failPanel, false));
+			CustomisationMgr catalogue = CustomisationMgr.GetFromCustomisationCentral();
+			CustomisationMgr.ConsumableGroup staminaPerks = catalogue.allConsumableGroups.First(group => group.effect == CustomisationMgr.ConsumedEffect.Stamina);
+			for (int i = 0; i < staminaPerks.consumables.Count; i++)
+			{
+				GameObject item = MetaChild(failPanel, "StaminaPerk_" + (i + 1));
+				FrontendStaminaPerk perk = item.AddComponent<FrontendStaminaPerk>();
+				FrontendPurchaseButton perkButton = MetaChild(item, "Button_BuyStaminaPerk_" + (i + 1)).AddComponent<FrontendPurchaseButton>();
+				perkButton.fsm = purchase;
+				perk.purchaseButton = perkButton;
+				perk.SetItemIndex = i;
+			}
+
+			// The stamina bar: the count, the time to the next point (its updater keeps the
+			// regeneration going while the menu shows), and the fill, which drops a point's particle
+			// for each point the fight button commits.
+			GameObject bar = MetaChild(root, "StaminaBar");
+			bar.AddComponent<StaminaUpdater>();
+			UILabel count = MetaLabel(bar, "Label_Stamina");
+			count.gameObject.AddComponent<StaminaLabel>();
+			count.gameObject.AddComponent<MenuShownOnScreen>().shownAs = "Label_Stamina";
+			MetaLabel(bar, "Label_StaminaTimer").gameObject.AddComponent<StaminaRegenTimeRemainingLabel>().forGameMode = Mode.Story;
+			GameObject fill = MetaChild(bar, "Sprite_StaminaFill");
+			fill.AddComponent<UISprite>();
+			FrontendStaminaLoss loss = fill.AddComponent<FrontendStaminaLoss>();
+			loss.forGameMode = Mode.Story;
+			loss.staminaLossParticles = new ParticleSystem[SingletonBehaviour<StaminaBridge>.Instance.GetMaxStamina(Mode.Story)];
+			for (int i = 0; i < loss.staminaLossParticles.Length; i++)
+			{
+				loss.staminaLossParticles[i] = MetaChild(fill, "Particles_Point" + (i + 1)).AddComponent<ParticleSystem>();
+			}
 
 			GameObject fight = MetaChild(root, "Button_Fight");
+			fight.AddComponent<FrontendCommitToLevelButton>().staminaEffects = loss;
+			fight.AddComponent<FrontendStaminaFailContainer>().staminaFailPanel = failPanel;
 			FrontendStaminaChecker checker = fight.AddComponent<FrontendStaminaChecker>();
 			GameObject load = MetaChild(fight, "Loader");
 			load.AddComponent<FrontendLoadLatestLevel>();
@@ -277,6 +422,14 @@ namespace Host
 				claimButton.collectLabel = MetaLabel(claim, "Label_Collect");
 				menu.claimButtons[i] = claimButton;
 			}
+			// Playing the current challenge set: the next floor starts in challenge mode.
+			MetaChild(screen, "Button_ChallengeMode").AddComponent<FrontendChallengeModeRequestButton>();
+
+			// The menu's badge: how many completed challenges wait to be claimed.
+			GameObject badge = MetaChild(root, "Badge_Challenges");
+			FrontendChallengeNotification notification = badge.AddComponent<FrontendChallengeNotification>();
+			notification.NotificationObject = MetaChild(badge, "Sprite_Badge");
+			notification.NotificationLabel = MetaLabel(notification.NotificationObject, "Label_Count");
 		}
 
 		// The daily gifts screen, opened from its jump button: what each of the three gifts is,
@@ -314,8 +467,52 @@ namespace Host
 			screen.AddComponent<MetaGiftFriendsGraph>().populator = friends;
 		}
 
+		// The menu's notifications: the queue that shows a level-up at a time (the level-up panel's
+		// button tells it the panel was dismissed); the endless mode's badge on the endless button,
+		// shown once the first twenty minutes are played and before any endless run, whose button
+		// suggests endless mode on the map (not while the tutorial's towers are being played); and
+		// the time left until the weekly crown is awarded, on the crown panel.
+		static void MetaNotifications(GameObject root)
+		{
+			MetaChild(root, "NotificationQueue").AddComponent<FrontendNotificationQueue>();
+			Transform levelUpDone = root.transform.Find("Panel_FloorComplete/Panel_LevelUp/Button_LevelUp");
+			if (levelUpDone != null)
+			{
+				levelUpDone.gameObject.AddComponent<FrontendNotificationDoneButton>();
+			}
+
+			GameObject endless = root.transform.Find("Button_Endless").gameObject;
+			FrontendEndlessNotification notification = endless.AddComponent<FrontendEndlessNotification>();
+			GameObject badge = MetaChild(endless, "Badge_Endless");
+			badge.AddComponent<MenuShownOnScreen>().shownAs = "Badge_Endless";
+			badge.SetActive(false);
+			endless.AddComponent<FsmStartState>().Enter = () => badge.SetActive(notification.reference_ShowEndlessNotification);
+			GameObject tryEndless = MetaChild(badge, "Button_TryEndless");
+			tryEndless.AddComponent<BoxCollider>();
+			tryEndless.AddComponent<UIButton>();
+			tryEndless.AddComponent<FrontendDisableButtonForTutorial>();
+			tryEndless.AddComponent<FrontendPromptEndlessMode>();
+			FrontendLoadLevelOnClick toMap = tryEndless.AddComponent<FrontendLoadLevelOnClick>();
+			toMap.levelName = "MapScreen";
+			toMap.delay.time = 0.2f;
+
+			Transform crown = root.transform.Find("OnlineMainMenu/Panel_Crown");
+			if (crown != null)
+			{
+				GameObject countdown = MetaChild(crown.gameObject, "WeeklyCountdown");
+				countdown.SetActive(false);
+				WeeklyCrownsCountdown weekly = countdown.AddComponent<WeeklyCrownsCountdown>();
+				weekly.daysLabel = MetaLabel(countdown, "Label_Days");
+				weekly.hoursLabel = MetaLabel(countdown, "Label_Hours");
+				weekly.minutesLabel = MetaLabel(countdown, "Label_Minutes");
+				weekly.secondsLabel = MetaLabel(countdown, "Label_Seconds");
+				countdown.SetActive(true);
+			}
+		}
+
 		// The tutorial's prompts: eight swipe arrows with their texts, two tap hints, the weapon
-		// and pickup labels.
+		// and pickup labels; the highlight on the weapon button, once a weapon is equipped, and the
+		// effect that marks the first pickup.
 		static void MetaTutorialHud(GameObject root)
 		{
 			GameObject hud = MetaChild(root, "HUD_Tutorial");
@@ -334,6 +531,27 @@ namespace Host
 			visibility.pickupLabel = MetaChild(hud, "Label_Pickup");
 			visibility.tapFxPrefab = Resources.Load<GameObject>("Prefabs/TutorialTapFx");
 			visibility.slowTapFxPrefab = visibility.tapFxPrefab;
+
+			GameObject tutorialFx = Resources.Load<GameObject>("Prefabs/TutorialHighlightFx");
+			GameObject weaponButton = MetaChild(hud, "WeaponButtonHighlight");
+			weaponButton.SetActive(false);
+			TutorialButtonEffect highlight = weaponButton.AddComponent<TutorialButtonEffect>();
+			highlight.prefab = tutorialFx;
+			highlight.label = MetaChild(weaponButton, "Label_WeaponButton");
+			weaponButton.SetActive(true);
+			visibility.pickupLabel.SetActive(false);
+			MetaChild(visibility.pickupLabel, "PickupFx").AddComponent<TutorialEffects>().effect = tutorialFx;
+		}
+
+		// The older attack challenges of a floor: a sequence of attacks to land (three punches,
+		// then a kick), whose progress is spelled out above the enemy hit.
+		static void MetaAttackChallenges(GameObject root)
+		{
+			ChallengeManager challenges = MetaChild(root, "ChallengeManager").AddComponent<ChallengeManager>();
+			challenges.hudPanel = MetaChild(root, "HUD_AttackChallenges");
+			GameObject hudCamera = GameObject.Find("Camera_HUD");
+			challenges.UICamera = hudCamera != null ? hudCamera.GetComponent<Camera>() : null;
+			challenges.m_ChallengePrefabs = new List<GameObject> { Resources.Load<GameObject>("Prefabs/AttackChallenge") };
 		}
 
 		// The perk shop a lit vending machine opens when it is tapped: one buy button for each perk
@@ -390,6 +608,88 @@ namespace Host
 			tweener.titleLabel = MetaLabel(popup, "Label_Title");
 			notifier.tweeners = new[] { tweener };
 		}
+	}
+
+	// The in-game messages' graph (IGM/Messages): an entry event counts a visit of its node in the
+	// graph's IGMSaveData and, unless a message is up, shows the first of the entry's messages whose
+	// conditions hold (each "when" true and each "unless" false, asked in order); the message's own
+	// node is visited as it shows. Its yes runs its prompt; its no only closes it. A prompt that takes the player into a shop does not raise that shop's message at
+	// once (as the shops' suppression does for the message manager).
+	public sealed class MetaMessageGraph : MonoBehaviour
+	{
+		public MetaMessage[] messages = new MetaMessage[0];
+		public GameObject messagePanel;
+
+		MetaMessage shown;
+		float quietUntil;
+
+		void Awake()
+		{
+			PlayMakerFSM fsm = GetComponent<PlayMakerFSM>();
+			foreach (string entry in messages.Select(message => message.entry).Distinct())
+			{
+				fsm.On(entry, () => Enter(entry));
+			}
+			fsm.On("DoYesAction", () => Close(true));
+			fsm.On("DoNoAction", () => Close(false));
+		}
+
+		void Enter(string entry)
+		{
+			GetComponent<IGMSaveData>().VisitIGMNode(entry);
+			if (shown != null || Time.realtimeSinceStartup < quietUntil)
+			{
+				return;
+			}
+			MetaMessage message = messages.FirstOrDefault(each => each.entry == entry && Holds(each));
+			if (message != null)
+			{
+				Show(message);
+			}
+		}
+
+		bool Holds(MetaMessage message)
+		{
+			return message.when.All(condition => condition.Evaluate(gameObject)) && !message.unless.Any(condition => condition.Evaluate(gameObject));
+		}
+
+		void Show(MetaMessage message)
+		{
+			shown = message;
+			messagePanel.transform.Find("Label_MESSAGE").GetComponent<UILabel>().text = Localization.instance.Get(message.node);
+			GetComponent<IGMSaveData>().VisitIGMNode(message.node);
+			GetComponent<IGMAnalytics>().StartIGMPanel(message.node);
+			NGUITools.SetActive(messagePanel, true);
+		}
+
+		void Close(bool accepted)
+		{
+			if (shown == null)
+			{
+				return;
+			}
+			MetaMessage message = shown;
+			shown = null;
+			NGUITools.SetActive(messagePanel, false);
+			GetComponent<IGMAnalytics>().SubmitAnalyticsEvent(message.node);
+			if (accepted)
+			{
+				quietUntil = Time.realtimeSinceStartup + 1f;
+				message.prompt.Execute();
+			}
+		}
+	}
+
+	// A message of the graph: its node (also its text's key), the entry event it answers, the
+	// condition assets that must hold and must not, and the prompt its yes runs.
+	[System.Serializable]
+	public sealed class MetaMessage
+	{
+		public string node;
+		public string entry;
+		public IGMConditionEvent[] when = new IGMConditionEvent[0];
+		public IGMConditionEvent[] unless = new IGMConditionEvent[0];
+		public IGMActionEvent prompt;
 	}
 
 	// The gifts screen's graph: each time it opens, once the friends have loaded, it lists them.

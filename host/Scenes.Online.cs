@@ -1,11 +1,15 @@
 // The online services' part of the scenes (see Scenes.cs): the persistent friend tracker with its
 // loaders and savers (their URL fields are paths put after GAME_PROGRESS_URL), the Facebook state
-// and the receipt verifier, in the first scene; and in the main menu the Facebook sign-in and
-// sign-out buttons, the invite and share buttons, the leaderboards and the weekly crown, the funds
-// screen with the gold and cash buttons, and the purchase result panels. Buttons whose PlayMaker
-// graph calls a method on a click carry a PlayMakerFSM and the NGUI event proxy (Scenes.Menus.cs);
-// the builder registers what the graph does. On the map, the camera's controller that starts the
-// friends' loading and each district's grid of friend markers (Prefabs/OnlineMapFriend).
+// and the receipt verifier, the offers session and the intro movie, in the first scene; and in the
+// main menu the Facebook sign-in and sign-out buttons with the legal screen, the invite and share
+// buttons, the leaderboards and the weekly crown, the funds screen with the gold and cash buttons,
+// the purchase result panels, the offers trigger, the Game Center button (hidden on this build),
+// the settings' support page, the rewards screen's brag and the tattoo perks' exit report. Buttons
+// whose PlayMaker graph calls a method on a click carry a PlayMakerFSM and the NGUI event proxy
+// (Scenes.Menus.cs); the builder registers what the graph does. On the map, the camera's
+// controller that starts the friends' loading, each district's grid of friend markers
+// (Prefabs/OnlineMapFriend), each tower's summary of the friends who stopped there
+// (Prefabs/OnlineTowerFriend) and the report of the endless district's button.
 using System;
 using UnityEngine;
 
@@ -19,6 +23,26 @@ namespace Host
 			// The device's quality level, chosen from its memory as on a phone: the rating prompt
 			// is left out at the lowest level.
 			Place("QualityChooser");
+			// Kept for the whole run beside the managers: the shader holder, the localisation's
+			// debug display (drawn by DebugManager in debug builds) and the offers session, which
+			// closes the terms and offers sessions when the app quits.
+			new GameObject("ShaderContainer").AddComponent<ShaderContainer>();
+			GameObject localisationDebugger = new GameObject("LocalisationDebugger");
+			localisationDebugger.AddComponent<PersistentLevel>();
+			localisationDebugger.AddComponent<LocalisationDebugger>();
+			GameObject offersSession = new GameObject("PopTheOfferSDK_Session");
+			offersSession.AddComponent<PopTheOfferSDK_Session>();
+			offersSession.AddComponent<PersistentLevel>();
+			// The intro movie, kept for the whole run: it plays as the title loads, once a run and
+			// once a game (the save remembers it), with the music off while it plays.
+			GameObject introMovie = new GameObject("IntroMovie");
+			introMovie.AddComponent<PersistentLevel>();
+			PlayFullscreenMovie movie = introMovie.AddComponent<PlayFullscreenMovie>();
+			movie.movieFileName = "Intro.mp4";
+			movie.skippableWithTouch = true;
+			movie.playWhenLevelLoaded = true;
+			movie.loadedLevelName = "TitleScreen";
+			movie.MovieFinishedCallbackObject = new GameObject[0];
 
 			// The map's friend marker (for the map's FriendProgress*Populator.uiPrefab): a friend
 			// placed on the map is written to the log.
@@ -27,11 +51,17 @@ namespace Host
 			{
 				mapFriend.AddComponent<OnlineFriendShown>().shownAs = "Map friend";
 			}
+			GameObject towerFriend = (GameObject)Resources.Load("Prefabs/OnlineTowerFriend");
+			if (towerFriend.GetComponent<OnlineFriendShown>() == null)
+			{
+				towerFriend.AddComponent<OnlineFriendShown>().shownAs = "Tower friend";
+			}
 		}
 
 		// The map's friends: the map camera's controller starts the friends' loading when it is
-		// enabled (its slerper follows the finger, which the camera's zooms move), and each
-		// district's grid shows the friends whose furthest floor is in that district.
+		// enabled (its slerper follows the finger, which the camera's zooms move), each district's
+		// grid shows the friends whose furthest floor is in that district, and each tower's grid
+		// the player and the friends whose furthest floor is in that tower.
 		static partial void AddMapOnline(GameObject root)
 		{
 			GameObject camera = new GameObject("Camera_Map");
@@ -42,15 +72,41 @@ namespace Host
 			camera.GetComponent<FrontendCameraSlerper>().cameraController = controller;
 
 			GameObject uiPrefab = (GameObject)Resources.Load("Prefabs/OnlineMapFriend");
+			GameObject towerPrefab = (GameObject)Resources.Load("Prefabs/OnlineTowerFriend");
 			GameObject uiSprite = (GameObject)Resources.Load("Prefabs/OnlineFriendSprite");
 			foreach (DistrictParameters district in Resources.Load<GameParameters>("GameParams").Districts)
 			{
-				GameObject friends = MenuChild(root.transform.Find("Map/" + district.DistrictName).gameObject, "Grid_Friends");
+				GameObject districtObject = root.transform.Find("Map/" + district.DistrictName).gameObject;
+				GameObject friends = MenuChild(districtObject, "Grid_Friends");
 				friends.AddComponent<UIGrid>();
 				FriendProgressDistrictPopulator populator = friends.AddComponent<FriendProgressDistrictPopulator>();
 				populator.uiPrefab = uiPrefab;
 				populator.uiSprite = uiSprite;
 				populator.districtID = district.Index;
+				foreach (TowerParameters tower in district.TowerWithinDistrict)
+				{
+					Transform towerObject = districtObject.transform.Find(tower.TowerName);
+					if (towerObject == null)
+					{
+						continue;
+					}
+					GameObject towerFriends = MenuChild(towerObject.gameObject, "Grid_TowerFriends");
+					towerFriends.AddComponent<UIGrid>();
+					FriendProgressTowerSummaryPopulator summary = towerFriends.AddComponent<FriendProgressTowerSummaryPopulator>();
+					summary.uiPrefab = towerPrefab;
+					summary.uiSprite = uiSprite;
+					summary.districtID = district.Index;
+					summary.towerID = tower.TowerIndex;
+				}
+			}
+
+			// The endless district's button: its first press after the first twenty minutes, before
+			// any endless run, is reported.
+			FrontendMapEndlessInfo endless = root.GetComponentInChildren<FrontendMapEndlessInfo>();
+			FrontendSimpleLevelTransition toEndless = endless == null ? null : endless.GetComponentInChildren<FrontendSimpleLevelTransition>();
+			if (toEndless != null)
+			{
+				toEndless.gameObject.AddComponent<FrontendEndlessDistrictAnalyticsSubmitter>();
 			}
 		}
 
@@ -66,6 +122,28 @@ namespace Host
 			OnlineClick<FrontendFacebookSignInButton>(online, "Button_SignOutOfFacebook", button => button.SignOut());
 			OnlineClick<FrontendInviteFriendButton>(online, "Button_Invite_Friends", button => button.InviteViaFacebook());
 			OnlineClick<FrontendShareButton>(online, "Button_ShareTower", button => button.ShareTowerComplete());
+			// The first connection shows the Facebook legal text: accepting it signs in, cancelling
+			// closes it; once the player has signed in before, connecting signs in at once.
+			FrontendFacebookSignInButton signIn = online.transform.Find("Button_SignInToFacebook").GetComponent<FrontendFacebookSignInButton>();
+			GameObject legal = online.transform.Find("Panel_FacebookLegal").gameObject;
+			OnlineClick<Transform>(online, "Button_ConnectToFacebook", button =>
+			{
+				if (signIn.HasEverLoggedInToFacebook)
+				{
+					signIn.SignIn();
+				}
+				else
+				{
+					NGUITools.SetActive(legal, true);
+				}
+			});
+			OnlineClick<FacebookLegalScreenAccept>(online, "Panel_FacebookLegal/Button_FacebookLegal_Accept", button =>
+			{
+				NGUITools.SetActive(legal, false);
+				signIn.SignIn();
+			});
+			OnlineClick<FacebookLegalScreenCancel>(online, "Panel_FacebookLegal/Button_FacebookLegal_Cancel", button => NGUITools.SetActive(legal, false));
+			legal.AddComponent<MenuShownOnScreen>().shownAs = "Panel_FacebookLegal";
 
 			// The funds screen opens from its jump button; the result panels open their popup on
 			// their FSM's trigger event.
@@ -91,6 +169,69 @@ namespace Host
 			OnlinePopupOn(online, "Panel_IAPPurchaseSuccess", "TriggerIAPPurchaseSuccessPanel");
 			OnlinePopupOn(online, "Panel_IAPPurchaseFailure", "TriggerIAPPurchaseFailurePanel");
 			OnlinePopupOn(online, "Panel_IAPNetworkAuthorisationFailure", "TriggerIAPNetworkAuthorisationFailurePanel_Android");
+
+			// The settings' support button opens the support page in the browser.
+			Transform settings = root.transform.Find("Panel_Settings");
+			if (settings != null)
+			{
+				FrontendOpenWebPage support = MenuChild(settings.gameObject, "Button_Support").AddComponent<FrontendOpenWebPage>();
+				support.DefaultURL_Android = "https://support.fightback.example/android";
+				support.DefaultURL_iOS = "https://support.fightback.example/ios";
+				support.DefaultURL_Other = "https://support.fightback.example/";
+				support.LocalisedURLs_Android = new LocalisedURL[0];
+				support.LocalisedURLs_iOS = new LocalisedURL[0];
+				support.LocalisedURLs_Other = new LocalisedURL[0];
+			}
+
+			OnlineBragPanel(root);
+
+			// The tattoo perks: leaving them without having bought one is reported.
+			Transform gear = root.transform.Find("Panel_Gear");
+			Transform tattooPerks = gear == null ? null : gear.Find("Panel_TattooPerks");
+			if (tattooPerks != null)
+			{
+				tattooPerks.gameObject.AddComponent<TattooPerkAnalyticsContainer>();
+				OnlineTattooPerksGraph perksGraph = tattooPerks.gameObject.AddComponent<OnlineTattooPerksGraph>();
+				gear.GetComponent<PlayMakerFSM>().On("PurchaseSuccess", perksGraph.PerkBought);
+			}
+		}
+
+		// The rewards screen's brag: when a friend's furthest floor is the floor just finished, the
+		// panel shows that friend once the XP is in; its button taunts the friend on Facebook, and
+		// closing it lets the rewards go on.
+		static void OnlineBragPanel(GameObject root)
+		{
+			Transform rewards = root.transform.Find("Panel_FloorComplete");
+			GameObject central = GameObject.Find("CustomisationCentral");
+			if (rewards == null || central == null)
+			{
+				return;
+			}
+			FrontendRewardMediator mediator = central.GetComponent<FrontendRewardMediator>();
+			GameObject brag = MenuPanel(rewards.gameObject, "Panel_Brag");
+			brag.AddComponent<MenuShownOnScreen>().shownAs = "Panel_Brag";
+			FriendBragPopulator populator = brag.AddComponent<FriendBragPopulator>();
+			mediator.bragPopulator = populator;
+			populator.uiBragPanel = brag;
+			populator.nameLabel = MenuLabel(brag, "Label_FriendName").gameObject;
+			populator.profileIcon = MenuChild(brag, "IMG_FRIEND");
+			populator.profileIcon.AddComponent<UITexture>();
+			populator.uiSprite = (GameObject)Resources.Load("Prefabs/OnlineFriendSprite");
+			GameObject share = MenuChild(brag, "Button_Brag");
+			share.AddComponent<FrontendShareButton>().Fsm = share.AddComponent<PlayMakerFSM>();
+			populator.shareButton = share;
+			OnlineClick<FrontendShareButton>(brag, "Button_Brag", button => button.ShareTaunt());
+			MenuChild(brag, "Button_BragDone");
+			OnlineClick<Transform>(brag, "Button_BragDone", button =>
+			{
+				NGUITools.SetActive(brag, false);
+				mediator.OnBragPanelDone();
+			});
+			OnlineBragGraph graph = MenuChild(rewards.gameObject, "BragGraph").AddComponent<OnlineBragGraph>();
+			graph.mediator = mediator;
+			FrontendRewardXP[] xp = rewards.GetComponentsInChildren<FrontendRewardXP>(true);
+			graph.xp = xp.Length > 0 ? xp[0] : null;
+			graph.panel = brag;
 		}
 
 		// The PlayMaker graph of the named button: on a click it calls the action on the button's
@@ -145,6 +286,55 @@ namespace Host
 			populated = true;
 			GetComponentInChildren<FriendProgressEndlessPopulator>().DoPopulate();
 			GetComponentInChildren<FriendProgressWeeklyEndlessPopulator>().DoPopulate();
+		}
+	}
+
+	// The rewards screen's graph for the brag: once the floor's XP is in, a first play of a floor
+	// that a friend reached shows the brag panel, once for each floor report.
+	public sealed class OnlineBragGraph : MonoBehaviour
+	{
+		public FrontendRewardMediator mediator;
+		public FrontendRewardXP xp;
+		public GameObject panel;
+		FrontendReportCard decidedFor;
+
+		void Update()
+		{
+			FrontendReportCard report = mediator.GetReportCard();
+			if (report == null || report == decidedFor || xp == null || !xp.IsXPComplete)
+			{
+				return;
+			}
+			decidedFor = report;
+			if (!report.isReplayPlay && mediator.ShouldShowBragPanel)
+			{
+				NGUITools.SetActive(panel, true);
+			}
+		}
+	}
+
+	// The tattoo perks' graph: the perks closing (another kind of gear picked, the shop left)
+	// with no perk bought since they opened reports a visit without a purchase.
+	public sealed class OnlineTattooPerksGraph : MonoBehaviour
+	{
+		bool bought;
+
+		public void PerkBought()
+		{
+			bought = true;
+		}
+
+		void OnEnable()
+		{
+			bought = false;
+		}
+
+		void OnDisable()
+		{
+			if (!bought && FrontendGearMediator.GetFromCustomisationCentral() != null)
+			{
+				GetComponent<TattooPerkAnalyticsContainer>().FireNoBuyAnalyticsEvent();
+			}
 		}
 	}
 

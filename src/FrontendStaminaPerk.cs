@@ -159,9 +159,9 @@ public class FrontendStaminaPerk : FrontendItem
     {
         get
         {
-            // Returns 0 whenever a gold price is set, even if a coin price exists too; Buy treats
-            // 0 as not gold.
-            if (this.perkType.goldPrice >= 0)
+            // Returns 0 (coins) whenever a coin price is set, as Price then charges the coin
+            // price; Buy treats 0 as not gold.
+            if (this.perkType.coinPrice >= 0)
                 return 0;
             return 1;                    
         }

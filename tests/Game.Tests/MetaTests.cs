@@ -105,6 +105,24 @@ namespace Game.Tests
 			}
 		}
 
+		// Job 12: out of stamina, the stamina panel's supply, priced in gold only, is paid in gold and
+		// refills stamina.
+		[Fact]
+		public void AStaminaSupplyIsPaidInTheCurrencyOfItsPrice()
+		{
+			using (HostRun host = new HostRun())
+			{
+				host.Run(Play("click Button_Debug_CompleteUX"));
+				SetPrefs(host, prefs => prefs["player.stamina.current"] = JsonNode.Parse("{\"t\":\"i\",\"v\":0}"));
+				string output = host.Run(Play("click Button_Fight", "frames 10", "click Button_Debug_EarnGold", "click Button_BuyStaminaPerk_1", "frames 30"));
+				Assert.Contains("[fsm] Panel_StaminaFail: OnPurchaseSucceeded", output);
+				Assert.Equal("6", Pref(host, "player.stamina.current"));
+				string gold = output.Split('\n').Last(l => l.StartsWith("[screen] Label_Gold"));
+				Assert.Equal("8", gold.Substring(gold.LastIndexOf(']') + 1).Trim());
+				Assert.DoesNotContain("[exception]", output);
+			}
+		}
+
 		// A friend's own game sends the player a gift: it signs in to the progress server as the
 		// friend and posts the gift.
 		static void FriendSendsGift(ProgressServer server, string friendId)
