@@ -233,6 +233,9 @@ namespace Host
 				UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Level/ReviveCinematic"));
 			});
 
+			AddFloorHudObjectives(hud, panel, fsm);
+			AddFloorHudCombat(hud, panel, fsm);
+			AddFloorHudOnline(hud, panel, fsm);
 			pauseMenu.SetActive(false);
 			nextSection.SetActive(false);
 			revive.SetActive(false);

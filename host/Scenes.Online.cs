@@ -175,9 +175,9 @@ namespace Host
 			if (settings != null)
 			{
 				FrontendOpenWebPage support = MenuChild(settings.gameObject, "Button_Support").AddComponent<FrontendOpenWebPage>();
-				support.DefaultURL_Android = "https://support.fightback.example/android";
-				support.DefaultURL_iOS = "https://support.fightback.example/ios";
-				support.DefaultURL_Other = "https://support.fightback.example/";
+				support.DefaultURL_Android = "https://support.game.example/android";
+				support.DefaultURL_iOS = "https://support.game.example/ios";
+				support.DefaultURL_Other = "https://support.game.example/";
 				support.LocalisedURLs_Android = new LocalisedURL[0];
 				support.LocalisedURLs_iOS = new LocalisedURL[0];
 				support.LocalisedURLs_Other = new LocalisedURL[0];

@@ -30,6 +30,11 @@ namespace Host
 		static partial void AddMapOnline(GameObject root);
 		static partial void AddFloorFight(GameObject root);
 		static partial void AddFloorMeta(GameObject root);
+		// The floor HUD's parts (Scenes.Levels.cs builds the HUD): stars, objectives and pause
+		// (Scenes.HudObjectives.cs), the fight's figures (Scenes.HudCombat.cs), friends (Scenes.Online.cs).
+		static partial void AddFloorHudObjectives(GameObject hud, GameObject panel, PlayMakerFSM fsm);
+		static partial void AddFloorHudCombat(GameObject hud, GameObject panel, PlayMakerFSM fsm);
+		static partial void AddFloorHudOnline(GameObject hud, GameObject panel, PlayMakerFSM fsm);
 
 		// A prefab from src/Resources/Prefabs placed in the scene: it keeps the prefab's name, as
 		// Unity's scene instances do.

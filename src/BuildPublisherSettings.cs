@@ -11,12 +11,12 @@ public static class BuildPublisherSettings
 
 	private const string FacebookProductionAppId = "YOUR_FACEBOOK_APP_ID";
 	private const string FacebookDevelopmentAppId = "YOUR_FACEBOOK_DEVELOPMENT_APP_ID";
-	private const string FacebookAppNamespace = "fightback";
+	private const string FacebookAppNamespace = "game";
 	private const string GooglePlayPublicKey = "YOUR_GOOGLE_PLAY_PUBLIC_KEY";
 	private const int SwrveGameId = 0;
 	private const string SwrveApiKey = "YOUR_SWRVE_API_KEY";
 	private const string FlurryApiKey = "YOUR_FLURRY_API_KEY";
-	private const string IdentifierName = "fightback";
+	private const string IdentifierName = "game";
 	private const string PopTheOfferAndroidStore = "google";
 
 	public static string GetFacebookAppId(bool isProduction)

@@ -12,7 +12,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 	/// <summary>
 	/// Key of the save's Triple DES encryption (see SaveLoadEncryption).
 	/// </summary>
-	private const string c_superSecretKey = "CustomisationState.Fightback.SaveKey";
+	private const string c_superSecretKey = "CustomisationState.SaveKey";
 
 	/// <summary>
 	/// The version BuildSaveString writes and Load_V13 reads.

@@ -202,7 +202,7 @@ namespace Game.Tests
 				string challenges = Pref(host, "ChallengeState");
 				Assert.Contains("|Challenge|Collect50|Completed|True|Claimed|True|", challenges);
 				Assert.DoesNotContain("|CurrentChallenge|Collect50|", challenges);
-				Assert.Contains("[gamecenter] fightback: achievement ACH_COLLECT_1000 at ", first);
+				Assert.Contains("[gamecenter] game: achievement ACH_COLLECT_1000 at ", first);
 				string left = Pref(host, "AchievementState").Split("ACH_COLLECT_1000|SuccessesLeft|")[1];
 				Assert.NotEqual("1000", left);
 

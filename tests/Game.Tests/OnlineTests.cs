@@ -37,12 +37,12 @@ namespace Game.Tests
 					new[] { "click Button_ShareTower", "frames 10", "click Button_JumpToClothing", "frames 20", "click Button_BuyGear", "frames 20" },
 					new[] { "click Button_SignOutOfFacebook", "frames 30", "quit" }));
 				Assert.Contains("[fsm] Button_SignInToFacebook: Facebook_Login_Success", output);
-				Assert.Contains("[facebook] app request {\"message\":\"Come and fight back with me!\"", output);
+				Assert.Contains("[facebook] app request {\"message\":\"Come and play with me!\"", output);
 				Assert.Contains("[fsm] Button_ShareTower: Facebook_Share_Success", output);
 				Assert.Contains("[fsm] Button_SignOutOfFacebook: Facebook_Logout_Success", output);
 				List<Dictionary<string, string>> posted = server.PostedActions();
-				Assert.Contains(posted, action => action["action"] == "fightback:complete" && action.GetValueOrDefault("tower") == "https://play.sharing.example/api/og?districtNumber=1&towerNumber=1" && action["fb:explicitly_shared"] == "true");
-				Assert.Contains(posted, action => action["action"] == "fightback:buy" && action.GetValueOrDefault("vest", "").StartsWith("https://play.sharing.example/api/og?vest="));
+				Assert.Contains(posted, action => action["action"] == "game:complete" && action.GetValueOrDefault("tower") == "https://play.sharing.example/api/og?districtNumber=1&towerNumber=1" && action["fb:explicitly_shared"] == "true");
+				Assert.Contains(posted, action => action["action"] == "game:buy" && action.GetValueOrDefault("vest", "").StartsWith("https://play.sharing.example/api/og?vest="));
 				Assert.DoesNotContain("[exception]", output);
 			}
 		}
@@ -156,8 +156,8 @@ namespace Game.Tests
 				string login = output.Substring(output.IndexOf("[fsm] Button_SignInToFacebook: Facebook_Login_Success"));
 				Assert.Contains("new java.lang.String(\"session_id\")", login);
 				Assert.Contains("FlurryAgent.logEvent(\"Social.Facebook_Login\", java.util.HashMap)", login);
-				Assert.Contains("s: FIGHTBACK / Your stamina is full. Time to fight back! (stamina)", output);
-				Assert.Contains("[etcetera] review prompt: Enjoying Fightback? / Would you rate it in the store?", output);
+				Assert.Contains(" / Your stamina is full. Time to play! (stamina)", output);
+				Assert.Contains("[etcetera] review prompt: Enjoying the game? / Would you rate it in the store?", output);
 				Assert.DoesNotContain("[exception]", output);
 			}
 		}
