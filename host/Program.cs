@@ -57,7 +57,10 @@ namespace Host
 					RunQueuedInput();
 					break;
 				case "swipe":
-					Vector2 direction = words[1] == "left" ? Vector2.left : words[1] == "right" ? Vector2.right : words[1] == "up" ? Vector2.up : Vector2.down;
+					// A direction, or two for a diagonal: "upright", "downleft" ...
+					Vector2 direction = (words[1].Contains("left") ? Vector2.left : words[1].Contains("right") ? Vector2.right : Vector2.zero)
+						+ (words[1].Contains("up") ? Vector2.up : words[1].Contains("down") ? Vector2.down : Vector2.zero);
+					direction = direction * (1f / direction.magnitude);
 					Engine.Swipe(centre, centre + direction * (Screen.height / 3f), 4);
 					RunQueuedInput();
 					break;

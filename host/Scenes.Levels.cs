@@ -15,6 +15,7 @@ namespace Host
 
 		static void RegisterLevels()
 		{
+			Engine.AddTags("SectionCinematic");
 			Engine.RegisterScene("LoadingMap", LoadingMap);
 			Engine.RegisterScene("ArcadeMode", ArcadeMode);
 			GameParameters game = Resources.Load<GameParameters>("GameParams");
@@ -47,8 +48,22 @@ namespace Host
 		}
 
 		// Shown between a menu and a tower, and between a floor and the menu; LevelManager drives it.
+		// Its camera frees the assets left unused when the scene goes; a loading tip shows once the
+		// scene is up.
 		static void LoadingMap()
 		{
+			GameObject camera = new GameObject("Camera_Loading");
+			camera.AddComponent<Camera>();
+			camera.AddComponent<LoadUIUnloadResources>();
+			GameObject panel = new GameObject("Panel_Loading");
+			GameObject tip = LevelChild(panel, "Panel_LoadingTip");
+			tip.AddComponent<LevelShownOnScreen>();
+			NeededAction showTip = new NeededAction();
+			showTip.action = NeededAction.What.Enable;
+			showTip.delay.time = 0f;
+			showTip.target = tip;
+			panel.AddComponent<FrontendLoadedLevelTrigger>().actions = new NeededAction[] { showTip };
+			tip.SetActive(false);
 		}
 
 		// A tower scene: LevelManager loads the character and weapon assets here, then the floor.
@@ -56,15 +71,37 @@ namespace Host
 		{
 		}
 
-		// A campaign floor. The level's edges are its two possible starts; the intro cinematic
-		// plays before the first flow, and the outro, after the last wave, completes the level.
+		// A campaign floor. The level's edges are its two possible starts, and the first section's
+		// enemy spawn points go when that section ends. The floor's music plays its intro, then
+		// loops; the intro cinematic plays before the first flow, and the outro, after the last
+		// wave, brings the game back to full speed, fades the music out and completes the level.
+		// The section shot plays when a section's cutscene triggers it.
 		static void Floor(string scene)
 		{
 			LevelBasics(scene);
 			new GameObject("PossiblePlayerStart_Left").AddComponent<PossiblePlayerStart>().transform.position = new Vector3(-10f, 0f, 0f);
 			new GameObject("PossiblePlayerStart_Right").AddComponent<PossiblePlayerStart>().transform.position = new Vector3(10f, 0f, 0f);
-			FloorCinematic("IntroCinematic", 2f, null);
-			FloorCinematic("OutroCinematic", 2f, ScriptableObject.CreateInstance<ActionLevelComplete>());
+			foreach (float x in new[] { -12f, 12f })
+			{
+				GameObject spawnPoint = new GameObject(x < 0f ? "EnemySpawnPoint_Left" : "EnemySpawnPoint_Right");
+				spawnPoint.AddComponent<EnemySpawnPoint>();
+				spawnPoint.AddComponent<DestroyOnWaveChange>();
+				spawnPoint.transform.position = new Vector3(x, 0f, 0f);
+			}
+			GameObject music = new GameObject("LevelMusic");
+			music.AddComponent<AudioSource>();
+			SequentialAudio sequence = music.AddComponent<SequentialAudio>();
+			sequence.SequentialClips = new AudioClip[] { Resources.Load<AudioClip>("Data/Level/FloorMusicIntro"), Resources.Load<AudioClip>("Data/Level/FloorMusicLoop") };
+			sequence.LoopFinalClip = true;
+			sequence.FadeOutTime = 1f;
+			sequence.FadeOutCurve = new AnimationCurve();
+			sequence.FadeOutCurve.keys = new Keyframe[] { new Keyframe { time = 0f, value = 1f }, new Keyframe { time = 1f, value = 0f } };
+			ActionFinishSequentialAudio fadeMusic = ScriptableObject.CreateInstance<ActionFinishSequentialAudio>();
+			fadeMusic.AudioToFinish = sequence;
+			FloorCinematic("IntroCinematic", 2f);
+			FloorCinematic("OutroCinematic", 2f, Scheduled(0f, ScriptableObject.CreateInstance<ActionToggleSlomo>()), Scheduled(0f, fadeMusic),
+				Scheduled(1.5f, ScriptableObject.CreateInstance<ActionLevelComplete>()));
+			FloorCinematic("SectionCinematic", 1.5f);
 			FloorHud();
 			GameObject root = new GameObject("Level");
 			AddFloorFight(root);
@@ -84,7 +121,7 @@ namespace Host
 			bootstrapper.sceneryMonitor = monitor;
 			bootstrapper.flowParameters = Resources.Load<FlowEndlessRunnerParameters>("Levels/EndlessRunner");
 			bootstrapper.waveIndex = Resources.Load<HUDNumber>("Data/HUD/WaveIndex");
-			FloorCinematic("IntroCinematic", 2f, null);
+			FloorCinematic("IntroCinematic", 2f);
 			FloorHud();
 			GameObject root = new GameObject("Level");
 			AddFloorFight(root);
@@ -106,7 +143,7 @@ namespace Host
 
 		// A cinematic shot, off until the level turns it on: one track that plays a clip of the
 		// given length on the shot's camera, and the actions the shot runs.
-		static void FloorCinematic(string tag, float length, ScriptableObject action)
+		static void FloorCinematic(string tag, float length, params ScheduledGameObjectAction[] actions)
 		{
 			GameObject cinematic = new GameObject(tag);
 			cinematic.tag = tag;
@@ -122,15 +159,16 @@ namespace Host
 			track.affectedObject = camera;
 			track.cinematicShots = new CinematicShot[] { pan };
 			shot.cinematicTracks = new CinematicTrack[] { track };
-			shot.Actions = new ScheduledGameObjectAction[0];
-			if (action != null)
-			{
-				ScheduledGameObjectAction scheduled = new ScheduledGameObjectAction();
-				scheduled.Time = length * 0.75f;
-				scheduled.Action = action;
-				shot.Actions = new ScheduledGameObjectAction[] { scheduled };
-			}
+			shot.Actions = actions;
 			shot.enabled = false;
+		}
+
+		static ScheduledGameObjectAction Scheduled(float time, ScriptableObject action)
+		{
+			ScheduledGameObjectAction scheduled = new ScheduledGameObjectAction();
+			scheduled.Time = time;
+			scheduled.Action = action;
+			return scheduled;
 		}
 
 		// The in-level HUD, named as the clone of the spawned HUD prefab is, since its scripts look
@@ -164,6 +202,24 @@ namespace Host
 			GameObject nextSection = LevelChild(panel, "Button_NextSection");
 			nextSection.AddComponent<ProgressToNextSection>().fsm = fsm;
 			updates.NextSectionButton = nextSection;
+			// The screen fades to black as the player moves on; the fade is off until the HUD turns
+			// it on, on the floors named here. The button hides itself at once, so the fade's end
+			// never comes: the section cinematics that follow hand input and time back.
+			FrontendCameraFade fade = nextSection.AddComponent<FrontendCameraFade>();
+			fade.fadeTime = 0.5f;
+			fade.enabled = false;
+			SceneBasedComponentEnabler.SceneComponentData fadeScene = new SceneBasedComponentEnabler.SceneComponentData();
+			fadeScene.SceneName = "Tower2_Floor1";
+			fadeScene.ComponentToEnable = fade;
+			hud.AddComponent<SceneBasedComponentEnabler>().SceneData = new SceneBasedComponentEnabler.SceneComponentData[] { fadeScene };
+			// The results of the section just cleared, refreshed when the player is sent on.
+			GameObject results = LevelChild(panel, "Panel_WaveResults");
+			waveResultsNode resultsNode = results.AddComponent<waveResultsNode>();
+			resultsNode.m_timeElapsedLbl = HudResultLabel(results, "Label_TimeElapsed");
+			resultsNode.m_timeRemainingLbl = HudResultLabel(results, "Label_TimeRemaining");
+			resultsNode.m_maxHitsLbl = HudResultLabel(results, "Label_MaxHits");
+			resultsNode.m_maxMultiplierLbl = HudResultLabel(results, "Label_MaxMultiplier");
+			updates.m_waveResults = results;
 
 			// The pause menu: the pause button opens it at once, resume closes it just after the
 			// game resumes (the two buttons' Pause share one toggle), and quit leaves the level for
@@ -241,6 +297,14 @@ namespace Host
 			revive.SetActive(false);
 		}
 
+		static GameObject HudResultLabel(GameObject panel, string name)
+		{
+			GameObject label = LevelChild(panel, name);
+			label.AddComponent<UILabel>();
+			label.AddComponent<LevelShownOnScreen>();
+			return label;
+		}
+
 		static GameObject LevelChild(GameObject parent, string name)
 		{
 			GameObject child = new GameObject(name);
@@ -314,10 +378,17 @@ namespace Host
 		}
 
 		// The arcade menu, where endless runs start and end: the report card of the last run opens
-		// when the menu bridge asks for it, shows the wave reached and awards the run.
+		// when the menu bridge asks for it, shows the wave reached and awards the run. Two buttons
+		// go back to the main menu's character and reward screens.
 		static void ArcadeMode()
 		{
 			GameObject root = new GameObject("UI Root");
+			// The arcade menu's graph puts the game in arcade mode as it starts: endless runs take
+			// arcade stamina.
+			root.AddComponent<SwitchGameMode>();
+			root.AddComponent<FsmStartState>().Enter = () => root.SendMessage("SwitchToArcadeMode");
+			LevelChild(root, "Button_MainMenuCharacter").AddComponent<FrontendToCharacterScreneLevelTransition>();
+			LevelChild(root, "Button_MainMenuRewards").AddComponent<FrontendToRewardSceneLevelTransition>();
 			FrontendLoadLevel play = LevelChild(root, "Button_PlayEndless").AddComponent<FrontendLoadLevel>();
 			play.SetLevelToLoadData("EndlessTower", 0, LevelType.Endless);
 			LevelChild(root, "Button_MainMenu").AddComponent<FrontendLoadLevelOnClick>().levelName = "MainMenu";

@@ -1,7 +1,7 @@
 // The map scene (see Scenes.cs): the districts and towers of GameParams as the game's map classes
 // hold them, the wireframe tower that shows the picked tower floor by floor, the floor's bounty and
-// stars, the play (commit) and back buttons, the endless district, and the recommended gear
-// offered before a floor.
+// stars, the play (commit) button with its stamina check and the stamina panel, the back button,
+// the endless district, and the recommended gear offered before a floor.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -22,11 +22,16 @@ namespace Host
 			GameObject root = new GameObject("UI Root");
 			GameObject playObject = MenuChild(root, "Button_Play");
 			playObject.AddComponent<UIButton>();
-			FrontendLoadLevel play = playObject.AddComponent<FrontendLoadLevel>();
+			// The play button's loader, which the wireframe towers set to the picked floor and the
+			// stamina check presses.
+			GameObject loader = MenuChild(playObject, "Loader");
+			loader.AddComponent<UIButton>();
+			FrontendLoadLevel play = loader.AddComponent<FrontendLoadLevel>();
 			play.delay = 0.2f;
 			// Its stamina bar (FrontendStaminaLoss) is handed in by the graph's SetProperty
 			// (StaminaEffects); the map has none, so committing plays no stamina effect.
-			playObject.AddComponent<FrontendCommitToLevelButton>();
+			loader.AddComponent<FrontendCommitToLevelButton>();
+			MapStaminaCheck(root, playObject, loader);
 			FrontendMapSmartBack back = MenuChild(root, "Button_Back").AddComponent<FrontendMapSmartBack>();
 			back.timeUntilReturnToMainMenu = 0.2f;
 			FrontendMapFallthrough fallthrough = MenuChild(root, "Map_Fallthrough").AddComponent<FrontendMapFallthrough>();
@@ -114,7 +119,7 @@ namespace Host
 				for (int t = 0; t < district.TowerWithinDistrict.Length; t++)
 				{
 					TowerParameters tower = district.TowerWithinDistrict[t];
-					FrontendWireframeTower towerWireframe = MapWireframeTower(wireframe, tower, wireframeCamera, playObject, towerName, floorLabel, ranking, towerGraph);
+					FrontendWireframeTower towerWireframe = MapWireframeTower(wireframe, tower, wireframeCamera, loader, towerName, floorLabel, ranking, towerGraph);
 					wireframeTowers.Add(towerWireframe);
 					FrontendMapTowerInfo towerInfo = MapTower(districtInfo, tower, t, towerWireframe, LevelType.Campaign);
 					for (int floor = 0; floor < tower.TotalFloorCount; floor++)
@@ -134,7 +139,7 @@ namespace Host
 			FrontendMapEndlessInfo endless = MapDistrict<FrontendMapEndlessInfo>(map, game.EndlessDistrict, districts.Count);
 			districts.Add(endless);
 			TowerParameters endlessTower = game.EndlessDistrict.TowerWithinDistrict[0];
-			FrontendWireframeTower endlessWireframe = MapWireframeTower(wireframe, endlessTower, endlessCamera, playObject, towerName, floorLabel, ranking, towerGraph);
+			FrontendWireframeTower endlessWireframe = MapWireframeTower(wireframe, endlessTower, endlessCamera, loader, towerName, floorLabel, ranking, towerGraph);
 			endlessWireframe.overrideInfoPanel = endlessInfo;
 			wireframeTowers.Add(endlessWireframe);
 			MapTower(endless, endlessTower, 0, endlessWireframe, LevelType.Endless);
@@ -182,6 +187,32 @@ namespace Host
 					tower.mainCamera = camera;
 				}
 			}
+		}
+
+		// The play button's stamina check, for the picked floor's mode: with stamina enough (or, in
+		// story, before the first twenty minutes are played) its graph presses the loader; without,
+		// the stamina panel opens, whose button takes the player to the supplies of the main menu
+		// and whose close button shuts it.
+		static void MapStaminaCheck(GameObject root, GameObject playObject, GameObject loader)
+		{
+			GameObject failPanel = MenuPanel(root, "Panel_StaminaFail");
+			failPanel.AddComponent<MenuShownOnScreen>().shownAs = "Panel_MapStaminaFail";
+			UIPanel failPanelWidget = failPanel.AddComponent<UIPanel>();
+			FrontendMainMenuLoadOnClick toSupplies = MenuChild(failPanel, "Button_GetStamina").AddComponent<FrontendMainMenuLoadOnClick>();
+			toSupplies.levelName = "MainMenu";
+			toSupplies.start = FrontendMenuBridge.StartingScreen.Perks;
+			MenuChild(failPanel, "Button_CloseStaminaFail").AddComponent<FrontendArbitaryEnabler>().stateChangers = new[] { new FrontendArbitaryEnabler.EnablableThing { stateChanger = failPanel, action = FrontendArbitaryEnabler.Action.Disable } };
+
+			GameObject fight = MenuPanel(playObject, "Graph_Fight");
+			fight.AddComponent<MenuGraphStart>().entered = () => loader.SendMessage("OnClick");
+			FrontendStaminaConditionAction check = playObject.AddComponent<FrontendStaminaConditionAction>();
+			check.staminaFailPanel = failPanelWidget;
+			check.onSuccess = new[]
+			{
+				new NeededAction { action = NeededAction.What.Enable, target = fight },
+				new NeededAction { action = NeededAction.What.Disable, target = fight, delay = new FrontendDelayTrigger { time = 0.1f } },
+			};
+			check.onFailure = new[] { new NeededAction { action = NeededAction.What.Enable, target = failPanel } };
 		}
 
 		// A district of the map, with the point its camera zooms to and where the finger rests.

@@ -19,6 +19,10 @@ namespace Host
 		static void MainMenu()
 		{
 			GameObject root = new GameObject("UI Root");
+			// The menu's graph puts the game back in story mode as it starts.
+			GameObject gameMode = MenuChild(root, "GameMode");
+			gameMode.AddComponent<SwitchGameMode>();
+			gameMode.AddComponent<FsmStartState>().Enter = () => gameMode.SendMessage("SwitchToStoryMode");
 			// The menu's backdrop takes the presses that reach no button.
 			MenuChild(root, "Background").AddComponent<FrontendFallthrough>();
 			GameObject playLatest = new GameObject("Button_PlayLatestLevel");
@@ -531,8 +535,8 @@ namespace Host
 		// The screen a finished floor comes back to: the floor's money counts up, then the score; the
 		// done button pays the money, and once the coins have counted up the XP is awarded and a
 		// level-up shows its panel, then a finished tower, a finished district and a newly unlocked
-		// tower show theirs. The records and bonuses light their icons; the skip button hurries the
-		// screen; after a failure the retry button plays the floor again.
+		// tower show theirs. The floor's stars fill, the records and bonuses light their icons; the
+		// skip button hurries the screen; after a failure the retry button plays the floor again.
 		static void MenuRewardScreen(GameObject root, FrontendRewardMediator mediator, GameObject[] screens)
 		{
 			GameObject panel = MenuPanel(root, "Panel_FloorComplete");
@@ -572,6 +576,22 @@ namespace Host
 			MenuNoisyIcon(panel, "Icon_TimeRecord", FrontendRewardNoisyIcon.Condition.TimeRecord);
 			MenuNoisyIcon(panel, "Icon_TattooCashBonus", FrontendRewardNoisyIcon.Condition.TattooCashBonus);
 			MenuNoisyIcon(panel, "Icon_TotalCashBonus", FrontendRewardNoisyIcon.Condition.TotalCashBonus);
+			// The floor's stars, up to the five of the map's ranking: once the floor's money has
+			// counted, as many as the floor earned fill one after another, each ending on its tween.
+			GameObject starRow = MenuChild(panel, "Panel_Stars");
+			List<FrontendRewardStar> stars = new List<FrontendRewardStar>();
+			for (int i = 1; i <= 5; i++)
+			{
+				GameObject starObject = MenuChild(starRow, "Star_" + i);
+				MenuChild(starObject, "Sprite_Filled").AddComponent<UISprite>();
+				MenuTween(starObject, new Vector3(0f, 20f, 0f), false);
+				FrontendRewardStar star = starObject.AddComponent<FrontendRewardStar>();
+				star.starOrder = i;
+				star.timeToFill = 0.3f;
+				star.effectsOnStart = new[] { MenuChild(starObject, "FX_StarFill").AddComponent<ParticleSystem>() };
+				stars.Add(star);
+			}
+			floorMoney.fsm.On("MoneyFinished", () => floorMoney.fsm.StartCoroutine(MenuFillStars(stars, mediator.GetReportCard().starCount)));
 			// The money paid, counting down as it goes into the wallet.
 			GameObject paid = MenuChild(panel, "Stat_MoneyPaid");
 			MenuLabel(paid, "Label_STAT_CASHAMOUNT").GetComponent<MenuShownOnScreen>().shownAs = "Stat_MoneyPaid";
@@ -691,6 +711,22 @@ namespace Host
 			if (mediator.IsNewTowerUnlocked && (!mediator.HasCompletedTower || mediator.HasCompletedDistrict))
 			{
 				NGUITools.SetActive(unlocked, true);
+			}
+		}
+
+		static IEnumerator MenuFillStars(List<FrontendRewardStar> stars, int earned)
+		{
+			foreach (FrontendRewardStar star in stars)
+			{
+				if (star.GetStarNumber() > earned)
+				{
+					yield break;
+				}
+				while (!star.IsStarWorkDone(false))
+				{
+					yield return null;
+				}
+				Debug.Log("[screen] Star_" + star.GetStarNumber() + " filled");
 			}
 		}
 

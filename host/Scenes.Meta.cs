@@ -191,11 +191,18 @@ namespace Host
 		{
 			GameObject weaponTutorial = MetaChild(root, "Button_JumpToWeaponTutorial");
 			FrontendWeaponsPurchaseTutorialTrigger trigger = weaponTutorial.AddComponent<FrontendWeaponsPurchaseTutorialTrigger>();
+			// The shop opens a moment after the press, once the trigger has handed the mediator the
+			// done panel's button, so that the shop's rows take the tutorial up as they are filled.
 			FrontendArbitaryButtonRedirect toWeapons = weaponTutorial.AddComponent<FrontendArbitaryButtonRedirect>();
 			toWeapons.redirectTarget = root.transform.Find("Button_JumpToWeapons").gameObject;
+			toWeapons.delay = new FrontendDelayTrigger { time = 0.1f };
+			// The done panel is the tutorial's message panel: it tells the message manager as it
+			// shows, a tap takes it away, and its closing moves the tutorial on.
 			GameObject done = MetaChild(root, "Panel_WeaponTutorialDone");
 			done.SetActive(false);
 			done.AddComponent<MenuShownOnScreen>().shownAs = "Panel_WeaponTutorialDone";
+			done.AddComponent<IGMTutorialPanel>();
+			done.AddComponent<DestroyOnClick>();
 			FrontendPanelEnabling showDone = MetaChild(weaponTutorial, "WeaponTutorialDone").AddComponent<FrontendPanelEnabling>();
 			showDone.panel = done;
 			showDone.action = FrontendPanelEnabling.Action.Enable;
@@ -470,8 +477,9 @@ namespace Host
 		// The menu's notifications: the queue that shows a level-up at a time (the level-up panel's
 		// button tells it the panel was dismissed); the endless mode's badge on the endless button,
 		// shown once the first twenty minutes are played and before any endless run, whose button
-		// suggests endless mode on the map (not while the tutorial's towers are being played); and
-		// the time left until the weekly crown is awarded, on the crown panel.
+		// suggests endless mode on the map (not while the tutorial's towers are being played) and
+		// reports its first press to analytics; and the time left until the weekly crown is
+		// awarded, on the crown panel.
 		static void MetaNotifications(GameObject root)
 		{
 			MetaChild(root, "NotificationQueue").AddComponent<FrontendNotificationQueue>();
@@ -492,6 +500,7 @@ namespace Host
 			tryEndless.AddComponent<UIButton>();
 			tryEndless.AddComponent<FrontendDisableButtonForTutorial>();
 			tryEndless.AddComponent<FrontendPromptEndlessMode>();
+			tryEndless.AddComponent<FrontendEndlessPromptAnalyticsSubmitter>();
 			FrontendLoadLevelOnClick toMap = tryEndless.AddComponent<FrontendLoadLevelOnClick>();
 			toMap.levelName = "MapScreen";
 			toMap.delay.time = 0.2f;

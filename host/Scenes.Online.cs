@@ -9,7 +9,8 @@
 // (Scenes.Menus.cs); the builder registers what the graph does. On the map, the camera's
 // controller that starts the friends' loading, each district's grid of friend markers
 // (Prefabs/OnlineMapFriend), each tower's summary of the friends who stopped there
-// (Prefabs/OnlineTowerFriend) and the report of the endless district's button.
+// (Prefabs/OnlineTowerFriend) and the report of the endless district's button. On the floor HUD,
+// the pause menu's analytics and, in endless runs, the passed friend and the friends' streets.
 using System;
 using UnityEngine;
 
@@ -108,6 +109,99 @@ namespace Host
 			{
 				toEndless.gameObject.AddComponent<FrontendEndlessDistrictAnalyticsSubmitter>();
 			}
+		}
+
+		// The floor HUD's online parts. The pause menu's buttons report the pause to analytics: the
+		// pause button opens it, resume, restart and quit close it, and the objectives' info buttons
+		// count their clicks; the objectives shown at the floor's start report the same way on
+		// their own. In an endless run, a friend whose best run this week ends on the wave just
+		// cleared pops up as passed, and the trials tracker lights the friends' pictures on the
+		// streets around the player's.
+		static partial void AddFloorHudOnline(GameObject hud, GameObject panel, PlayMakerFSM fsm)
+		{
+			Transform pauseMenu = hud.transform.Find("Panel_PauseMenu");
+			OnlinePauseEvent(panel.transform.Find("Button_Pause"), FrontendSendAnalyticsEvent.PauseEventType.StartPause, false);
+			OnlinePauseEvent(pauseMenu.Find("Button_Resume"), FrontendSendAnalyticsEvent.PauseEventType.Resume, false);
+			OnlinePauseEvent(pauseMenu.Find("Button_Quit"), FrontendSendAnalyticsEvent.PauseEventType.Quit, false);
+			foreach (FrontendRestartLevel restart in pauseMenu.GetComponentsInChildren<FrontendRestartLevel>(true))
+			{
+				OnlinePauseEvent(restart.transform, FrontendSendAnalyticsEvent.PauseEventType.Restart, false);
+			}
+			foreach (HUDObjectivesDetailsMenu details in hud.GetComponentsInChildren<HUDObjectivesDetailsMenu>(true))
+			{
+				OnlineInfoEvents(details.comboGuides, false);
+			}
+			foreach (HUDIntroObjectiveDisplay intro in hud.GetComponentsInChildren<HUDIntroObjectiveDisplay>(true))
+			{
+				OnlineInfoEvents(intro.comboDetailButtons, true);
+				foreach (HUDCancelObjectiveDisplay close in hud.GetComponentsInChildren<HUDCancelObjectiveDisplay>(true))
+				{
+					if (close.parentDisplay == intro.gameObject)
+					{
+						OnlinePauseEvent(close.transform, FrontendSendAnalyticsEvent.PauseEventType.Resume, true);
+					}
+				}
+			}
+
+			if (SingletonBehaviour<LevelManager>.Instance.CurrentLevelType != LevelType.Endless)
+			{
+				return;
+			}
+			GameObject passed = LevelChild(hud, "Panel_PassedFriend");
+			SendPassedFriendEventToPlaymakerFSM sender = passed.AddComponent<SendPassedFriendEventToPlaymakerFSM>();
+			GameObject popup = LevelChild(passed, "Popup_PassedFriend");
+			UILabel friendName = LevelChild(popup, "Label_PassedFriendName").AddComponent<UILabel>();
+			friendName.gameObject.AddComponent<LevelShownOnScreen>();
+			UITexture picture = LevelChild(popup, "IMG_FRIEND").AddComponent<UITexture>();
+			popup.AddComponent<OnlineHideAfter>().seconds = 3f;
+			passed.AddComponent<PlayMakerFSM>().On("PassedFriend", () =>
+			{
+				friendName.text = sender.LastProfileName;
+				picture.mainTexture = sender.LastProfilePicture;
+				popup.SetActive(true);
+			});
+			popup.SetActive(false);
+
+			GameObject trials = LevelChild(panel, "FriendProgress_Trials");
+			FriendProgressTrialsTracker tracker = trials.AddComponent<FriendProgressTrialsTracker>();
+			tracker.atlas = Resources.Load<GameObject>("Prefabs/OnlineHudAtlas").GetComponent<UIAtlas>();
+			tracker.firstStreetRelativeToPlayer = 2;
+			tracker.profileSprites = new UISprite[5];
+			for (int i = 0; i < tracker.profileSprites.Length; i++)
+			{
+				tracker.profileSprites[i] = OnlineHudSprite(trials, "Sprite_FriendStreet" + (i + 1), tracker.atlas, "FriendStreet" + (i + 1));
+			}
+			tracker.playerProfileSprite = OnlineHudSprite(trials, "Sprite_PlayerStreet", tracker.atlas, "PlayerStreet");
+			fsm.On("FSM_Event_Update_Wave", () => tracker.refreshNow = true);
+		}
+
+		static void OnlinePauseEvent(Transform button, FrontendSendAnalyticsEvent.PauseEventType type, bool objectives)
+		{
+			if (button == null)
+			{
+				return;
+			}
+			FrontendSendAnalyticsEvent sender = button.gameObject.AddComponent<FrontendSendAnalyticsEvent>();
+			sender.PauseEvent = type;
+			sender.IsObjectivesEvent = objectives;
+		}
+
+		// The objectives' info buttons, first to third.
+		static void OnlineInfoEvents(HUDComboGuide[] buttons, bool objectives)
+		{
+			FrontendSendAnalyticsEvent.PauseEventType[] types = { FrontendSendAnalyticsEvent.PauseEventType.ObjInfo1, FrontendSendAnalyticsEvent.PauseEventType.ObjInfo2, FrontendSendAnalyticsEvent.PauseEventType.ObjInfo3 };
+			for (int i = 0; buttons != null && i < buttons.Length && i < types.Length; i++)
+			{
+				OnlinePauseEvent(buttons[i] == null ? null : buttons[i].transform, types[i], objectives);
+			}
+		}
+
+		static UISprite OnlineHudSprite(GameObject parent, string name, UIAtlas atlas, string spriteName)
+		{
+			UISprite sprite = LevelChild(parent, name).AddComponent<UISprite>();
+			sprite.atlas = atlas;
+			sprite.spriteName = spriteName;
+			return sprite;
 		}
 
 		static partial void AddMainMenuOnline(GameObject root)
@@ -356,6 +450,26 @@ namespace Host
 			popup.transform.Find("Label_CrownCount").GetComponent<UILabel>().text = crown.CrownWinningFriendNumCrowns.ToString();
 			NGUITools.SetActive(popup, true);
 			crown.ShowCrown();
+		}
+	}
+
+	// A popup of the HUD's graph that tweens away by itself some seconds after it opens.
+	public sealed class OnlineHideAfter : MonoBehaviour
+	{
+		public float seconds;
+		float shownAt;
+
+		void OnEnable()
+		{
+			shownAt = Time.time;
+		}
+
+		void Update()
+		{
+			if (Time.time - shownAt >= seconds)
+			{
+				gameObject.SetActive(false);
+			}
 		}
 	}
 

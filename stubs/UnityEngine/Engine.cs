@@ -1,7 +1,7 @@
 // Part of the stand-in for Unity's UnityEngine assembly: the engine's own player loop, which
 // Unity keeps inside the player and which this stand-in opens to the host program (host/).
 // It keeps the loaded objects, calls their messages in Unity's order (Awake, OnEnable, Start
-// before the first Update, Update, LateUpdate, OnDisable, OnDestroy, OnLevelWasLoaded), runs
+// before the first Update, Update, LateUpdate, OnGUI, OnDisable, OnDestroy, OnLevelWasLoaded), runs
 // Invoke timers and coroutines, destroys at the end of the frame and loads the scenes that the
 // host registers by name.
 using System;
@@ -679,6 +679,7 @@ namespace UnityEngine
 				animation.ApplyRootMotion(Time.deltaTime);
 			}
 			CallAll("LateUpdate");
+			CallAll("OnGUI");
 			RunCoroutines(true);
 			foreach (KeyValuePair<float, Object> due in timedDestroy.Where(p => p.Key <= Time.time).ToList())
 			{

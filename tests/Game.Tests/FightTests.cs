@@ -63,7 +63,7 @@ namespace Game.Tests
 					new[] { "click Button_JumpToWeapons", "frames 5", "click WeaponButton(Clone)", "frames 10", "click Button_Purchase_Coin", "frames 10", "click Button_JumpToSettings", "frames 5" },
 					new[] { "click Button_PlayLatestLevel", "frames 130" },
 					Enumerable.Repeat(new[] { "swipe right", "frames 8", "tap 900 360", "frames 8" }, 9).SelectMany(c => c).ToArray(),
-					new[] { "frames 10", "tap 710 306", "tap 735 306", "tap 760 306", "frames 10", "click StartSmartBomb", "frames 3" },
+					new[] { "frames 10", "tap 710 306", "tap 735 306", "tap 760 306", "frames 10", "click Button_Weapon", "frames 3" },
 					Enumerable.Range(2, 23).Select(x => "tap " + x * 50 + " 340").ToArray(),
 					Brawl, Brawl, new[] { "frames 150", "scene", "quit" }));
 				string secondFloor = output.Substring(output.IndexOf("[scene] Tower1_Floor2"));

@@ -123,7 +123,6 @@ namespace Game.Tests
 			}
 		}
 
-		// Reached from the main menu's arcade button, which the main menu does not have yet.
 		[Fact]
 		public void EndlessWavesBringVendingMachinesUntilTheDeathThatEndsTheRunAndItsBestWaveIsKeptAfterARestart()
 		{
