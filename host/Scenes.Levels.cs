@@ -399,6 +399,10 @@ namespace Host
 			resolver.fsm = results.AddComponent<PlayMakerFSM>();
 			UILabel waveReached = LevelChild(results, "Label_WaveReached").AddComponent<UILabel>();
 			waveReached.gameObject.AddComponent<LevelShownOnScreen>();
+			// An XP bag that levels the player up holds the awards until the player presses on.
+			FrontendUnpauseWaitForPlayer carryOn = LevelChild(results, "Button_ContinueRewards").AddComponent<FrontendUnpauseWaitForPlayer>();
+			carryOn.resultsResolver = resolver;
+			carryOn.delay = new FrontendDelayTrigger();
 			results.AddComponent<FsmStartState>().Enter = () =>
 			{
 				waveReached.text = resolver.reference_WaveReached.ToString();

@@ -142,6 +142,7 @@ public class FrontendEndlessResultsResolver : MonoBehaviour
 
 	public void StopWaitingForPlayer()
 	{
+		this.shouldWaitForPlayer = false;
 	}
 
 	/// <summary>
