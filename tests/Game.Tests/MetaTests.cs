@@ -197,8 +197,7 @@ namespace Game.Tests
 		{
 			using (HostRun host = new HostRun())
 			{
-				// The reels are random: a third spin covers one that pays gold instead of cash.
-				string first = host.Run(Play(OpenSlotMachine.Concat(Spin).Concat(Spin).Concat(Spin)
+				string first = host.Run(Play(OpenSlotMachine.Concat(Spin).Concat(Spin)
 					.Concat(new[] { "click Button_JumpToChallenges", "frames 5", "click Button_ClaimChallenge_1", "frames 5" }).ToArray()));
 				string challenges = Pref(host, "ChallengeState");
 				Assert.Contains("|Challenge|Collect50|Completed|True|Claimed|True|", challenges);
@@ -207,7 +206,7 @@ namespace Game.Tests
 				string left = Pref(host, "AchievementState").Split("ACH_COLLECT_1000|SuccessesLeft|")[1];
 				Assert.NotEqual("1000", left);
 
-				string second = host.Run(Play(OpenSlotMachine.Concat(Spin).Concat(Spin).Concat(LeaveMenu).ToArray()));
+				string second = host.Run(Play(OpenSlotMachine.Concat(Spin).Concat(LeaveMenu).ToArray()));
 				int before = 1000 - int.Parse(left);
 				string posted = second.Split("achievement ACH_COLLECT_1000 at ")[1].Split('%')[0];
 				Assert.True(int.Parse(posted) * 10 > before, posted + "% after " + before + " collected");
