@@ -25,15 +25,15 @@ namespace Host
 			{
 				// The floor's three stars, kept from the floor's start: the score target, the time
 				// target, not being hit.
-				GameObject stars = ObjectivesChild(panel, "Stars");
+				GameObject stars = LevelChild(panel, "Stars");
 				ObjectivesStar<HUDScoreStar>(stars, "Star_Score", "Label_StarScore");
 				ObjectivesStar<HUDTimeStar>(stars, "Star_Time", "Label_StarTime");
 				ObjectivesStar<HUDHitsStar>(stars, "Star_Hits", "Label_StarHits");
 				// The score still wanted for the score star, filling as the score rises.
-				GameObject bar = ObjectivesChild(panel, "ScoreBar");
+				GameObject bar = LevelChild(panel, "ScoreBar");
 				HUDObjectiveScoreBar scoreBar = bar.AddComponent<HUDObjectiveScoreBar>();
 				scoreBar.progressBar = ObjectivesSprite(bar, "Sprite_ScoreFill");
-				scoreBar.progressLabel = ObjectivesLabel(bar, "Label_TargetScore");
+				scoreBar.progressLabel = MetaLabel(bar, "Label_TargetScore");
 				scoreBar.progressLabel.gameObject.AddComponent<LevelShownOnScreen>();
 			}
 			ObjectivesIntro(hud);
@@ -41,7 +41,7 @@ namespace Host
 
 			// While the revive panel is up: how long until the player's health is enough to play.
 			GameObject revive = hud.transform.Find("Panel_Revive").gameObject;
-			ObjectivesLabel(revive, "Label_HealthTimeRemaining").gameObject.AddComponent<FrontendHealthTimeRemainingValue>();
+			MetaLabel(revive, "Label_HealthTimeRemaining").gameObject.AddComponent<FrontendHealthTimeRemainingValue>();
 
 			hud.AddComponent<ObjectivesMenuBar>();
 		}
@@ -77,13 +77,13 @@ namespace Host
 		{
 			if (campaign)
 			{
-				GameObject restart = ObjectivesChild(pauseMenu, "Button_Restart");
+				GameObject restart = LevelChild(pauseMenu, "Button_Restart");
 				restart.AddComponent<FrontendStaminaConditionAction>();
 				restart.AddComponent<HUDStaminaFailAction>();
 				restart.AddComponent<FrontendRestartLevel>();
 			}
 
-			GameObject stats = ObjectivesChild(pauseMenu, "Stats");
+			GameObject stats = LevelChild(pauseMenu, "Stats");
 			HUDStatTracker tracker = stats.AddComponent<HUDStatTracker>();
 			UILabel score = ObjectivesShownLabel(stats, "Label_StatScore");
 			UILabel elapsed = ObjectivesShownLabel(stats, "Label_StatTime");
@@ -94,7 +94,7 @@ namespace Host
 			UILabel kicks = ObjectivesShownLabel(stats, "Label_StatKicks");
 			UILabel evades = ObjectivesShownLabel(stats, "Label_StatEvades");
 			UILabel gunKills = ObjectivesShownLabel(stats, "Label_StatGunKills");
-			stats.AddComponent<ObjectivesEnableState>().Enter = () =>
+			stats.AddComponent<MenuGraphStart>().entered = () =>
 			{
 				score.text = tracker.CurrentScore;
 				elapsed.text = tracker.TimeElapsedString;
@@ -107,7 +107,7 @@ namespace Host
 				gunKills.text = tracker.NumGunKills.ToString();
 			};
 
-			GameObject objectives = ObjectivesChild(pauseMenu, "Objectives");
+			GameObject objectives = LevelChild(pauseMenu, "Objectives");
 			HUDObjectivesDetailsMenu details = objectives.AddComponent<HUDObjectivesDetailsMenu>();
 			details.DescriptionLabels = new UILabel[ObjectiveRows];
 			details.progressBars = new HUDObjectiveProgressBar[ObjectiveRows];
@@ -116,18 +116,18 @@ namespace Host
 			details.borders = new UISprite[ObjectiveRows];
 			for (int i = 0; i < ObjectiveRows; i++)
 			{
-				GameObject row = ObjectivesChild(objectives, "Objective_" + (i + 1));
-				details.DescriptionLabels[i] = ObjectivesLabel(row, "Label_Description");
+				GameObject row = LevelChild(objectives, "Objective_" + (i + 1));
+				details.DescriptionLabels[i] = MetaLabel(row, "Label_Description");
 				details.progressBars[i] = ObjectivesProgressBar(row);
 				details.successTicks[i] = ObjectivesSprite(row, "Sprite_Tick");
-				details.comboGuides[i] = ObjectivesChild(row, "Button_ComboGuide").AddComponent<HUDComboGuide>();
+				details.comboGuides[i] = LevelChild(row, "Button_ComboGuide").AddComponent<HUDComboGuide>();
 				details.borders[i] = ObjectivesSprite(row, "Sprite_Border");
 			}
 		}
 
 		static T ObjectivesStar<T>(GameObject parent, string name, string label) where T : HUDStatStar
 		{
-			GameObject star = ObjectivesChild(parent, name);
+			GameObject star = LevelChild(parent, name);
 			T stat = star.AddComponent<T>();
 			stat.starSprite = ObjectivesSprite(star, "Sprite_Star");
 			stat.starSprite.gameObject.AddComponent<ObjectivesStarShownOnScreen>();
@@ -137,8 +137,8 @@ namespace Host
 
 		static HUDObjectiveProgressBar ObjectivesProgressBar(GameObject parent)
 		{
-			HUDObjectiveProgressBar bar = ObjectivesChild(parent, "ProgressBar").AddComponent<HUDObjectiveProgressBar>();
-			bar.progressLabel = ObjectivesLabel(bar.gameObject, "Label_Progress");
+			HUDObjectiveProgressBar bar = LevelChild(parent, "ProgressBar").AddComponent<HUDObjectiveProgressBar>();
+			bar.progressLabel = MetaLabel(bar.gameObject, "Label_Progress");
 			bar.progressBar = ObjectivesSprite(bar.gameObject, "Sprite_Fill");
 			return bar;
 		}
@@ -146,9 +146,9 @@ namespace Host
 		// The pop-up that slides in when an objective of the floor moves on.
 		static void ObjectivesNotifier(GameObject panel)
 		{
-			GameObject notifierObject = ObjectivesChild(panel, "HUD_ObjectiveNotifier");
+			GameObject notifierObject = LevelChild(panel, "HUD_ObjectiveNotifier");
 			HUDObjectiveNotifier notifier = notifierObject.AddComponent<HUDObjectiveNotifier>();
-			GameObject popup = ObjectivesChild(notifierObject, "Popup_Objective");
+			GameObject popup = LevelChild(notifierObject, "Popup_Objective");
 			popup.SetActive(false);
 			ChallengeTweener tweener = new ChallengeTweener();
 			tweener.tweener = popup.AddComponent<TweenPosition>();
@@ -156,7 +156,7 @@ namespace Host
 			tweener.tweener.enabled = false;
 			tweener.WaitDelay = 2f;
 			tweener.progressBar = ObjectivesProgressBar(popup);
-			tweener.titleLabel = ObjectivesLabel(popup, "Label_Title");
+			tweener.titleLabel = MetaLabel(popup, "Label_Title");
 			notifier.tweeners = new ChallengeTweener[] { tweener };
 		}
 
@@ -164,13 +164,13 @@ namespace Host
 		// button is pressed.
 		static void ObjectivesIntro(GameObject hud)
 		{
-			GameObject intro = ObjectivesChild(hud, "Objectives_Intro");
+			GameObject intro = LevelChild(hud, "Objectives_Intro");
 			HUDIntroObjectiveDisplay display = intro.AddComponent<HUDIntroObjectiveDisplay>();
-			GameObject panel = ObjectivesChild(intro, "Panel_ObjectivesIntro");
+			GameObject panel = LevelChild(intro, "Panel_ObjectivesIntro");
 			display.objectiveDisplayPanel = panel;
-			display.objectiveCollider = ObjectivesChild(intro, "Collider_ObjectivesIntro");
+			display.objectiveCollider = LevelChild(intro, "Collider_ObjectivesIntro");
 			display.objectiveCollider.AddComponent<BoxCollider>();
-			display.MainObjectiveNameLabel = ObjectivesLabel(panel, "Label_MainObjective");
+			display.MainObjectiveNameLabel = MetaLabel(panel, "Label_MainObjective");
 			display.NumSubobjectives = ObjectiveRows;
 			display.SubObjectiveNameLabel = new UILabel[ObjectiveRows];
 			display.SubObjectiveRewardLabel = new UILabel[ObjectiveRows];
@@ -178,13 +178,13 @@ namespace Host
 			display.comboDetailButtons = new HUDComboGuide[ObjectiveRows];
 			for (int i = 0; i < ObjectiveRows; i++)
 			{
-				GameObject row = ObjectivesChild(panel, "Objective_" + (i + 1));
-				display.SubObjectiveNameLabel[i] = ObjectivesLabel(row, "Label_Name");
-				display.SubObjectiveRewardLabel[i] = ObjectivesLabel(row, "Label_Reward");
+				GameObject row = LevelChild(panel, "Objective_" + (i + 1));
+				display.SubObjectiveNameLabel[i] = MetaLabel(row, "Label_Name");
+				display.SubObjectiveRewardLabel[i] = MetaLabel(row, "Label_Reward");
 				display.SubObjectiveBox[i] = ObjectivesSprite(row, "Sprite_Box");
-				display.comboDetailButtons[i] = ObjectivesChild(row, "Button_ComboGuide").AddComponent<HUDComboGuide>();
+				display.comboDetailButtons[i] = LevelChild(row, "Button_ComboGuide").AddComponent<HUDComboGuide>();
 			}
-			ObjectivesChild(panel, "Button_ObjectivesStart").AddComponent<HUDCancelObjectiveDisplay>().parentDisplay = intro;
+			LevelChild(panel, "Button_ObjectivesStart").AddComponent<HUDCancelObjectiveDisplay>().parentDisplay = intro;
 			panel.SetActive(false);
 			display.objectiveCollider.SetActive(false);
 		}
@@ -194,16 +194,16 @@ namespace Host
 		// them, and the continue button skips, then closes it.
 		static void ObjectivesOutro(GameObject hud)
 		{
-			GameObject outro = ObjectivesChild(hud, "Objectives_Outro");
+			GameObject outro = LevelChild(hud, "Objectives_Outro");
 			HUDObjectiveDisplay display = outro.AddComponent<HUDObjectiveDisplay>();
-			GameObject panel = ObjectivesChild(outro, "Panel_ObjectivesOutro");
+			GameObject panel = LevelChild(outro, "Panel_ObjectivesOutro");
 			display.objectiveDisplayPanel = panel;
-			display.objectiveCollider = ObjectivesChild(outro, "Collider_ObjectivesOutro");
+			display.objectiveCollider = LevelChild(outro, "Collider_ObjectivesOutro");
 			display.objectiveCollider.AddComponent<BoxCollider>();
 			display.objectiveCollider.AddComponent<HUDSkipObjectiveDisplay>().parentDisplay = outro;
 
-			GameObject title = ObjectivesChild(panel, "Title");
-			display.titleEffects = new ParticleSystem[] { ObjectivesChild(title, "FX_Title").AddComponent<ParticleSystem>() };
+			GameObject title = LevelChild(panel, "Title");
+			display.titleEffects = new ParticleSystem[] { LevelChild(title, "FX_Title").AddComponent<ParticleSystem>() };
 			HUDTriggerTween titleTween = ObjectivesTween(title);
 			display.NumSubobjectives = ObjectiveRows;
 			display.SubObjectiveNameLabel = new UILabel[ObjectiveRows];
@@ -211,18 +211,18 @@ namespace Host
 			display.SubObjectiveTicks = new UISprite[ObjectiveRows];
 			for (int i = 0; i < ObjectiveRows; i++)
 			{
-				GameObject row = ObjectivesChild(panel, "Objective_" + (i + 1));
-				display.SubObjectiveNameLabel[i] = ObjectivesLabel(row, "Label_Name");
-				display.SubObjectiveCompletedLabel[i] = ObjectivesLabel(row, "Label_Completed");
+				GameObject row = LevelChild(panel, "Objective_" + (i + 1));
+				display.SubObjectiveNameLabel[i] = MetaLabel(row, "Label_Name");
+				display.SubObjectiveCompletedLabel[i] = MetaLabel(row, "Label_Completed");
 				display.SubObjectiveTicks[i] = ObjectivesSprite(row, "Sprite_Tick");
 			}
 
-			GameObject stars = ObjectivesChild(panel, "Stars");
+			GameObject stars = LevelChild(panel, "Stars");
 			HUDTriggerTween starsTween = ObjectivesTween(stars);
 			display.pointStars = new HUDObjectiveStar[3];
 			for (int i = 0; i < display.pointStars.Length; i++)
 			{
-				GameObject star = ObjectivesChild(stars, "Star_" + (i + 1));
+				GameObject star = LevelChild(stars, "Star_" + (i + 1));
 				HUDObjectiveStar point = star.AddComponent<HUDObjectiveStar>();
 				point.starOrder = i + 1;
 				point.effectsOnStart = new ParticleSystem[0];
@@ -230,14 +230,14 @@ namespace Host
 				star.AddComponent<TweenAlpha>().enabled = false;
 				display.pointStars[i] = point;
 			}
-			display.InitialScoreObject = ObjectivesChild(panel, "Score_Initial");
-			ObjectivesLabel(display.InitialScoreObject, "Label_SCORE");
-			display.FinalScoreObject = ObjectivesChild(panel, "Score_Final");
-			ObjectivesLabel(display.FinalScoreObject, "Label_SCORE");
+			display.InitialScoreObject = LevelChild(panel, "Score_Initial");
+			MetaLabel(display.InitialScoreObject, "Label_SCORE");
+			display.FinalScoreObject = LevelChild(panel, "Score_Final");
+			MetaLabel(display.FinalScoreObject, "Label_SCORE");
 
-			GameObject record = ObjectivesChild(panel, "Record");
+			GameObject record = LevelChild(panel, "Record");
 			HUDTriggerTween recordTween = ObjectivesTween(record);
-			TweenAlpha newRecord = ObjectivesLabel(record, "Label_NewRecord").gameObject.AddComponent<TweenAlpha>();
+			TweenAlpha newRecord = MetaLabel(record, "Label_NewRecord").gameObject.AddComponent<TweenAlpha>();
 			newRecord.enabled = false;
 			display.recordTween = newRecord;
 
@@ -246,7 +246,7 @@ namespace Host
 			display.firstTween = titleTween;
 			display.starParentTween = starsTween;
 			display.recordParentTween = recordTween;
-			ObjectivesChild(panel, "Button_ObjectivesContinue").AddComponent<HUDCancelObjectiveDisplay>().parentDisplay = outro;
+			LevelChild(panel, "Button_ObjectivesContinue").AddComponent<HUDCancelObjectiveDisplay>().parentDisplay = outro;
 			panel.SetActive(false);
 			display.objectiveCollider.SetActive(false);
 		}
@@ -261,39 +261,16 @@ namespace Host
 			return target.AddComponent<HUDTriggerTween>();
 		}
 
-		static GameObject ObjectivesChild(GameObject parent, string name)
-		{
-			GameObject child = new GameObject(name);
-			child.transform.parent = parent.transform;
-			return child;
-		}
-
-		static UILabel ObjectivesLabel(GameObject parent, string name)
-		{
-			return ObjectivesChild(parent, name).AddComponent<UILabel>();
-		}
-
 		static UILabel ObjectivesShownLabel(GameObject parent, string name)
 		{
-			UILabel label = ObjectivesLabel(parent, name);
+			UILabel label = MetaLabel(parent, name);
 			label.gameObject.AddComponent<LevelShownOnScreen>();
 			return label;
 		}
 
 		static UISprite ObjectivesSprite(GameObject parent, string name)
 		{
-			return ObjectivesChild(parent, name).AddComponent<UISprite>();
-		}
-	}
-
-	// The state a PlayMaker graph enters each time its object is shown.
-	public sealed class ObjectivesEnableState : MonoBehaviour
-	{
-		public Action Enter;
-
-		void OnEnable()
-		{
-			Enter();
+			return LevelChild(parent, name).AddComponent<UISprite>();
 		}
 	}
 

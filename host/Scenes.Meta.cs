@@ -53,49 +53,42 @@ namespace Host
 			}
 		}
 
-		static GameObject MetaChild(GameObject parent, string name)
-		{
-			GameObject child = new GameObject(name);
-			child.transform.parent = parent.transform;
-			return child;
-		}
-
 		static UILabel MetaLabel(GameObject parent, string name)
 		{
-			return MetaChild(parent, name).AddComponent<UILabel>();
+			return LevelChild(parent, name).AddComponent<UILabel>();
 		}
 
 		// A panel the message templates hide: shown by IGMManager, closed by its graph when one of
 		// its buttons is pressed (the buttons' own IGMButton answers the manager).
 		static void MetaInGameMessaging(GameObject root)
 		{
-			GameObject guiRoot = MetaChild(root, "IGM_GUIRoot");
+			GameObject guiRoot = LevelChild(root, "IGM_GUIRoot");
 			guiRoot.AddComponent<IGMGUIRoot>();
 			MetaMessagePanel(guiRoot, "Panel_IGM_Choice", IGMPanel.ButtonsType.YesNoChoice);
 			MetaMessagePanel(guiRoot, "Panel_IGM_OK", IGMPanel.ButtonsType.OnlyOK);
 
 			// The menu slides in; once it is in, the main menu counts as entered.
-			GameObject trigger = MetaChild(root, "IGM_MainMenuTrigger");
+			GameObject trigger = LevelChild(root, "IGM_MainMenuTrigger");
 			trigger.SetActive(false);
 			trigger.AddComponent<IGMMenuTrigger>().whichMenu = IGMMenuTrigger.MenuTriggerEnum.MainMenu;
-			TweenPosition intro = MetaChild(root, "MainMenu_Intro").AddComponent<TweenPosition>();
+			TweenPosition intro = LevelChild(root, "MainMenu_Intro").AddComponent<TweenPosition>();
 			intro.duration = 0.5f;
 			intro.onFinished.Add(new EventDelegate(() => NGUITools.SetActive(trigger, true)));
 
 			// The endless button enters the endless promotion's chain: a player who has no endless
 			// rank yet is offered a run, and the yes loads it.
-			GameObject promotion = MetaChild(root, "IGM_EndlessPromotion");
+			GameObject promotion = LevelChild(root, "IGM_EndlessPromotion");
 			PlayMakerFSM chain = promotion.AddComponent<PlayMakerFSM>();
-			IGMEntryPoint entry = MetaChild(root, "Button_Endless").AddComponent<IGMEntryPoint>();
+			IGMEntryPoint entry = LevelChild(root, "Button_Endless").AddComponent<IGMEntryPoint>();
 			entry.entryPointEventName = "PromptEndlessMode";
 			entry.igmFsmObject = promotion;
 			entry.delay = new FrontendDelayTriggerIgnoreTimescale();
-			GameObject offer = MetaChild(promotion, "Panel_EndlessPromotion");
+			GameObject offer = LevelChild(promotion, "Panel_EndlessPromotion");
 			offer.SetActive(false);
-			IGMDisplayYesButton accept = MetaChild(offer, "Button_EndlessPromotion_YES").AddComponent<IGMDisplayYesButton>();
+			IGMDisplayYesButton accept = LevelChild(offer, "Button_EndlessPromotion_YES").AddComponent<IGMDisplayYesButton>();
 			accept.igmFsmObject = promotion;
 			accept.delay = new FrontendDelayTriggerIgnoreTimescale();
-			IGMDisplayNoButton decline = MetaChild(offer, "Button_EndlessPromotion_NO").AddComponent<IGMDisplayNoButton>();
+			IGMDisplayNoButton decline = LevelChild(offer, "Button_EndlessPromotion_NO").AddComponent<IGMDisplayNoButton>();
 			decline.igmFsmObject = promotion;
 			decline.delay = new FrontendDelayTriggerIgnoreTimescale();
 			IGMConditionEvent noRankYet = Resources.Load<IGMConditionEvent>("IGM/HasNeverBeenEndlessRank1");
@@ -154,7 +147,7 @@ namespace Host
 
 		static void MetaMenuTrigger(GameObject root, string panel, IGMMenuTrigger.MenuTriggerEnum menu)
 		{
-			MetaChild(root.transform.Find(panel).gameObject, "IGM_MenuTrigger").AddComponent<IGMMenuTrigger>().whichMenu = menu;
+			LevelChild(root.transform.Find(panel).gameObject, "IGM_MenuTrigger").AddComponent<IGMMenuTrigger>().whichMenu = menu;
 		}
 
 		// The graph's message panel: its text (written to the log as it shows) and its yes and no,
@@ -162,7 +155,7 @@ namespace Host
 		// the swipes meant for the screen behind it).
 		static GameObject MetaMessagePopup(GameObject root, GameObject graph)
 		{
-			GameObject panel = MetaChild(root, "Panel_IGM_Message");
+			GameObject panel = LevelChild(root, "Panel_IGM_Message");
 			panel.SetActive(false);
 			panel.AddComponent<UIPanel>();
 			panel.AddComponent<IGMPanel>().panelType = IGMPanel.ButtonsType.YesNoChoice;
@@ -178,7 +171,7 @@ namespace Host
 
 		static GameObject MetaPopupButton(GameObject panel, string name)
 		{
-			GameObject button = MetaChild(panel, name);
+			GameObject button = LevelChild(panel, name);
 			button.AddComponent<UIButton>();
 			return button;
 		}
@@ -189,7 +182,7 @@ namespace Host
 		// upgrade can be paid for.
 		static void MetaTutorialButtons(GameObject root)
 		{
-			GameObject weaponTutorial = MetaChild(root, "Button_JumpToWeaponTutorial");
+			GameObject weaponTutorial = LevelChild(root, "Button_JumpToWeaponTutorial");
 			FrontendWeaponsPurchaseTutorialTrigger trigger = weaponTutorial.AddComponent<FrontendWeaponsPurchaseTutorialTrigger>();
 			// The shop opens a moment after the press, once the trigger has handed the mediator the
 			// done panel's button, so that the shop's rows take the tutorial up as they are filled.
@@ -198,24 +191,24 @@ namespace Host
 			toWeapons.delay = new FrontendDelayTrigger { time = 0.1f };
 			// The done panel is the tutorial's message panel: it tells the message manager as it
 			// shows, a tap takes it away, and its closing moves the tutorial on.
-			GameObject done = MetaChild(root, "Panel_WeaponTutorialDone");
+			GameObject done = LevelChild(root, "Panel_WeaponTutorialDone");
 			done.SetActive(false);
 			done.AddComponent<MenuShownOnScreen>().shownAs = "Panel_WeaponTutorialDone";
 			done.AddComponent<IGMTutorialPanel>();
 			done.AddComponent<DestroyOnClick>();
-			FrontendPanelEnabling showDone = MetaChild(weaponTutorial, "WeaponTutorialDone").AddComponent<FrontendPanelEnabling>();
+			FrontendPanelEnabling showDone = LevelChild(weaponTutorial, "WeaponTutorialDone").AddComponent<FrontendPanelEnabling>();
 			showDone.panel = done;
 			showDone.action = FrontendPanelEnabling.Action.Enable;
 			trigger.onWeaponPurchaseTrigger = showDone.gameObject;
 
-			GameObject dojoTutorial = MetaChild(root, "Button_JumpToDojoTutorial");
+			GameObject dojoTutorial = LevelChild(root, "Button_JumpToDojoTutorial");
 			dojoTutorial.AddComponent<FrontendDojoPurchaseTutorialTrigger>();
 			dojoTutorial.AddComponent<FrontendDojoEnableButton>().delay = new FrontendDelayTrigger();
 		}
 
 		static void MetaMessagePanel(GameObject guiRoot, string name, IGMPanel.ButtonsType type)
 		{
-			GameObject panel = MetaChild(guiRoot, name);
+			GameObject panel = LevelChild(guiRoot, name);
 			panel.SetActive(false);
 			panel.AddComponent<UIPanel>();
 			panel.AddComponent<IGMPanel>().panelType = type;
@@ -226,7 +219,7 @@ namespace Host
 			}
 			MetaLabel(panel, "Label_TITLE");
 			MetaLabel(panel, "Label_MESSAGE");
-			MetaChild(panel, "SPRITE_Portrait").AddComponent<UISprite>();
+			LevelChild(panel, "SPRITE_Portrait").AddComponent<UISprite>();
 			if (type == IGMPanel.ButtonsType.YesNoChoice)
 			{
 				IGMDisplayYesButton yes = MetaMessageButton(panel, "Button_YES", "Label_YES").AddComponent<IGMDisplayYesButton>();
@@ -246,7 +239,7 @@ namespace Host
 
 		static GameObject MetaMessageButton(GameObject panel, string name, string label)
 		{
-			GameObject button = MetaChild(panel, name);
+			GameObject button = LevelChild(panel, name);
 			button.AddComponent<BoxCollider>();
 			button.AddComponent<UIButton>();
 			MetaLabel(button, label);
@@ -258,16 +251,16 @@ namespace Host
 		// when the reels stop.
 		static void MetaSlotMachine(GameObject root)
 		{
-			GameObject button = MetaChild(root, "Button_2_Slot_Machine");
+			GameObject button = LevelChild(root, "Button_2_Slot_Machine");
 			FrontendSlotButton slotButton = button.AddComponent<FrontendSlotButton>();
 			FrontendPanelEnabling open = button.AddComponent<FrontendPanelEnabling>();
 
-			GameObject screen = MetaChild(root, "Panel_SlotMachine");
+			GameObject screen = LevelChild(root, "Panel_SlotMachine");
 			screen.SetActive(false);
 			open.panel = screen;
 			open.action = FrontendPanelEnabling.Action.Enable;
 
-			GameObject camera = MetaChild(screen, "Camera_SlotMachine");
+			GameObject camera = LevelChild(screen, "Camera_SlotMachine");
 			Camera guiCamera = camera.AddComponent<Camera>();
 			guiCamera.orthographic = true;
 			guiCamera.orthographicSize = 1f;
@@ -278,9 +271,9 @@ namespace Host
 			machine.fsm = fsm;
 			machine.slotButton = slotButton;
 			machine.slotReelPrefab = Resources.Load<GameObject>("Prefabs/SlotReel").GetComponent<FrontendSlotReel>();
-			machine.slotReelAnchorA = MetaChild(screen, "Anchor_ReelA").transform;
-			machine.slotReelAnchorB = MetaChild(screen, "Anchor_ReelB").transform;
-			machine.slotReelAnchorC = MetaChild(screen, "Anchor_ReelC").transform;
+			machine.slotReelAnchorA = LevelChild(screen, "Anchor_ReelA").transform;
+			machine.slotReelAnchorB = LevelChild(screen, "Anchor_ReelB").transform;
+			machine.slotReelAnchorC = LevelChild(screen, "Anchor_ReelC").transform;
 			fsm.On("SpinEnded", () =>
 			{
 				if (machine.ResultWinSetIndex >= 0)
@@ -293,7 +286,7 @@ namespace Host
 			slide.duration = 0.25f;
 			slide.onFinished.Add(new EventDelegate(machine.SlotMachineOpen));
 
-			GameObject handle = MetaChild(screen, "SlotMachineHandle");
+			GameObject handle = LevelChild(screen, "SlotMachineHandle");
 			handle.tag = "SlotMachineHandle";
 			handle.AddComponent<BoxCollider>().size = new Vector3(1f, 2f, 1f);
 			handle.AddComponent<AudioSource>();
@@ -308,10 +301,10 @@ namespace Host
 			slotHandle.guiCamera = guiCamera;
 
 			// The pay table: what each win set pays, as the screen first shows.
-			GameObject payTable = MetaChild(screen, "PayTable");
+			GameObject payTable = LevelChild(screen, "PayTable");
 			for (int i = 0; i < CustomisationMgr.GetFromCustomisationCentral().allSlotMachineWinSets.Count; i++)
 			{
-				GameObject row = MetaChild(payTable, "WinSet_" + (i + 1));
+				GameObject row = LevelChild(payTable, "WinSet_" + (i + 1));
 				FrontendSlotWinSet winSet = row.AddComponent<FrontendSlotWinSet>();
 				winSet.slotButton = slotButton;
 				winSet.SetIndex = i;
@@ -326,12 +319,12 @@ namespace Host
 		// catalogue's price, or a stamina supply. The button commits the fight on the stamina bar.
 		static void MetaStamina(GameObject root)
 		{
-			GameObject failPanel = MetaChild(root, "Panel_StaminaFail");
+			GameObject failPanel = LevelChild(root, "Panel_StaminaFail");
 			failPanel.SetActive(false);
 			UIPanel failPanelWidget = failPanel.AddComponent<UIPanel>();
 			PlayMakerFSM purchase = failPanel.AddComponent<PlayMakerFSM>();
 			purchase.On("StaminaPurchaseSuccessful", () => NGUITools.SetActive(failPanel, false));
-			FrontendTenStaminaBuyButton buy = MetaChild(failPanel, "Button_BuyTenStamina").AddComponent<FrontendTenStaminaBuyButton>();
+			FrontendTenStaminaBuyButton buy = LevelChild(failPanel, "Button_BuyTenStamina").AddComponent<FrontendTenStaminaBuyButton>();
 			buy.delay = new FrontendDelayTrigger();
 			buy.fsm = purchase;
 			MetaLabel(buy.gameObject, "Label_TenStaminaPrice").gameObject.AddComponent<FrontendTenStaminaPriceLabel>();
@@ -342,9 +335,9 @@ namespace Host
 			CustomisationMgr.ConsumableGroup staminaPerks = catalogue.allConsumableGroups.First(group => group.effect == CustomisationMgr.ConsumedEffect.Stamina);
 			for (int i = 0; i < staminaPerks.consumables.Count; i++)
 			{
-				GameObject item = MetaChild(failPanel, "StaminaPerk_" + (i + 1));
+				GameObject item = LevelChild(failPanel, "StaminaPerk_" + (i + 1));
 				FrontendStaminaPerk perk = item.AddComponent<FrontendStaminaPerk>();
-				FrontendPurchaseButton perkButton = MetaChild(item, "Button_BuyStaminaPerk_" + (i + 1)).AddComponent<FrontendPurchaseButton>();
+				FrontendPurchaseButton perkButton = LevelChild(item, "Button_BuyStaminaPerk_" + (i + 1)).AddComponent<FrontendPurchaseButton>();
 				perkButton.fsm = purchase;
 				perk.purchaseButton = perkButton;
 				perk.SetItemIndex = i;
@@ -353,27 +346,27 @@ namespace Host
 			// The stamina bar: the count, the time to the next point (its updater keeps the
 			// regeneration going while the menu shows), and the fill, which drops a point's particle
 			// for each point the fight button commits.
-			GameObject bar = MetaChild(root, "StaminaBar");
+			GameObject bar = LevelChild(root, "StaminaBar");
 			bar.AddComponent<StaminaUpdater>();
 			UILabel count = MetaLabel(bar, "Label_Stamina");
 			count.gameObject.AddComponent<StaminaLabel>();
 			count.gameObject.AddComponent<MenuShownOnScreen>().shownAs = "Label_Stamina";
 			MetaLabel(bar, "Label_StaminaTimer").gameObject.AddComponent<StaminaRegenTimeRemainingLabel>().forGameMode = Mode.Story;
-			GameObject fill = MetaChild(bar, "Sprite_StaminaFill");
+			GameObject fill = LevelChild(bar, "Sprite_StaminaFill");
 			fill.AddComponent<UISprite>();
 			FrontendStaminaLoss loss = fill.AddComponent<FrontendStaminaLoss>();
 			loss.forGameMode = Mode.Story;
 			loss.staminaLossParticles = new ParticleSystem[SingletonBehaviour<StaminaBridge>.Instance.GetMaxStamina(Mode.Story)];
 			for (int i = 0; i < loss.staminaLossParticles.Length; i++)
 			{
-				loss.staminaLossParticles[i] = MetaChild(fill, "Particles_Point" + (i + 1)).AddComponent<ParticleSystem>();
+				loss.staminaLossParticles[i] = LevelChild(fill, "Particles_Point" + (i + 1)).AddComponent<ParticleSystem>();
 			}
 
-			GameObject fight = MetaChild(root, "Button_Fight");
+			GameObject fight = LevelChild(root, "Button_Fight");
 			fight.AddComponent<FrontendCommitToLevelButton>().staminaEffects = loss;
 			fight.AddComponent<FrontendStaminaFailContainer>().staminaFailPanel = failPanel;
 			FrontendStaminaChecker checker = fight.AddComponent<FrontendStaminaChecker>();
-			GameObject load = MetaChild(fight, "Loader");
+			GameObject load = LevelChild(fight, "Loader");
 			load.AddComponent<FrontendLoadLatestLevel>();
 			PlayMakerFSM graph = fight.AddComponent<PlayMakerFSM>();
 			fight.AddComponent<MenuNguiEvents>().fsm = graph;
@@ -391,9 +384,9 @@ namespace Host
 			});
 
 			// The debug panel: count the first twenty minutes as played, earn gold.
-			GameObject debug = MetaChild(root, "Panel_Debug");
-			MetaChild(debug, "Button_Debug_CompleteUX").AddComponent<FrontendDebugCompleteUX>();
-			FrontendEarnMoney earnGold = MetaChild(debug, "Button_Debug_EarnGold").AddComponent<FrontendEarnMoney>();
+			GameObject debug = LevelChild(root, "Panel_Debug");
+			LevelChild(debug, "Button_Debug_CompleteUX").AddComponent<FrontendDebugCompleteUX>();
+			FrontendEarnMoney earnGold = LevelChild(debug, "Button_Debug_EarnGold").AddComponent<FrontendEarnMoney>();
 			earnGold.moneyType = FrontendEarnMoney.MoneyType.Gold;
 		}
 
@@ -401,7 +394,7 @@ namespace Host
 		// description, title, reward, progress and claim button.
 		static void MetaChallenges(GameObject root)
 		{
-			GameObject screen = MetaChild(root, "Panel_Challenges");
+			GameObject screen = LevelChild(root, "Panel_Challenges");
 			screen.SetActive(false);
 			FrontendChallengeMediator mediator = screen.AddComponent<FrontendChallengeMediator>();
 			HUDChallengeDetailsMenu menu = screen.AddComponent<HUDChallengeDetailsMenu>();
@@ -412,15 +405,15 @@ namespace Host
 			menu.claimButtons = new FrontendChallengeClaimButton[3];
 			for (int i = 0; i < 3; i++)
 			{
-				GameObject slot = MetaChild(screen, "Challenge_" + (i + 1));
+				GameObject slot = LevelChild(screen, "Challenge_" + (i + 1));
 				menu.DescriptionLabels[i] = MetaLabel(slot, "Label_Description");
 				menu.TitleLabels[i] = MetaLabel(slot, "Label_Title");
 				menu.RewardLabels[i] = MetaLabel(slot, "Label_Reward");
-				HUDChallengeProgressBar bar = MetaChild(slot, "ProgressBar").AddComponent<HUDChallengeProgressBar>();
+				HUDChallengeProgressBar bar = LevelChild(slot, "ProgressBar").AddComponent<HUDChallengeProgressBar>();
 				bar.progressLabel = MetaLabel(bar.gameObject, "Label_Progress");
-				bar.progressBar = MetaChild(bar.gameObject, "Sprite_Fill").AddComponent<UISprite>();
+				bar.progressBar = LevelChild(bar.gameObject, "Sprite_Fill").AddComponent<UISprite>();
 				menu.progressBars[i] = bar;
-				GameObject claim = MetaChild(slot, "Button_ClaimChallenge_" + (i + 1));
+				GameObject claim = LevelChild(slot, "Button_ClaimChallenge_" + (i + 1));
 				claim.AddComponent<BoxCollider>();
 				claim.AddComponent<UIButton>();
 				FrontendChallengeClaimButton claimButton = claim.AddComponent<FrontendChallengeClaimButton>();
@@ -430,12 +423,12 @@ namespace Host
 				menu.claimButtons[i] = claimButton;
 			}
 			// Playing the current challenge set: the next floor starts in challenge mode.
-			MetaChild(screen, "Button_ChallengeMode").AddComponent<FrontendChallengeModeRequestButton>();
+			LevelChild(screen, "Button_ChallengeMode").AddComponent<FrontendChallengeModeRequestButton>();
 
 			// The menu's badge: how many completed challenges wait to be claimed.
-			GameObject badge = MetaChild(root, "Badge_Challenges");
+			GameObject badge = LevelChild(root, "Badge_Challenges");
 			FrontendChallengeNotification notification = badge.AddComponent<FrontendChallengeNotification>();
-			notification.NotificationObject = MetaChild(badge, "Sprite_Badge");
+			notification.NotificationObject = LevelChild(badge, "Sprite_Badge");
 			notification.NotificationLabel = MetaLabel(notification.NotificationObject, "Label_Count");
 		}
 
@@ -444,31 +437,31 @@ namespace Host
 		// friends, each row with a button that sends the friend today's gift.
 		static void MetaGifts(GameObject root)
 		{
-			GameObject screen = MetaChild(root, "Panel_DailyGifts");
+			GameObject screen = LevelChild(root, "Panel_DailyGifts");
 			screen.SetActive(false);
-			FrontendPanelEnabling open = MetaChild(root, "Button_JumpToGifts").AddComponent<FrontendPanelEnabling>();
+			FrontendPanelEnabling open = LevelChild(root, "Button_JumpToGifts").AddComponent<FrontendPanelEnabling>();
 			open.panel = screen;
 			open.action = FrontendPanelEnabling.Action.Enable;
 			GiftDetailsContainer details = screen.AddComponent<GiftDetailsContainer>();
 			details.fsm = screen.AddComponent<PlayMakerFSM>();
 			for (int i = 0; i < 3; i++)
 			{
-				GameObject button = MetaChild(screen, "Button_CollectGift_" + (i + 1));
+				GameObject button = LevelChild(screen, "Button_CollectGift_" + (i + 1));
 				GiftCollectButton collect = button.AddComponent<GiftCollectButton>();
 				collect.delay = new FrontendDelayTrigger();
 				collect.giftIndex = i;
 			}
 
-			GameObject scroll = MetaChild(screen, "Scroll_GiftFriends");
+			GameObject scroll = LevelChild(screen, "Scroll_GiftFriends");
 			scroll.AddComponent<UIPanel>();
 			scroll.AddComponent<UIDraggablePanel>();
-			GameObject grid = MetaChild(scroll, "Grid_GiftFriends");
+			GameObject grid = LevelChild(scroll, "Grid_GiftFriends");
 			grid.AddComponent<UIGrid>().cellWidth = 100f;
 			FriendProgressGlobalPopulator friends = grid.AddComponent<FriendProgressGlobalPopulator>();
 			friends.uiPrefab = Resources.Load<GameObject>("Prefabs/GiftFriendRow");
-			UIAtlas atlas = MetaChild(screen, "Atlas_Friends").AddComponent<UIAtlas>();
+			UIAtlas atlas = LevelChild(screen, "Atlas_Friends").AddComponent<UIAtlas>();
 			atlas.spriteMaterial = new Material(Shader.Find("Unlit/Transparent Colored"));
-			UISprite avatar = MetaChild(screen, "Sprite_FriendTemplate").AddComponent<UISprite>();
+			UISprite avatar = LevelChild(screen, "Sprite_FriendTemplate").AddComponent<UISprite>();
 			avatar.atlas = atlas;
 			friends.uiSprite = avatar.gameObject;
 			screen.AddComponent<MetaGiftFriendsGraph>().populator = friends;
@@ -482,7 +475,7 @@ namespace Host
 		// awarded, on the crown panel.
 		static void MetaNotifications(GameObject root)
 		{
-			MetaChild(root, "NotificationQueue").AddComponent<FrontendNotificationQueue>();
+			LevelChild(root, "NotificationQueue").AddComponent<FrontendNotificationQueue>();
 			Transform levelUpDone = root.transform.Find("Panel_FloorComplete/Panel_LevelUp/Button_LevelUp");
 			if (levelUpDone != null)
 			{
@@ -491,11 +484,11 @@ namespace Host
 
 			GameObject endless = root.transform.Find("Button_Endless").gameObject;
 			FrontendEndlessNotification notification = endless.AddComponent<FrontendEndlessNotification>();
-			GameObject badge = MetaChild(endless, "Badge_Endless");
+			GameObject badge = LevelChild(endless, "Badge_Endless");
 			badge.AddComponent<MenuShownOnScreen>().shownAs = "Badge_Endless";
 			badge.SetActive(false);
 			endless.AddComponent<FsmStartState>().Enter = () => badge.SetActive(notification.reference_ShowEndlessNotification);
-			GameObject tryEndless = MetaChild(badge, "Button_TryEndless");
+			GameObject tryEndless = LevelChild(badge, "Button_TryEndless");
 			tryEndless.AddComponent<BoxCollider>();
 			tryEndless.AddComponent<UIButton>();
 			tryEndless.AddComponent<FrontendDisableButtonForTutorial>();
@@ -508,7 +501,7 @@ namespace Host
 			Transform crown = root.transform.Find("OnlineMainMenu/Panel_Crown");
 			if (crown != null)
 			{
-				GameObject countdown = MetaChild(crown.gameObject, "WeeklyCountdown");
+				GameObject countdown = LevelChild(crown.gameObject, "WeeklyCountdown");
 				countdown.SetActive(false);
 				WeeklyCrownsCountdown weekly = countdown.AddComponent<WeeklyCrownsCountdown>();
 				weekly.daysLabel = MetaLabel(countdown, "Label_Days");
@@ -524,40 +517,40 @@ namespace Host
 		// effect that marks the first pickup.
 		static void MetaTutorialHud(GameObject root)
 		{
-			GameObject hud = MetaChild(root, "HUD_Tutorial");
+			GameObject hud = LevelChild(root, "HUD_Tutorial");
 			HUDTutorialVisibility visibility = hud.AddComponent<HUDTutorialVisibility>();
 			visibility.tutorialLabels = new List<GameObject>();
 			visibility.tutorialText = new List<GameObject>();
 			visibility.tapText = new List<GameObject>();
 			foreach (string direction in System.Enum.GetNames(typeof(HUDTutorialVisibility.Direction)))
 			{
-				visibility.tutorialLabels.Add(MetaChild(hud, "Arrow_" + direction));
-				visibility.tutorialText.Add(MetaChild(hud, "Label_Swipe" + direction));
+				visibility.tutorialLabels.Add(LevelChild(hud, "Arrow_" + direction));
+				visibility.tutorialText.Add(LevelChild(hud, "Label_Swipe" + direction));
 			}
-			visibility.tapText.Add(MetaChild(hud, "Label_TapRight"));
-			visibility.tapText.Add(MetaChild(hud, "Label_TapLeft"));
-			visibility.gunLabel = MetaChild(hud, "Label_Gun");
-			visibility.pickupLabel = MetaChild(hud, "Label_Pickup");
+			visibility.tapText.Add(LevelChild(hud, "Label_TapRight"));
+			visibility.tapText.Add(LevelChild(hud, "Label_TapLeft"));
+			visibility.gunLabel = LevelChild(hud, "Label_Gun");
+			visibility.pickupLabel = LevelChild(hud, "Label_Pickup");
 			visibility.tapFxPrefab = Resources.Load<GameObject>("Prefabs/TutorialTapFx");
 			visibility.slowTapFxPrefab = visibility.tapFxPrefab;
 
 			GameObject tutorialFx = Resources.Load<GameObject>("Prefabs/TutorialHighlightFx");
-			GameObject weaponButton = MetaChild(hud, "WeaponButtonHighlight");
+			GameObject weaponButton = LevelChild(hud, "WeaponButtonHighlight");
 			weaponButton.SetActive(false);
 			TutorialButtonEffect highlight = weaponButton.AddComponent<TutorialButtonEffect>();
 			highlight.prefab = tutorialFx;
-			highlight.label = MetaChild(weaponButton, "Label_WeaponButton");
+			highlight.label = LevelChild(weaponButton, "Label_WeaponButton");
 			weaponButton.SetActive(true);
 			visibility.pickupLabel.SetActive(false);
-			MetaChild(visibility.pickupLabel, "PickupFx").AddComponent<TutorialEffects>().effect = tutorialFx;
+			LevelChild(visibility.pickupLabel, "PickupFx").AddComponent<TutorialEffects>().effect = tutorialFx;
 		}
 
 		// The older attack challenges of a floor: a sequence of attacks to land (three punches,
 		// then a kick), whose progress is spelled out above the enemy hit.
 		static void MetaAttackChallenges(GameObject root)
 		{
-			ChallengeManager challenges = MetaChild(root, "ChallengeManager").AddComponent<ChallengeManager>();
-			challenges.hudPanel = MetaChild(root, "HUD_AttackChallenges");
+			ChallengeManager challenges = LevelChild(root, "ChallengeManager").AddComponent<ChallengeManager>();
+			challenges.hudPanel = LevelChild(root, "HUD_AttackChallenges");
 			GameObject hudCamera = GameObject.Find("Camera_HUD");
 			challenges.UICamera = hudCamera != null ? hudCamera.GetComponent<Camera>() : null;
 			challenges.m_ChallengePrefabs = new List<GameObject> { Resources.Load<GameObject>("Prefabs/AttackChallenge") };
@@ -571,22 +564,22 @@ namespace Host
 			{
 				new GameObject("NTInput").AddComponent<NTInput>();
 			}
-			GameObject shop = MetaChild(root, "Panel_VendingPerks");
+			GameObject shop = LevelChild(root, "Panel_VendingPerks");
 			shop.SetActive(false);
 			shop.AddComponent<FrontendEndlessPerksSentry>();
 			PlayMakerFSM graph = shop.AddComponent<PlayMakerFSM>();
 			int perks = CustomisationMapData.GetPersistentInstance().GetAllEndlessPerks().Count;
 			for (int i = 0; i < perks; i++)
 			{
-				GameObject item = MetaChild(shop, "Perk_" + (i + 1));
+				GameObject item = LevelChild(shop, "Perk_" + (i + 1));
 				FrontendEndlessPerk perk = item.AddComponent<FrontendEndlessPerk>();
-				FrontendEndlessPerkPurchaseButton buy = MetaChild(item, "Button_BuyVendingPerk_" + (i + 1)).AddComponent<FrontendEndlessPerkPurchaseButton>();
+				FrontendEndlessPerkPurchaseButton buy = LevelChild(item, "Button_BuyVendingPerk_" + (i + 1)).AddComponent<FrontendEndlessPerkPurchaseButton>();
 				buy.fsm = graph;
 				perk.purchaseButton = buy;
 				perk.PerkIndex = i;
 			}
 			FrontendEndlessPerksSentry sentry = shop.GetComponent<FrontendEndlessPerksSentry>();
-			GameObject close = MetaChild(shop, "Button_CloseVendingPerks");
+			GameObject close = LevelChild(shop, "Button_CloseVendingPerks");
 			close.AddComponent<MenuNguiEvents>().fsm = graph;
 			graph.On(MenuNguiEvents.ClickEvent, () =>
 			{
@@ -601,18 +594,18 @@ namespace Host
 		// The pop-up that slides in when a challenge moves on during a floor.
 		static void MetaChallengeNotifier(GameObject root)
 		{
-			GameObject hud = MetaChild(root, "HUD_ChallengeNotifier");
+			GameObject hud = LevelChild(root, "HUD_ChallengeNotifier");
 			HUDChallengeNotifier notifier = hud.AddComponent<HUDChallengeNotifier>();
-			GameObject popup = MetaChild(hud, "Popup_Challenge");
+			GameObject popup = LevelChild(hud, "Popup_Challenge");
 			popup.SetActive(false);
 			ChallengeTweener tweener = new ChallengeTweener();
 			tweener.tweener = popup.AddComponent<TweenPosition>();
 			tweener.tweener.duration = 0.3f;
 			tweener.tweener.enabled = false;
 			tweener.WaitDelay = 2f;
-			HUDChallengeProgressBar bar = MetaChild(popup, "ProgressBar").AddComponent<HUDChallengeProgressBar>();
+			HUDChallengeProgressBar bar = LevelChild(popup, "ProgressBar").AddComponent<HUDChallengeProgressBar>();
 			bar.progressLabel = MetaLabel(bar.gameObject, "Label_Progress");
-			bar.progressBar = MetaChild(bar.gameObject, "Sprite_Fill").AddComponent<UISprite>();
+			bar.progressBar = LevelChild(bar.gameObject, "Sprite_Fill").AddComponent<UISprite>();
 			tweener.progressBar = bar;
 			tweener.titleLabel = MetaLabel(popup, "Label_Title");
 			notifier.tweeners = new[] { tweener };

@@ -245,40 +245,6 @@ namespace Facebook
 			return width > 0 && height > 0 ? new Texture2D(width, height) : null;
 		}
 	}
-
-	// Delivers callbacks on the next frame, from a hidden object's Update.
-	internal sealed class NextFrame : MonoBehaviour
-	{
-		static NextFrame instance;
-		static readonly Queue<Action> pending = new Queue<Action>();
-
-		internal static void Post(Action action)
-		{
-			pending.Enqueue(action);
-			if (instance == null)
-			{
-				GameObject go = new GameObject("FacebookCallbacks");
-				DontDestroyOnLoad(go);
-				instance = go.AddComponent<NextFrame>();
-			}
-		}
-
-		void Update()
-		{
-			for (int count = pending.Count; count > 0 && pending.Count > 0; count--)
-			{
-				Action action = pending.Dequeue();
-				try
-				{
-					action();
-				}
-				catch (Exception e)
-				{
-					Debug.LogException(e);
-				}
-			}
-		}
-	}
 }
 
 namespace Facebook.MiniJSON

@@ -8,7 +8,7 @@
 // prices, which only the store knows), but a purchase raises the failure event unless a test's own
 // call to GoogleIAB.SetPaidForTesting(true) / AmazonIAP.SetPaidForTesting(true) has set it paid. A
 // paid purchase carries a receipt whose signature a real receipt server refuses. The managers' events
-// are raised on the next frame, from a hidden object's Update, as the native plug-ins' messages are.
+// are raised on the next frame (NextFrame.cs), as the native plug-ins' messages are.
 // Etcetera records the review prompts and local notifications it is asked for and logs them; no one
 // answers a review prompt.
 using System;
@@ -36,40 +36,6 @@ namespace Prime31
 		public static Dictionary<string, object> dictionaryFromJson(this string json)
 		{
 			return MiniJSON.Json.Deserialize(json) as Dictionary<string, object>;
-		}
-	}
-
-	// Raises the managers' events on the next frame.
-	internal sealed class EventPump : MonoBehaviour
-	{
-		static EventPump instance;
-		static readonly Queue<Action> pending = new Queue<Action>();
-
-		internal static void Post(Action raise)
-		{
-			pending.Enqueue(raise);
-			if (instance == null)
-			{
-				GameObject go = new GameObject("Prime31EventPump");
-				DontDestroyOnLoad(go);
-				instance = go.AddComponent<EventPump>();
-			}
-		}
-
-		void Update()
-		{
-			for (int count = pending.Count; count > 0 && pending.Count > 0; count--)
-			{
-				Action raise = pending.Dequeue();
-				try
-				{
-					raise();
-				}
-				catch (Exception e)
-				{
-					Debug.LogException(e);
-				}
-			}
 		}
 	}
 }
@@ -110,7 +76,7 @@ public static class GoogleIAB
 	public static void init(string publicKey)
 	{
 		Debug.Log("[googleiab] init (key of " + (publicKey ?? "").Length + " characters)");
-		Prime31.EventPump.Post(() => GoogleIABManager.RaiseBillingSupported());
+		NextFrame.Post(() => GoogleIABManager.RaiseBillingSupported());
 	}
 
 	public static void queryInventory(string[] skus)
@@ -122,7 +88,7 @@ public static class GoogleIAB
 			found.Add(new GoogleSkuInfo(sku, ""));
 		}
 		List<GooglePurchase> purchases = new List<GooglePurchase>(owned);
-		Prime31.EventPump.Post(() => GoogleIABManager.RaiseQueryInventorySucceeded(purchases, found));
+		NextFrame.Post(() => GoogleIABManager.RaiseQueryInventorySucceeded(purchases, found));
 	}
 
 	public static void purchaseProduct(string sku)
@@ -130,7 +96,7 @@ public static class GoogleIAB
 		if (!paid)
 		{
 			Debug.Log("[googleiab] purchaseProduct " + sku + ": failed, " + UnpaidError);
-			Prime31.EventPump.Post(() => GoogleIABManager.RaisePurchaseFailed(UnpaidError));
+			NextFrame.Post(() => GoogleIABManager.RaisePurchaseFailed(UnpaidError));
 			return;
 		}
 		orders++;
@@ -149,8 +115,8 @@ public static class GoogleIAB
 		GooglePurchase purchase = new GooglePurchase(sku, json, signature);
 		owned.Add(purchase);
 		Debug.Log("[googleiab] purchaseProduct " + sku + ": paid, order " + orderId);
-		Prime31.EventPump.Post(() => GoogleIABManager.RaisePurchaseCompleteAwaitingVerification(json, signature));
-		Prime31.EventPump.Post(() => GoogleIABManager.RaisePurchaseSucceeded(purchase));
+		NextFrame.Post(() => GoogleIABManager.RaisePurchaseCompleteAwaitingVerification(json, signature));
+		NextFrame.Post(() => GoogleIABManager.RaisePurchaseSucceeded(purchase));
 	}
 
 	public static void consumeProduct(string sku)
@@ -159,12 +125,12 @@ public static class GoogleIAB
 		if (purchase == null)
 		{
 			Debug.Log("[googleiab] consumeProduct " + sku + ": failed, not owned");
-			Prime31.EventPump.Post(() => GoogleIABManager.RaiseConsumePurchaseFailed("the item is not owned: " + sku));
+			NextFrame.Post(() => GoogleIABManager.RaiseConsumePurchaseFailed("the item is not owned: " + sku));
 			return;
 		}
 		owned.Remove(purchase);
 		Debug.Log("[googleiab] consumeProduct " + sku);
-		Prime31.EventPump.Post(() => GoogleIABManager.RaiseConsumePurchaseSucceeded(purchase));
+		NextFrame.Post(() => GoogleIABManager.RaiseConsumePurchaseSucceeded(purchase));
 	}
 
 	public static void unbindService()
@@ -291,8 +257,8 @@ public static class AmazonIAP
 			return;
 		}
 		started = true;
-		Prime31.EventPump.Post(() => AmazonIAPManager.RaiseSdkAvailable(true));
-		Prime31.EventPump.Post(() => AmazonIAPManager.RaiseGetUserIdResponse(StandInUserId));
+		NextFrame.Post(() => AmazonIAPManager.RaiseSdkAvailable(true));
+		NextFrame.Post(() => AmazonIAPManager.RaiseGetUserIdResponse(StandInUserId));
 	}
 
 	public static void initiateItemDataRequest(string[] items)
@@ -304,7 +270,7 @@ public static class AmazonIAP
 		{
 			sellable.Add(new AmazonItem(sku, ""));
 		}
-		Prime31.EventPump.Post(() => AmazonIAPManager.RaiseItemDataRequestFinished(new List<string>(), sellable));
+		NextFrame.Post(() => AmazonIAPManager.RaiseItemDataRequestFinished(new List<string>(), sellable));
 	}
 
 	public static void initiatePurchaseRequest(string sku)
@@ -313,13 +279,13 @@ public static class AmazonIAP
 		if (!paid)
 		{
 			Debug.Log("[amazoniap] initiatePurchaseRequest " + sku + ": failed, " + UnpaidError);
-			Prime31.EventPump.Post(() => AmazonIAPManager.RaisePurchaseFailed(UnpaidError));
+			NextFrame.Post(() => AmazonIAPManager.RaisePurchaseFailed(UnpaidError));
 			return;
 		}
 		orders++;
 		AmazonReceipt receipt = new AmazonReceipt("standin-unsigned-receipt-" + orders.ToString("D4") + "-" + sku);
 		Debug.Log("[amazoniap] initiatePurchaseRequest " + sku + ": paid, receipt " + receipt.token);
-		Prime31.EventPump.Post(() => AmazonIAPManager.RaisePurchaseSuccessful(receipt));
+		NextFrame.Post(() => AmazonIAPManager.RaisePurchaseSuccessful(receipt));
 	}
 }
 

@@ -3,8 +3,8 @@
 // a purchase raises purchasedItemFailureEvent unless a test's own call to
 // IAPSamsung.SetPaidForTesting(true) has set it paid, and then purchasedItemSuccessEvent with the
 // item id. A product data request is logged only: the item list it yields in the native plug-in
-// arrives on an event the game does not listen to. Events are raised on the next frame, from a
-// hidden object's Update, as the native plug-in's messages are.
+// arrives on an event the game does not listen to. Events are raised on the next frame (NextFrame.cs),
+// as the native plug-in's messages are.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -31,11 +31,11 @@ public static class IAPSamsung
 		if (!paid)
 		{
 			Debug.Log("[samsungiap] purchaseProduct " + itemId + ": failed, " + UnpaidError);
-			IAPSamsungManager.Post(() => IAPSamsungManager.RaisePurchasedItemFailure(UnpaidError));
+			NextFrame.Post(() => IAPSamsungManager.RaisePurchasedItemFailure(UnpaidError));
 			return;
 		}
 		Debug.Log("[samsungiap] purchaseProduct " + itemId + ": paid");
-		IAPSamsungManager.Post(() => IAPSamsungManager.RaisePurchasedItemSuccess(itemId));
+		NextFrame.Post(() => IAPSamsungManager.RaisePurchasedItemSuccess(itemId));
 	}
 }
 
@@ -46,36 +46,6 @@ public class IAPSamsungManager : MonoBehaviour
 	public static event Action<string> retrievePurchasedItemInfoFailureEvent;
 	public static event Action<string> purchasedItemSuccessEvent;
 	public static event Action<string> purchasedItemFailureEvent;
-
-	static IAPSamsungManager instance;
-	static readonly Queue<Action> pending = new Queue<Action>();
-
-	internal static void Post(Action raise)
-	{
-		pending.Enqueue(raise);
-		if (instance == null)
-		{
-			GameObject go = new GameObject("IAPSamsungManager");
-			DontDestroyOnLoad(go);
-			instance = go.AddComponent<IAPSamsungManager>();
-		}
-	}
-
-	void Update()
-	{
-		for (int count = pending.Count; count > 0 && pending.Count > 0; count--)
-		{
-			Action raise = pending.Dequeue();
-			try
-			{
-				raise();
-			}
-			catch (Exception e)
-			{
-				Debug.LogException(e);
-			}
-		}
-	}
 
 	internal static void RaisePurchasedItemSuccess(string itemId)
 	{
