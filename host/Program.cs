@@ -91,10 +91,15 @@ namespace Host
 			}
 		}
 
-		// NGUI's part: the pressed object gets OnClick.
+		// NGUI's part: the pressed object gets OnClick. "click NAME N" presses the Nth active object
+		// of that name, in the order they were made.
 		static void Click(string name, TextWriter output)
 		{
-			GameObject target = GameObject.Find(name);
+			int nth;
+			int space = name.LastIndexOf(' ');
+			GameObject target = space > 0 && int.TryParse(name.Substring(space + 1), out nth)
+				? UnityEngine.Object.FindObjectsOfType<GameObject>().Where(go => go.name == name.Substring(0, space)).ElementAtOrDefault(nth - 1)
+				: GameObject.Find(name);
 			if (target == null)
 			{
 				output.WriteLine("[host] nothing named " + name + " to click");

@@ -114,6 +114,31 @@ namespace Host
 				MenuJumpButton(root, "Button_JumpToChallenges", challenges.gameObject, screens);
 				MenuThemedChallenges(challenges.gameObject);
 			}
+			MenuClosedByJumps(root, "Panel_Perks", "Panel_Challenges", "Panel_DailyGifts", "Panel_SlotMachine", "Panel_StaminaFail", "OnlineMainMenu/Panel_Funds");
+		}
+
+		// The screens the other areas add close, as the shops do, when a jump button opens another
+		// screen or goes back to the character.
+		static void MenuClosedByJumps(GameObject root, params string[] added)
+		{
+			foreach (Transform child in root.transform)
+			{
+				FrontendArbitaryEnabler enabler = child.name.StartsWith("Button_JumpTo") ? child.GetComponent<FrontendArbitaryEnabler>() : null;
+				if (enabler == null)
+				{
+					continue;
+				}
+				List<FrontendArbitaryEnabler.EnablableThing> changers = new List<FrontendArbitaryEnabler.EnablableThing>(enabler.stateChangers);
+				foreach (string name in added)
+				{
+					GameObject screen = root.transform.Find(name).gameObject;
+					if (screen != enabler.stateChangers[0].stateChanger)
+					{
+						changers.Add(new FrontendArbitaryEnabler.EnablableThing { stateChanger = screen, action = FrontendArbitaryEnabler.Action.Disable });
+					}
+				}
+				enabler.stateChangers = changers.ToArray();
+			}
 		}
 
 		// The boat's challenge, in three grades, and the bus's.
@@ -156,6 +181,15 @@ namespace Host
 			rowGrid.AddComponent<UICenterOnChild>();
 			FrontendWeaponsItemPopulator rowPopulator = rowGrid.AddComponent<FrontendWeaponsItemPopulator>();
 			rowPopulator.itemRowPrefab = MenuPrefab("Frontend/WeaponRow");
+			// Each row shows its level's name and coin price.
+			foreach (string shown in new[] { "Panel_Weapon/Label_TITLE", "Panel_Weapon/Button_Purchase_Coin/WEAPON_PRICE_COIN" })
+			{
+				GameObject label = rowPopulator.itemRowPrefab.transform.Find(shown).gameObject;
+				if (label.GetComponent<MenuShownOnScreen>() == null)
+				{
+					label.AddComponent<MenuShownOnScreen>().shownAs = "WeaponRow/" + label.name;
+				}
+			}
 			// A pip for each level of the picked weapon, and the arrows to the next and previous one.
 			MenuChild(panel, "Pips_WeaponLevels").AddComponent<FrontendWeaponsDiscreteScrollPips>().pipPrefab = MenuPrefab("Frontend/Pip");
 			MenuChild(panel, "Arrow_WeaponLevelNext").AddComponent<FrontendWeaponsItemArrows>().isUpper = true;
@@ -1138,16 +1172,26 @@ namespace Host
 			}
 		}
 
-		// A graph's start state: entered each time its object is enabled.
+		// A graph's start state: entered each time its object is enabled, and left each time it is
+		// disabled.
 		public class MenuGraphStart : MonoBehaviour
 		{
 			public System.Action entered;
+			public System.Action left;
 
 			void OnEnable()
 			{
 				if (entered != null)
 				{
 					entered();
+				}
+			}
+
+			void OnDisable()
+			{
+				if (left != null)
+				{
+					left();
 				}
 			}
 		}

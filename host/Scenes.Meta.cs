@@ -123,8 +123,8 @@ namespace Host
 			MetaMenuTrigger(root, "DojoRoot/Panel_Dojo", IGMMenuTrigger.MenuTriggerEnum.DojoMenu);
 			MetaMenuTrigger(root, "Panel_Supplies", IGMMenuTrigger.MenuTriggerEnum.SuppliesMenu);
 
-			// Leaving a floor's reward screen asks for the floor's messages, of the manager and of
-			// the graph.
+			// Leaving a floor's reward screen asks for the floor's messages, of the manager and then
+			// of the graph, which shows none while the manager's is up.
 			Transform rewardDone = root.transform.Find("Panel_FloorComplete/Button_RewardDone");
 			if (rewardDone != null)
 			{
@@ -132,7 +132,7 @@ namespace Host
 				request.delay = new FrontendDelayTrigger();
 				request.igmDelay = 0.5f;
 				IGMEntryPoint floorComplete = MetaEntryPoint(root, "Panel_FloorComplete/Button_RewardDone", "FloorComplete", messages);
-				floorComplete.delay.time = 0.5f;
+				floorComplete.delay.time = 1f;
 			}
 		}
 
@@ -218,7 +218,7 @@ namespace Host
 				fsm.On(close, () => NGUITools.SetActive(panel, false));
 			}
 			MetaLabel(panel, "Label_TITLE");
-			MetaLabel(panel, "Label_MESSAGE");
+			MetaLabel(panel, "Label_MESSAGE").gameObject.AddComponent<MenuShownOnScreen>().shownAs = name;
 			LevelChild(panel, "SPRITE_Portrait").AddComponent<UISprite>();
 			if (type == IGMPanel.ButtonsType.YesNoChoice)
 			{
@@ -278,13 +278,27 @@ namespace Host
 			{
 				if (machine.ResultWinSetIndex >= 0)
 				{
+					Debug.Log("[screen] Label_SlotWin: " + (machine.ResultTypeOfCurrency == 1 ? "[FFFFFF]^[-][FBC321]" : "[FFFFFF]{[-][D8D4D5]") + machine.ResultDisplayString);
 					machine.GiveReward();
 				}
 			});
-			// The screen's opening slide: once shown, the machine counts as opened.
+			// The screen's opening slide, played each time it opens: once shown, the machine counts
+			// as opened; closing the screen closes the machine.
 			TweenPosition slide = screen.AddComponent<TweenPosition>();
 			slide.duration = 0.25f;
 			slide.onFinished.Add(new EventDelegate(machine.SlotMachineOpen));
+			MenuGraphStart opening = screen.AddComponent<MenuGraphStart>();
+			opening.entered = () =>
+			{
+				slide.Reset();
+				slide.Play(true);
+			};
+			opening.left = machine.SlotMachineClose;
+			// An attempt bought with coins.
+			GameObject buyAttempt = LevelChild(screen, "Button_BuySlotAttempt");
+			PlayMakerFSM buyGraph = buyAttempt.AddComponent<PlayMakerFSM>();
+			buyAttempt.AddComponent<MenuNguiEvents>().fsm = buyGraph;
+			buyGraph.On(MenuNguiEvents.ClickEvent, machine.AddAttempt);
 
 			GameObject handle = LevelChild(screen, "SlotMachineHandle");
 			handle.tag = "SlotMachineHandle";
@@ -321,6 +335,7 @@ namespace Host
 		{
 			GameObject failPanel = LevelChild(root, "Panel_StaminaFail");
 			failPanel.SetActive(false);
+			failPanel.AddComponent<MenuShownOnScreen>().shownAs = failPanel.name;
 			UIPanel failPanelWidget = failPanel.AddComponent<UIPanel>();
 			PlayMakerFSM purchase = failPanel.AddComponent<PlayMakerFSM>();
 			purchase.On("StaminaPurchaseSuccessful", () => NGUITools.SetActive(failPanel, false));
@@ -383,11 +398,12 @@ namespace Host
 				}
 			});
 
-			// The debug panel: count the first twenty minutes as played, earn gold.
+			// The debug panel: count the first twenty minutes as played, earn gold or coins.
 			GameObject debug = LevelChild(root, "Panel_Debug");
 			LevelChild(debug, "Button_Debug_CompleteUX").AddComponent<FrontendDebugCompleteUX>();
 			FrontendEarnMoney earnGold = LevelChild(debug, "Button_Debug_EarnGold").AddComponent<FrontendEarnMoney>();
 			earnGold.moneyType = FrontendEarnMoney.MoneyType.Gold;
+			LevelChild(debug, "Button_Debug_EarnCoins").AddComponent<FrontendEarnMoney>().moneyType = FrontendEarnMoney.MoneyType.Coin;
 		}
 
 		// The challenges screen (its jump button is the menu's): three slots, each with its
@@ -444,12 +460,15 @@ namespace Host
 			open.action = FrontendPanelEnabling.Action.Enable;
 			GiftDetailsContainer details = screen.AddComponent<GiftDetailsContainer>();
 			details.fsm = screen.AddComponent<PlayMakerFSM>();
+			MetaGiftsGraph graph = screen.AddComponent<MetaGiftsGraph>();
+			graph.collectButtons = new GameObject[3];
 			for (int i = 0; i < 3; i++)
 			{
 				GameObject button = LevelChild(screen, "Button_CollectGift_" + (i + 1));
 				GiftCollectButton collect = button.AddComponent<GiftCollectButton>();
 				collect.delay = new FrontendDelayTrigger();
 				collect.giftIndex = i;
+				graph.collectButtons[i] = button;
 			}
 
 			GameObject scroll = LevelChild(screen, "Scroll_GiftFriends");
@@ -464,7 +483,7 @@ namespace Host
 			UISprite avatar = LevelChild(screen, "Sprite_FriendTemplate").AddComponent<UISprite>();
 			avatar.atlas = atlas;
 			friends.uiSprite = avatar.gameObject;
-			screen.AddComponent<MetaGiftFriendsGraph>().populator = friends;
+			graph.populator = friends;
 		}
 
 		// The menu's notifications: the queue that shows a level-up at a time (the level-up panel's
@@ -613,9 +632,9 @@ namespace Host
 	}
 
 	// The in-game messages' graph (IGM/Messages): an entry event counts a visit of its node in the
-	// graph's IGMSaveData and, unless a message is up, shows the first of the entry's messages whose
-	// conditions hold (each "when" true and each "unless" false, asked in order); the message's own
-	// node is visited as it shows. Its yes runs its prompt; its no only closes it. A prompt that takes the player into a shop does not raise that shop's message at
+	// graph's IGMSaveData and, unless a message of its own or of IGMManager is up, shows the first
+	// of the entry's messages whose conditions hold (each "when" true and each "unless" false, asked
+	// in order); the message's own node is visited as it shows. Its yes runs its prompt; its no only closes it. A prompt that takes the player into a shop does not raise that shop's message at
 	// once (as the shops' suppression does for the message manager).
 	public sealed class MetaMessageGraph : MonoBehaviour
 	{
@@ -639,7 +658,8 @@ namespace Host
 		void Enter(string entry)
 		{
 			GetComponent<IGMSaveData>().VisitIGMNode(entry);
-			if (shown != null || Time.realtimeSinceStartup < quietUntil)
+			IGMManager manager = IGMManager.GetFromInGameMessaging();
+			if (shown != null || Time.realtimeSinceStartup < quietUntil || manager.choiceTemplate.gameObject.activeSelf || manager.okTemplate.gameObject.activeSelf)
 			{
 				return;
 			}
@@ -694,9 +714,11 @@ namespace Host
 		public IGMActionEvent prompt;
 	}
 
-	// The gifts screen's graph: each time it opens, once the friends have loaded, it lists them.
-	public sealed class MetaGiftFriendsGraph : MonoBehaviour
+	// The gifts screen's graph: a gift's collect button shows while its slot holds a gift; each
+	// time the screen opens, once the friends have loaded, it lists them.
+	public sealed class MetaGiftsGraph : MonoBehaviour
 	{
+		public GameObject[] collectButtons;
 		public FriendProgressGlobalPopulator populator;
 
 		bool populated;
@@ -708,6 +730,10 @@ namespace Host
 
 		void Update()
 		{
+			GiftDetailsContainer details = GetComponent<GiftDetailsContainer>();
+			collectButtons[0].SetActive(details.Gift1Available);
+			collectButtons[1].SetActive(details.Gift2Available);
+			collectButtons[2].SetActive(details.Gift3Available);
 			FriendTrackerProxy tracker = SingletonBehaviour<FriendTrackerProxy>.Instance;
 			if (populated || !tracker.AreAllFriendsLoaded())
 			{

@@ -2,12 +2,13 @@
 // loaders and savers (their URL fields are paths put after GAME_PROGRESS_URL), the Facebook state
 // and the receipt verifier, the offers session and the intro movie, in the first scene; and in the
 // main menu the Facebook sign-in and sign-out buttons with the legal screen, the invite and share
-// buttons, the leaderboards and the weekly crown, the funds screen with the gold and cash buttons,
-// the purchase result panels, the offers trigger, the Game Center button (hidden on this build),
-// the settings' support page, the rewards screen's brag and the tattoo perks' exit report. Buttons
-// whose PlayMaker graph calls a method on a click carry a PlayMakerFSM and the NGUI event proxy
-// (Scenes.Menus.cs); the builder registers what the graph does. On the map, the camera's
-// controller that starts the friends' loading, each district's grid of friend markers
+// buttons (a finished tower's share on the rewards screen), the leaderboards and the weekly crown,
+// the funds screen with the gold and cash buttons, the purchase result panels, the offers trigger,
+// the Game Center button (hidden on this build), the settings' support page, the rewards screen's
+// brag and the tattoo perks' exit report. Buttons whose PlayMaker graph calls a method on a click
+// carry a PlayMakerFSM and the NGUI event proxy (Scenes.Menus.cs); the builder registers what the
+// graph does. On the map, the camera's controller that starts the friends' loading, each
+// district's grid of friend markers
 // (Prefabs/OnlineMapFriend), each tower's summary of the friends who stopped there
 // (Prefabs/OnlineTowerFriend) and the report of the endless district's button. On the floor HUD,
 // the pause menu's analytics and, in endless runs, the passed friend and the friends' streets.
@@ -215,7 +216,11 @@ namespace Host
 				.fsm.On("Facebook_Login_Success", friendsLoading.StartBackgroundLoading);
 			OnlineClick<FrontendFacebookSignInButton>(online, "Button_SignOutOfFacebook", button => button.SignOut());
 			OnlineClick<FrontendInviteFriendButton>(online, "Button_Invite_Friends", button => button.InviteViaFacebook());
-			OnlineClick<FrontendShareButton>(online, "Button_ShareTower", button => button.ShareTowerComplete());
+			// A tower just finished is shared from its panel on the rewards screen.
+			GameObject towerComplete = root.transform.Find("Panel_FloorComplete/Panel_TowerComplete").gameObject;
+			GameObject shareTower = MenuChild(towerComplete, "Button_ShareTower");
+			shareTower.AddComponent<FrontendShareButton>().Fsm = shareTower.AddComponent<PlayMakerFSM>();
+			OnlineClick<FrontendShareButton>(towerComplete, "Button_ShareTower", button => button.ShareTowerComplete());
 			// The first connection shows the Facebook legal text: accepting it signs in, cancelling
 			// closes it; once the player has signed in before, connecting signs in at once.
 			FrontendFacebookSignInButton signIn = online.transform.Find("Button_SignInToFacebook").GetComponent<FrontendFacebookSignInButton>();

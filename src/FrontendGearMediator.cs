@@ -813,11 +813,11 @@ public class FrontendGearMediator : MonoBehaviour, IFrontendShopMediator
 
     void DisplayPriceDialogueIfRequired()
     {
-        NGUITools.SetActive(priceDialogue.gameObject, true);
         bool comingSoon = IsComingSoon();
 
         // Hidden price while owned or coming soon.
         bool drawPrice  = !isGearOwned && !comingSoon;
+        NGUITools.SetActive(priceDialogue.gameObject, drawPrice);
 
         Transform discountedPanel = priceDialogue.transform.FindChild("DISCOUNTED");
 

@@ -99,6 +99,11 @@ public class SaveData : SingletonBehaviour<SaveData>
 	public void LoadLevelProgression()
 	{
 		LevelProgressionData.Instance.Load(PlayerPrefs.GetString(LevelProgressionKey));
+		// A profile with no progression saved yet starts with the first floor unlocked.
+		if (PlayerPrefs.GetString(LevelProgressionKey) == string.Empty)
+		{
+			LevelProgressionData.Instance.ResetAllLevels();
+		}
 	}
 
 	void OnLevelChanged(int DistrictIndex, int TowerIndex, int FloorIndex)

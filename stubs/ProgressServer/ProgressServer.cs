@@ -145,7 +145,8 @@ public sealed class ProgressServer : IDisposable
 
 	public void Dispose()
 	{
-		listener.Stop();
+		// Close alone: after a Stop, the listener's second release of its prefixes binds the port
+		// again, and fails once another server has taken it.
 		listener.Close();
 		loop.Join(TimeSpan.FromSeconds(5));
 	}

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace Game.Tests
@@ -7,16 +8,17 @@ namespace Game.Tests
 	// press of its buy button, the settings, and the map's floor buttons.
 	public class MenuTests
 	{
-		// Job 20: after a floor the rewards screen shows its figures; weapons, gear, clothing,
-		// tattoos, dojo and supplies each sell an item the profile then holds, the challenges open
-		// and their claim button answers, the settings' toggles are saved; on the map a locked
-		// floor is refused and an open one loads.
+		// Job 20: a new player's map refuses the second floor and plays the first; after it the
+		// rewards screen shows its figures; weapons, gear, clothing, tattoos, dojo and supplies each
+		// sell an item the profile then holds, the challenges open and their claim button answers,
+		// the settings' toggles are saved; on the map the second floor, now open, loads.
 		[Fact]
 		public void TheMenuScreensOpenTheirButtonsActAndTheMapPicksAFloor()
 		{
 			using (HostRun host = new HostRun())
 			{
-				string output = host.Run(ShopTests.Commands(ShopTests.ToMainMenu, ShopTests.PlayLatestFloor, new[]
+				string[] firstFloorFromTheMap = { "click Button_Map", "frames 30", "click Button_Tower1_Floor2", "click Button_Play", "frames 30", "scene", "click Button_Tower1_Floor1", "click Button_Play", "frames 120" };
+				string output = host.Run(ShopTests.Commands(ShopTests.ToMainMenu, firstFloorFromTheMap, ShopTests.PlayLatestFloor.Skip(2).ToArray(), new[]
 				{
 					"click Button_JumpToWeapons", "frames 5", "click WeaponButton(Clone)", "frames 10", "click Button_Purchase_Coin", "frames 10",
 					"click Button_JumpToGear", "frames 20", "click Button_BuyGear", "frames 20",
@@ -27,14 +29,13 @@ namespace Game.Tests
 					"click Button_JumpToChallenges", "frames 5", "click Button_ClaimChallenge_1", "frames 5",
 					"click Button_JumpToSettings", "frames 5", "click Toggle_Music", "click Toggle_Sound", "frames 5",
 					"click Button_Map", "frames 30",
-					"click Button_Tower2_Floor1", "click Button_Play", "frames 30", "scene",
 					"click Button_Tower1_Floor2", "click Button_Play", "frames 60", "scene", "quit"
 				}));
+				Assert.Contains("[host] scene MapScreen; passed through: Startup, TermsAndConditions, TitleScreen, MainMenu, MapScreen\n", output.Replace("\r", ""));
 				Assert.Contains("[screen] Stat_FloorMoney: [FFFFFF]{[-]300", output);
 				Assert.Contains("[screen] Label_FloorTotal: [FFFFFF]{[-]310", output);
 				Assert.Contains("310 230 180 110 60 30 0", ShopTests.CoinsShown(output));
-				Assert.Contains("[host] scene MapScreen; passed through: Startup, TermsAndConditions, TitleScreen, MainMenu, LoadingMap, Tower1, Tower1_Floor1, LoadingMap, MainMenu, MapScreen\n", output.Replace("\r", ""));
-				Assert.Contains("MapScreen, LoadingMap, Tower1, Tower1_Floor2", output);
+				Assert.Contains("MapScreen, LoadingMap, Tower1, Tower1_Floor1, LoadingMap, MainMenu, MapScreen, LoadingMap, Tower1, Tower1_Floor2", output);
 				string profile = ShopTests.Profile(host);
 				Assert.Contains("|Weapon|Pistol|", profile);
 				Assert.Contains("|AccessoryWorn|ACC_CAP|", profile);

@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Game.Tests
@@ -49,6 +51,13 @@ namespace Game.Tests
 
 		// Off to the map: the menu, and the slot machine's attempts with it, are saved.
 		static readonly string[] LeaveMenu = { "click Button_Map", "frames 10" };
+
+		// What each spin of the slot machine won, as its reels stopped: gold or cash, and how much.
+		static List<(bool Gold, int Amount)> SlotWins(string output)
+		{
+			return Regex.Matches(output, @"\[screen\] Label_SlotWin: \[FFFFFF\](.)\[-\]\[\w+\]([\d,]+)")
+				.Select(m => (m.Groups[1].Value == "^", int.Parse(m.Groups[2].Value.Replace(",", "")))).ToList();
+		}
 
 		// Job 7: on the first floor the first hit the player takes starts the tutorial stage; a tap
 		// is refused while it asks for a swipe to the right, two swipes to the right complete it,
@@ -169,10 +178,10 @@ namespace Game.Tests
 				string state = Pref(host, "SlotMachineState");
 				Assert.Contains("|AttemptsLeft|4|", state);
 				Assert.Contains("|TotalAmountSlotMachineUsed|1|", state);
-				string won = state.Split("|TotalSlotCashEarned|")[1].Split('|')[0];
-				Assert.NotEqual("0", won);
+				(bool gold, int won) = SlotWins(first).Single();
+				Assert.Contains("|TotalSlot" + (gold ? "Gold" : "Cash") + "Earned|" + won + "|", state);
 				string[] coins = first.Split('\n').Where(l => l.StartsWith("[screen] Label_Coins")).Select(l => l.Substring(l.LastIndexOf(']') + 1)).Distinct().ToArray();
-				Assert.Equal(new[] { "0", "100", (100 + int.Parse(won)).ToString() }, coins);
+				Assert.Equal(gold ? new[] { "0", "100" } : new[] { "0", "100", (100 + won).ToString() }, coins);
 
 				// An endless run, entered through the endless promotion's message: the machine lit
 				// after the second wave is tapped during the break, and its shop sells the punch perk,
@@ -189,27 +198,37 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 14: the cash the slot machine pays is collected toward the first challenge, whose
-		// reward is claimed; the collecting achievement moves on, is posted, and keeps its progress
-		// after a restart.
+		// Job 13 and 14: a slot machine attempt is refused with no coins; each spin pays its win in
+		// its currency, and the cash is collected toward the first challenge, whose reward is
+		// claimed once it is filled; the collecting achievement moves on, is posted, and keeps its
+		// progress after a restart; with the free attempts spent, one bought with coins spins again.
 		[Fact]
-		public void ChallengeIsClaimedAndAchievementProgressIsPostedAndKept()
+		public void SlotWinsFillTheChallengeAndTheAchievementAndABoughtAttemptSpins()
 		{
 			using (HostRun host = new HostRun())
 			{
-				string first = host.Run(Play(OpenSlotMachine.Concat(Spin).Concat(Spin)
-					.Concat(new[] { "click Button_JumpToChallenges", "frames 5", "click Button_ClaimChallenge_1", "frames 5" }).ToArray()));
-				string challenges = Pref(host, "ChallengeState");
-				Assert.Contains("|Challenge|Collect50|Completed|True|Claimed|True|", challenges);
-				Assert.DoesNotContain("|CurrentChallenge|Collect50|", challenges);
+				string first = host.Run(Play(OpenSlotMachine.Concat(new[] { "click Button_BuySlotAttempt", "frames 5" }).Concat(Spin).Concat(Spin)
+					.Concat(new[] { "click Button_JumpToChallenges", "frames 5", "click Button_ClaimChallenge_1", "frames 5" }).Concat(LeaveMenu).ToArray()));
+				Assert.Contains("[screen] Panel_NotEnoughCoins shown", first);
+				List<(bool Gold, int Amount)> wins = SlotWins(first);
+				Assert.Equal(2, wins.Count);
+				int cash = wins.Where(win => !win.Gold).Sum(win => win.Amount);
+				bool filled = cash >= 50;
+				Assert.Equal(filled, Pref(host, "ChallengeState").Contains("|Challenge|Collect50|Completed|True|Claimed|True|"));
+				Assert.Contains("|Coins|" + (cash + (filled ? 40 : 0)) + "|Gold|" + wins.Where(win => win.Gold).Sum(win => win.Amount) + "|", ShopTests.Profile(host));
 				Assert.Contains("[gamecenter] game: achievement ACH_COLLECT_1000 at ", first);
 				string left = Pref(host, "AchievementState").Split("ACH_COLLECT_1000|SuccessesLeft|")[1];
-				Assert.NotEqual("1000", left);
 
-				string second = host.Run(Play(OpenSlotMachine.Concat(Spin).Concat(LeaveMenu).ToArray()));
+				string[] spendTheRest = Spin.Concat(Spin).Concat(Spin).ToArray();
+				string[] buyAnAttempt = Enumerable.Repeat("click Button_Debug_EarnCoins", 50).Concat(new[] { "click Button_BuySlotAttempt", "frames 5" }).ToArray();
+				string second = host.Run(Play(OpenSlotMachine.Concat(spendTheRest).Concat(buyAnAttempt).Concat(Spin).Concat(LeaveMenu).ToArray()));
 				int before = 1000 - int.Parse(left);
 				string posted = second.Split("achievement ACH_COLLECT_1000 at ")[1].Split('%')[0];
 				Assert.True(int.Parse(posted) * 10 > before, posted + "% after " + before + " collected");
+				Assert.Contains("[fsm] Panel_SlotMachine: AttemptPurchaseSucceeded", second);
+				string state = Pref(host, "SlotMachineState");
+				Assert.Contains("|TotalAmountSlotMachineUsed|6|", state);
+				Assert.Contains("|TotalSlotCashSpent|500|", state);
 				Assert.DoesNotContain("[exception]", first + second);
 			}
 		}

@@ -23,8 +23,9 @@ namespace Game.Tests
 			return host;
 		}
 
-		// Job 16: signed in, the player invites friends, finishes the first tower and shares it,
-		// buys a vest (its Open Graph "buy" is posted) and signs out.
+		// Job 16: signed in, the player invites friends, finishes the first tower and shares it
+		// from its panel on the rewards screen, buys a vest (its Open Graph "buy" is posted) and
+		// signs out.
 		[Fact]
 		public void SignsInInvitesSharesAFinishedTowerPostsAPurchaseAndSignsOut()
 		{
@@ -33,8 +34,8 @@ namespace Game.Tests
 			{
 				string output = host.Run(ShopTests.Commands(ToMainMenu,
 					new[] { "click Button_SignInToFacebook", "frames 10", "click Button_Invite_Friends", "frames 5" },
-					ShopTests.PlayLatestFloor, ShopTests.PlayLatestFloor,
-					new[] { "click Button_ShareTower", "frames 10", "click Button_JumpToClothing", "frames 20", "click Button_BuyGear", "frames 20" },
+					ShopTests.PlayLatestFloor, ShopTests.PlayLatestFloor.Take(ShopTests.PlayLatestFloor.Length - 2).ToArray(),
+					new[] { "click Button_ShareTower", "frames 10", "click Button_TowerComplete", "frames 20", "click Button_JumpToClothing", "frames 20", "click Button_BuyGear", "frames 20" },
 					new[] { "click Button_SignOutOfFacebook", "frames 30", "quit" }));
 				Assert.Contains("[fsm] Button_SignInToFacebook: Facebook_Login_Success", output);
 				Assert.Contains("[facebook] app request {\"message\":\"Come and play with me!\"", output);

@@ -101,8 +101,9 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 10: a vest, a cap and a tattoo are bought and worn, a dojo skill raised, and a cash
-		// supply and a cash perk bought; the next floor pays its money three times over.
+		// Job 10: a vest, a cap and a tattoo are bought and worn (the tattoo, once owned, is not
+		// offered for sale again), a dojo skill raised, and a cash supply and a cash perk bought;
+		// the next floor pays its money three times over.
 		[Fact]
 		public void TheGearShopDojoSuppliesAndPerksTakeEffect()
 		{
@@ -113,7 +114,7 @@ namespace Game.Tests
 					{
 						"click Button_JumpToClothing", "frames 20", "click Button_BuyGear", "frames 20",
 						"click Button_JumpToGear", "frames 20", "click Button_BuyGear", "frames 20",
-						"click Button_JumpToTattoos", "frames 20", "click Button_BuyGear", "frames 20",
+						"click Button_JumpToTattoos", "frames 20", "click Button_BuyGear", "frames 20", "click Button_BuyGear", "frames 20",
 						"click Button_JumpToDojo", "frames 10", "click Button_BuyAttack", "frames 10",
 						"click Button_JumpToSupplies", "frames 20", "click Button_Purchase_Coin", "frames 20",
 						"click Button_JumpToPerks", "frames 5", "click UI Root/Panel_Perks/Panel_PERK_1/Button_Equip", "frames 10",
