@@ -3,7 +3,7 @@
 // menu shows (the player's figures so far, the floor's objectives) and its restart button, the
 // objective pop-up, the objectives' intro and score panels that ObjectiveManager fires, the health
 // wait on the revive panel, and the HUD copy of the front end's menu bar (in-game purchase,
-// back key, its pause button hidden).
+// not-enough-gold popup, back key, its pause button hidden).
 using System;
 using UnityEngine;
 
@@ -292,9 +292,12 @@ namespace Host
 
 	// The HUD's copy of the front end's menu bar, which the HUD spawns as it wakes
 	// (HUDPrefabSpawner): in a floor its pause button hides itself, its in-game purchase button and
-	// the purchase panel's close button track the purchase, and the back key reaches every graph.
+	// the purchase panel's close button track the purchase, its not-enough-gold popup answers a
+	// refused paid revive, and the back key reaches every graph.
 	public sealed class ObjectivesMenuBar : MonoBehaviour
 	{
+		HUDRevivePanel revive;
+
 		void Start()
 		{
 			GameObject bar = GetComponent<HUDPrefabSpawner>().menuBar;
@@ -307,6 +310,42 @@ namespace Host
 			GameObject pause = new GameObject("Button_BarPause");
 			pause.transform.parent = bar.transform;
 			pause.AddComponent<HUDHidePauseButton>();
+
+			// The not-enough-gold popup, shown on its graph's event as the menu's is: its buy button
+			// opens the purchase panel, and closing the popup or the purchase panel brings back the
+			// revive offer that a refused paid revive put aside.
+			revive = transform.Find("Panel_Revive").GetComponent<HUDRevivePanel>();
+			Transform goldFailure = bar.transform.Find("Panel_GoldFailure");
+			GameObject popup = goldFailure.Find("Popup").gameObject;
+			popup.AddComponent<Scenes.MenuShownOnScreen>().shownAs = "Panel_NotEnoughGold";
+			goldFailure.GetComponent<PlayMakerFSM>().On("TriggerGoldFailurePanel", () => goldFailure.SendMessage("Trigger"));
+			GameObject purchase = close.transform.parent.gameObject;
+			purchase.AddComponent<LevelShownOnScreen>();
+			ClosingButton(close, purchase, null);
+			ClosingButton(new GameObject("Button_CloseGoldFailure"), popup, null);
+			ClosingButton(new GameObject("Button_BuyGold"), popup, purchase);
+		}
+
+		// A button on a panel that a click closes, opening the next panel; with none, a revive
+		// offer put aside (its countdown paused) comes back with its countdown running.
+		void ClosingButton(GameObject button, GameObject panel, GameObject next)
+		{
+			button.transform.parent = panel.transform;
+			PlayMakerFSM graph = button.AddComponent<PlayMakerFSM>();
+			button.AddComponent<Scenes.MenuNguiEvents>().fsm = graph;
+			graph.On(Scenes.MenuNguiEvents.ClickEvent, () =>
+			{
+				NGUITools.SetActive(panel, false);
+				if (next != null)
+				{
+					NGUITools.SetActive(next, true);
+				}
+				else if (revive.PauseCountdown)
+				{
+					NGUITools.SetActive(revive.gameObject, true);
+					revive.YesButton.SendMessage("UnpauseCountdown");
+				}
+			});
 		}
 	}
 }

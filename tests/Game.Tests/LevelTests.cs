@@ -86,10 +86,17 @@ namespace Game.Tests
 		{
 			using (HostRun host = new HostRun())
 			{
-				// The first floor won buys the "save me" perk that makes a revive free. On the second
-				// floor the revive adds ten seconds, and the second death, refused, fails the floor.
-				string death = host.Run(Session("click Button_PlayLatestLevel", "frames 150", Fight(120), "frames 300", "click Button_RewardDone", "frames 60",
-					"click Button_JumpToPerks", "frames 30", "click UI Root/Panel_Perks/Panel_PERK_2/Button_Equip", "frames 30", "scene",
+				// The first floor won, the second floor's paid revive, with no gold, shows the
+				// not-enough-gold panel; closed, it brings the offer back, which refused fails the floor.
+				string unpaid = host.Run(Session("click Button_PlayLatestLevel", "frames 150", Fight(120), "frames 300", "click Button_RewardDone", "frames 60",
+					"click Button_PlayLatestLevel", "frames 700", "click Button_ReviveYes", "frames 10", "scene", "click Button_CloseGoldFailure", "frames 10", "click Button_ReviveNo", "frames 200", "scene"));
+				Assert.Contains("[screen] Panel_NotEnoughGold shown", Between(unpaid, 0));
+				Assert.Contains("[screen] Panel_Revive shown", Between(unpaid, 1));
+				Assert.Contains("[fsm] UI Root(Clone): TriggerReviveFailed", Between(unpaid, 1));
+
+				// The "save me" perk bought makes a revive free. On the second floor the revive adds
+				// ten seconds, and the second death, refused, fails the floor.
+				string death = host.Run(Session("click Button_JumpToPerks", "frames 30", "click UI Root/Panel_Perks/Panel_PERK_2/Button_Equip", "frames 30", "scene",
 					"click Button_PlayLatestLevel", "frames 600", "click Button_ReviveYes", "scene", "frames 530", "click Button_ReviveNo", "frames 200", "scene"));
 				Assert.Contains("[screen] Perk2_Equipped shown", Between(death, 0));
 				string dying = Between(death, 1);
@@ -119,7 +126,7 @@ namespace Game.Tests
 				string quit = host.Run(Session("click Button_PlayLatestLevel", "frames 100", "click Button_Pause", "frames 30", "click Button_Quit", "frames 100", "scene"));
 				Assert.Contains("Tower1_Floor1, LoadingMap, MainMenu", quit);
 				Assert.DoesNotContain("Fail", quit);
-				Assert.DoesNotContain("[exception]", death + timeOut + quit);
+				Assert.DoesNotContain("[exception]", unpaid + death + timeOut + quit);
 			}
 		}
 
