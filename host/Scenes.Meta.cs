@@ -578,11 +578,16 @@ namespace Host
 				perk.purchaseButton = buy;
 				perk.PerkIndex = i;
 			}
+			// The not-enough-coins panel, as the menu's: a perk refused for want of coins shows it,
+			// and it closes with the shop.
+			GameObject coinFailure = MenuFailurePanel(shop, "CoinFailurePanel", "Panel_NotEnoughCoins", "TriggerCoinFailurePanel");
+			coinFailure.AddComponent<FrontendCoinFailurePanel>().fsm = coinFailure.GetComponent<PlayMakerFSM>();
 			FrontendEndlessPerksSentry sentry = shop.GetComponent<FrontendEndlessPerksSentry>();
 			GameObject close = LevelChild(shop, "Button_CloseVendingPerks");
 			close.AddComponent<MenuNguiEvents>().fsm = graph;
 			graph.On(MenuNguiEvents.ClickEvent, () =>
 			{
+				NGUITools.SetActive(coinFailure.transform.GetChild(0).gameObject, false);
 				sentry.SendMessage("DoPerksLoadout");
 				sentry.DoMenuExit();
 				NGUITools.SetActive(shop, false);
