@@ -8,8 +8,8 @@ using UnityEngine;
 /// finger touched; the start of a hold winds that attack up; a circle asks for the circle attack.
 /// While a tutorial step is showing, inputs it does not ask for are reported to it and dropped.
 /// Every player attack that lands is fed to the combos built from the combo definitions; a
-/// finished combo is shown by the registered notifiers and reported, and a combo left unfinished
-/// for ComboTimeout seconds starts over.
+/// finished combo is shown by the registered notifiers, its score reward added and reported, and
+/// a combo left unfinished for ComboTimeout seconds starts over.
 /// </summary>
 public class InputRecognitionManager : SingletonBehaviour<InputRecognitionManager>, SwipeListener, TapListener, HoldListener
 {
@@ -217,6 +217,13 @@ public class InputRecognitionManager : SingletonBehaviour<InputRecognitionManage
 		if (SingletonBehaviour<LevelManager>.Instance != null)
 		{
 			SingletonBehaviour<LevelManager>.Instance.OnPlayerPerformCombo(combo.Definition.id);
+		}
+		// A score reward adds as much as the notifiers show: AddScore applies the hit multiplier,
+		// so the reward is divided by it first.
+		if (combo.Definition.rewardType == "Score")
+		{
+			ScoreManager score = SingletonBehaviour<ScoreManager>.Instance;
+			score.AddScore(combo.Definition.rewardAmount * CustomisationPlayer.GetPersistentInstance().GetComboScoreMultiplier() / score.CurrentMultiplier);
 		}
 		NotifyEventDistributor(new GameplayEvent(GameplayEvent.Type.Combo, combo));
 	}

@@ -30,7 +30,8 @@ namespace Game.Tests
 
 		// Job 5: the first thug's punch is evaded by a swipe up as it comes; then its punches lower
 		// the health bar while the player's kicks, punches and wound-up punches show their damage,
-		// two kicks in a row make a combo, and every thug of the first floor is beaten.
+		// two kicks in a row make a combo whose reward adds to the score, and every thug of the
+		// first floor is beaten.
 		[Fact]
 		public void TapsSwipesAndHoldsBeatTheFirstFloorsThugs()
 		{
@@ -41,6 +42,10 @@ namespace Game.Tests
 				Assert.Contains("[screen] DamageNumber(Clone): 20", output);
 				Assert.Contains("[screen] DamageNumber(Clone): 10", output);
 				Assert.Contains("[screen] Label_COMBO_NAME:", output);
+				// The double kick's last kick scores 40 and its kill 20 at the multiplier of two; the
+				// combo's reward shown, 10, comes with them: the score goes from 40 to 110.
+				Assert.Contains("[screen] Label_REWARD_AMOUNT: 10", output);
+				Assert.Matches(@"Label_Score: 40\n((?!\[screen\] Label_Score)[^\n]*\n)*\[screen\] Label_Score: 110\n", output);
 				Assert.Contains("passed through: Startup, TermsAndConditions, TitleScreen, MainMenu, LoadingMap, Tower1, Tower1_Floor1, LoadingMap, MainMenu", output);
 				Assert.Equal("1", Reported(output, "successful_evades"));
 				Assert.NotEqual("0", Reported(output, "num_combos"));
