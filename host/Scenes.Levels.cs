@@ -246,9 +246,9 @@ namespace Host
 			HUDRevivePanel revivePanel = revive.AddComponent<HUDRevivePanel>();
 			revivePanel.fsm = fsm;
 			revivePanel.panelTimeout = 10f;
-			revivePanel.priceLabel = LevelChild(revive, "Label_Price").AddComponent<UILabel>();
-			revivePanel.currentGoldLabel = LevelChild(revive, "Label_Gold").AddComponent<UILabel>();
-			revivePanel.timeRemainingLabel = LevelChild(revive, "Label_TimeRemaining").AddComponent<UILabel>();
+			revivePanel.priceLabel = HudResultLabel(revive, "Label_Price").GetComponent<UILabel>();
+			revivePanel.currentGoldLabel = HudResultLabel(revive, "Label_Gold").GetComponent<UILabel>();
+			revivePanel.timeRemainingLabel = HudResultLabel(revive, "Label_TimeRemaining").GetComponent<UILabel>();
 			revivePanel.YesButton = HudReviveButton(revive, "Button_ReviveYes", HUDReviveDialogueButton.AcceptStatus.Yes, fsm);
 			revivePanel.NoButton = HudReviveButton(revive, "Button_ReviveNo", HUDReviveDialogueButton.AcceptStatus.No, fsm);
 			revive.AddComponent<HUDRevive>().revivePanel = revivePanel;

@@ -553,6 +553,7 @@ namespace Host
 			GameObject xpBar = MenuChild(panel, "XPBar");
 			xpBar.AddComponent<UISprite>();
 			xpBar.AddComponent<FrontendCharacterProgressBar>();
+			xpBar.AddComponent<FightShownOnScreen>();
 
 			FrontendRewardMoneyCounterUpper score = MenuCounter(panel, "Stat_Score", FrontendRewardMediator.SubtotalType.TotalScore, FrontendRewardMediator.WhatFinished.NotApplicable);
 			FrontendRewardMoneyCounterUpper floorMoney = MenuCounter(panel, "Stat_FloorMoney", FrontendRewardMediator.SubtotalType.FloorMoney, FrontendRewardMediator.WhatFinished.FloorCount);
@@ -609,21 +610,17 @@ namespace Host
 			levelUpDone.AddComponent<FrontendArbitaryEnabler>().stateChangers = new[] { new FrontendArbitaryEnabler.EnablableThing { stateChanger = levelUp, action = FrontendArbitaryEnabler.Action.Disable } };
 			GameObject towerComplete = MenuPanel(panel, "Panel_TowerComplete");
 			towerComplete.AddComponent<MenuShownOnScreen>().shownAs = "Panel_TowerComplete";
-			FrontendRewardMoneyCounterUpper towerGold = MenuCounter(towerComplete, "Stat_TowerGold", FrontendRewardMediator.SubtotalType.TotalScore, FrontendRewardMediator.WhatFinished.TowerCount);
+			FrontendMoneyCounterUpper towerGold = MenuGoldCounter(towerComplete, "Stat_TowerGold");
 			MenuLabel(towerComplete, "Label_TowerGold").gameObject.AddComponent<FrontendRewardMoneyValue>().moneyValue = FrontendRewardMoneyValue.RewardValue.TowerCompleteGold;
 			GameObject towerDone = MenuChild(towerComplete, "Button_TowerComplete");
 			towerDone.AddComponent<FrontendRewardTowerCompleteButton>().delay = new FrontendDelayTrigger();
-			towerDone.AddComponent<FrontendArbitaryEnabler>().stateChangers = new[] { new FrontendArbitaryEnabler.EnablableThing { stateChanger = towerComplete, action = FrontendArbitaryEnabler.Action.Disable } };
+			MenuCloseAfter(towerDone, towerComplete);
 
 			// A finished district: its panel slides in, then its gold counts up.
 			GameObject districtComplete = MenuPanel(panel, "Panel_DistrictComplete");
 			districtComplete.AddComponent<MenuShownOnScreen>().shownAs = "Panel_DistrictComplete";
 			MenuLabel(districtComplete, "Label_DistrictGold").gameObject.AddComponent<FrontendRewardMoneyValue>().moneyValue = FrontendRewardMoneyValue.RewardValue.DistrictCompleteGold;
-			GameObject districtGold = MenuChild(districtComplete, "Stat_DistrictGold");
-			MenuLabel(districtGold, "Label_STAT_CASHAMOUNT").GetComponent<MenuShownOnScreen>().shownAs = "Stat_DistrictGold";
-			FrontendMoneyCounterUpper districtCounter = districtGold.AddComponent<FrontendMoneyCounterUpper>();
-			districtCounter.moneyLerper = new IntLerper { duration = 0.5f };
-			districtCounter.fsm = districtGold.AddComponent<PlayMakerFSM>();
+			FrontendMoneyCounterUpper districtCounter = MenuGoldCounter(districtComplete, "Stat_DistrictGold");
 			GameObject countGold = MenuChild(districtComplete, "Graph_DistrictGold");
 			PlayMakerFSM countGraph = countGold.AddComponent<PlayMakerFSM>();
 			countGold.AddComponent<MenuNguiEvents>().fsm = countGraph;
@@ -673,7 +670,7 @@ namespace Host
 		// a completed tower shows its panel and counts its gold; a completed district shows its
 		// panel once the tower's is closed, and then, as the mediator's states go, a newly unlocked
 		// tower shows its own unless a finished tower alone led to it.
-		static IEnumerator MenuAfterXP(FrontendRewardXP xp, FrontendRewardMediator mediator, GameObject levelUp, GameObject towerComplete, FrontendRewardMoneyCounterUpper towerGold, GameObject districtComplete, GameObject unlocked)
+		static IEnumerator MenuAfterXP(FrontendRewardXP xp, FrontendRewardMediator mediator, GameObject levelUp, GameObject towerComplete, FrontendMoneyCounterUpper towerGold, GameObject districtComplete, GameObject unlocked)
 		{
 			while (!xp.IsXPComplete)
 			{
@@ -691,7 +688,7 @@ namespace Host
 			{
 				NGUITools.SetActive(towerComplete, true);
 				yield return null;
-				towerGold.SendMessage("OnClick");
+				towerGold.TargetValue = mediator.towerCompleteGold;
 				while (towerComplete.activeSelf)
 				{
 					yield return null;
@@ -755,6 +752,18 @@ namespace Host
 			counter.moneyLerper = new IntLerper { duration = 0.5f };
 			counter.displayValue = value;
 			counter.lastOfWhat = lastOf;
+			counter.fsm = stat.AddComponent<PlayMakerFSM>();
+			return counter;
+		}
+
+		// A counter of the gold a finished tower or district pays, counting up to the target the
+		// reward graph gives it.
+		static FrontendMoneyCounterUpper MenuGoldCounter(GameObject panel, string name)
+		{
+			GameObject stat = MenuChild(panel, name);
+			MenuLabel(stat, "Label_STAT_CASHAMOUNT").GetComponent<MenuShownOnScreen>().shownAs = name;
+			FrontendMoneyCounterUpper counter = stat.AddComponent<FrontendMoneyCounterUpper>();
+			counter.moneyLerper = new IntLerper { duration = 0.5f };
 			counter.fsm = stat.AddComponent<PlayMakerFSM>();
 			return counter;
 		}

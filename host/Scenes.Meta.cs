@@ -529,6 +529,12 @@ namespace Host
 			}
 			visibility.tapText.Add(LevelChild(hud, "Label_TapRight"));
 			visibility.tapText.Add(LevelChild(hud, "Label_TapLeft"));
+			// The arrows and texts start hidden; each one the tutorial turns on shows on the screen.
+			foreach (GameObject prompt in visibility.tutorialLabels.Concat(visibility.tutorialText).Concat(visibility.tapText))
+			{
+				prompt.AddComponent<LevelShownOnScreen>();
+				prompt.SetActive(false);
+			}
 			visibility.gunLabel = LevelChild(hud, "Label_Gun");
 			visibility.pickupLabel = LevelChild(hud, "Label_Pickup");
 			visibility.tapFxPrefab = Resources.Load<GameObject>("Prefabs/TutorialTapFx");
