@@ -548,6 +548,12 @@ namespace Host
 			}
 			visibility.tapText.Add(LevelChild(hud, "Label_TapRight"));
 			visibility.tapText.Add(LevelChild(hud, "Label_TapLeft"));
+			// The arrows and texts start hidden; each one the tutorial turns on shows on the screen.
+			foreach (GameObject prompt in visibility.tutorialLabels.Concat(visibility.tutorialText).Concat(visibility.tapText))
+			{
+				prompt.AddComponent<LevelShownOnScreen>();
+				prompt.SetActive(false);
+			}
 			visibility.gunLabel = LevelChild(hud, "Label_Gun");
 			visibility.pickupLabel = LevelChild(hud, "Label_Pickup");
 			visibility.tapFxPrefab = Resources.Load<GameObject>("Prefabs/TutorialTapFx");
@@ -597,11 +603,16 @@ namespace Host
 				perk.purchaseButton = buy;
 				perk.PerkIndex = i;
 			}
+			// The not-enough-coins panel, as the menu's: a perk refused for want of coins shows it,
+			// and it closes with the shop.
+			GameObject coinFailure = MenuFailurePanel(shop, "CoinFailurePanel", "Panel_NotEnoughCoins", "TriggerCoinFailurePanel");
+			coinFailure.AddComponent<FrontendCoinFailurePanel>().fsm = coinFailure.GetComponent<PlayMakerFSM>();
 			FrontendEndlessPerksSentry sentry = shop.GetComponent<FrontendEndlessPerksSentry>();
 			GameObject close = LevelChild(shop, "Button_CloseVendingPerks");
 			close.AddComponent<MenuNguiEvents>().fsm = graph;
 			graph.On(MenuNguiEvents.ClickEvent, () =>
 			{
+				NGUITools.SetActive(coinFailure.transform.GetChild(0).gameObject, false);
 				sentry.SendMessage("DoPerksLoadout");
 				sentry.DoMenuExit();
 				NGUITools.SetActive(shop, false);
