@@ -75,9 +75,8 @@ public class HUDStatTracker : MonoBehaviour
 		get
 		{
 			if (analytics == null) return string.Empty;
-			// Formatted as killed over total, for example 7/20; the kills so far are the analytics
-			// submitter's, which hears every enemy death.
-			return AnalyticsSubmitter.Instance.NumEnemiesKilled + "/" + SingletonBehaviour<LevelManager>.Instance.CalculateTotalEnemiesInLevel();
+			// Formatted as killed over total, for example 7/20.
+			return analytics.EnemiesKilled + "/" + SingletonBehaviour<LevelManager>.Instance.CalculateTotalEnemiesInLevel();
 		}
 	}
 	
@@ -86,7 +85,7 @@ public class HUDStatTracker : MonoBehaviour
 		get
 		{
 			if (analytics == null) return string.Empty;
-			return AnalyticsSubmitter.Instance.NumEnemiesKilled + string.Empty;
+			return analytics.EnemiesKilled + string.Empty;
 		}
 	}
 	

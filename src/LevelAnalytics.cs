@@ -11,7 +11,8 @@ using AnalyticsAttributes;
 /// </summary>
 public class LevelAnalytics
 {
-	public int EnemiesKilled { get; private set; }
+	// The kills so far: the analytics submitter hears every enemy death of the floor or run.
+	public int EnemiesKilled { get { return AnalyticsSubmitter.Instance.NumEnemiesKilled; } }
 	public int EnemiesKilledByGun { get; private set; }
 	public int HighestCombo { get; private set; }
 	public int PlayerCombosComplete { get; private set; }
@@ -40,7 +41,6 @@ public class LevelAnalytics
 	/// </summary>
 	public void ResetTierOneLevelAnalytics()
 	{
-		EnemiesKilled = 0;
 		EnemiesKilledByGun = 0;
 		HighestCombo = 0;
 		PlayerCombosComplete = 0;
@@ -83,12 +83,10 @@ public class LevelAnalytics
 	}
 
 	/// <summary>
-	/// Takes the kill count of the level from the analytics submitter, which hears every enemy
-	/// death.
+	/// Nothing to take: the kill count is read from the analytics submitter as it goes.
 	/// </summary>
 	public void SendCombatCounts()
 	{
-		EnemiesKilled = AnalyticsSubmitter.Instance.NumEnemiesKilled;
 	}
 
 	public void OnPlayerEvaded()
