@@ -321,6 +321,14 @@ namespace Host
 			goldFailure.GetComponent<PlayMakerFSM>().On("TriggerGoldFailurePanel", () => goldFailure.SendMessage("Trigger"));
 			GameObject purchase = close.transform.parent.gameObject;
 			purchase.AddComponent<LevelShownOnScreen>();
+			// The purchase panel sells gold, and shows how a purchase went as the menu does.
+			foreach (UILabel label in purchase.GetComponentsInChildren<UILabel>(true))
+			{
+				label.gameObject.AddComponent<Scenes.MenuShownOnScreen>().shownAs = label.transform.parent.name + "/" + label.name;
+			}
+			Scenes.OnlinePopupOn(purchase, "Panel_IAPPurchaseSuccess", "TriggerIAPPurchaseSuccessPanel");
+			Scenes.OnlinePopupOn(purchase, "Panel_IAPPurchaseFailure", "TriggerIAPPurchaseFailurePanel");
+			Scenes.OnlinePopupOn(purchase, "Panel_IAPNetworkAuthorisationFailure", "TriggerIAPNetworkAuthorisationFailurePanel_Android");
 			ClosingButton(close, purchase, null);
 			ClosingButton(new GameObject("Button_CloseGoldFailure"), popup, null);
 			ClosingButton(new GameObject("Button_BuyGold"), popup, purchase);

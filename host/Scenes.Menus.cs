@@ -1135,11 +1135,13 @@ namespace Host
 		}
 
 		// A "not enough money" panel: its graph shows the panel's first child on the event the shops
-		// send.
+		// send, and its close button ("Button_CloseCoinFailure") hides it again.
 		static GameObject MenuFailurePanel(GameObject parent, string name, string shown, string trigger)
 		{
 			GameObject holder = MenuChild(parent, name);
-			MenuPanel(holder, shown).AddComponent<MenuShownOnScreen>().shownAs = shown;
+			GameObject panel = MenuPanel(holder, shown);
+			panel.AddComponent<MenuShownOnScreen>().shownAs = shown;
+			MenuCloseAfter(MenuChild(panel, "Button_Close" + name.Replace("Panel", "")), panel);
 			holder.AddComponent<PlayMakerFSM>().On(trigger, () => holder.SendMessage("Trigger"));
 			return holder;
 		}

@@ -358,9 +358,12 @@ namespace Host
 			}
 		}
 
-		static void OnlinePopupOn(GameObject parent, string panel, string eventName)
+		// A purchase result panel: its graph shows its popup on the panel's event, and the popup's
+		// close button ("Button_CloseIAPPurchaseFailure") hides it again.
+		internal static void OnlinePopupOn(GameObject parent, string panel, string eventName)
 		{
 			GameObject popup = parent.transform.Find(panel).GetChild(0).gameObject;
+			MenuCloseAfter(MenuChild(popup, "Button_Close" + panel.Substring("Panel_".Length)), popup);
 			parent.transform.Find(panel).GetComponent<PlayMakerFSM>().On(eventName, () => NGUITools.SetActive(popup, true));
 		}
 	}
