@@ -118,7 +118,7 @@ namespace Host
 			{
 				GameObject row = LevelChild(objectives, "Objective_" + (i + 1));
 				details.DescriptionLabels[i] = MetaLabel(row, "Label_Description");
-				details.progressBars[i] = ObjectivesProgressBar(row);
+				details.progressBars[i] = ObjectivesProgressBar<HUDObjectiveProgressBar>(row);
 				details.successTicks[i] = ObjectivesSprite(row, "Sprite_Tick");
 				details.comboGuides[i] = LevelChild(row, "Button_ComboGuide").AddComponent<HUDComboGuide>();
 				details.borders[i] = ObjectivesSprite(row, "Sprite_Border");
@@ -135,9 +135,10 @@ namespace Host
 			return stat;
 		}
 
-		static HUDObjectiveProgressBar ObjectivesProgressBar(GameObject parent)
+		// A challenge's or an objective's progress: its label and its filled sprite.
+		static T ObjectivesProgressBar<T>(GameObject parent) where T : HUDProgressBar
 		{
-			HUDObjectiveProgressBar bar = LevelChild(parent, "ProgressBar").AddComponent<HUDObjectiveProgressBar>();
+			T bar = LevelChild(parent, "ProgressBar").AddComponent<T>();
 			bar.progressLabel = MetaLabel(bar.gameObject, "Label_Progress");
 			bar.progressBar = ObjectivesSprite(bar.gameObject, "Sprite_Fill");
 			return bar;
@@ -148,16 +149,23 @@ namespace Host
 		{
 			GameObject notifierObject = LevelChild(panel, "HUD_ObjectiveNotifier");
 			HUDObjectiveNotifier notifier = notifierObject.AddComponent<HUDObjectiveNotifier>();
-			GameObject popup = LevelChild(notifierObject, "Popup_Objective");
+			notifier.tweeners = new ChallengeTweener[] { ObjectivesNotifierPopup<HUDObjectiveProgressBar>(notifierObject, "Popup_Objective") };
+		}
+
+		// A notifier's pop-up, hidden until it slides in with its title and progress, stays two
+		// seconds and slides out.
+		static ChallengeTweener ObjectivesNotifierPopup<T>(GameObject notifier, string name) where T : HUDProgressBar
+		{
+			GameObject popup = LevelChild(notifier, name);
 			popup.SetActive(false);
 			ChallengeTweener tweener = new ChallengeTweener();
 			tweener.tweener = popup.AddComponent<TweenPosition>();
 			tweener.tweener.duration = 0.3f;
 			tweener.tweener.enabled = false;
 			tweener.WaitDelay = 2f;
-			tweener.progressBar = ObjectivesProgressBar(popup);
+			tweener.progressBar = ObjectivesProgressBar<T>(popup);
 			tweener.titleLabel = MetaLabel(popup, "Label_Title");
-			notifier.tweeners = new ChallengeTweener[] { tweener };
+			return tweener;
 		}
 
 		// The objectives' intro: ObjectiveManager fires it, and it holds the game until its start

@@ -425,10 +425,7 @@ namespace Host
 				menu.DescriptionLabels[i] = MetaLabel(slot, "Label_Description");
 				menu.TitleLabels[i] = MetaLabel(slot, "Label_Title");
 				menu.RewardLabels[i] = MetaLabel(slot, "Label_Reward");
-				HUDChallengeProgressBar bar = LevelChild(slot, "ProgressBar").AddComponent<HUDChallengeProgressBar>();
-				bar.progressLabel = MetaLabel(bar.gameObject, "Label_Progress");
-				bar.progressBar = LevelChild(bar.gameObject, "Sprite_Fill").AddComponent<UISprite>();
-				menu.progressBars[i] = bar;
+				menu.progressBars[i] = ObjectivesProgressBar<HUDChallengeProgressBar>(slot);
 				GameObject claim = LevelChild(slot, "Button_ClaimChallenge_" + (i + 1));
 				claim.AddComponent<BoxCollider>();
 				claim.AddComponent<UIButton>();
@@ -626,27 +623,16 @@ namespace Host
 		{
 			GameObject hud = LevelChild(root, "HUD_ChallengeNotifier");
 			HUDChallengeNotifier notifier = hud.AddComponent<HUDChallengeNotifier>();
-			GameObject popup = LevelChild(hud, "Popup_Challenge");
-			popup.SetActive(false);
-			ChallengeTweener tweener = new ChallengeTweener();
-			tweener.tweener = popup.AddComponent<TweenPosition>();
-			tweener.tweener.duration = 0.3f;
-			tweener.tweener.enabled = false;
-			tweener.WaitDelay = 2f;
-			HUDChallengeProgressBar bar = LevelChild(popup, "ProgressBar").AddComponent<HUDChallengeProgressBar>();
-			bar.progressLabel = MetaLabel(bar.gameObject, "Label_Progress");
-			bar.progressBar = LevelChild(bar.gameObject, "Sprite_Fill").AddComponent<UISprite>();
-			tweener.progressBar = bar;
-			tweener.titleLabel = MetaLabel(popup, "Label_Title");
-			notifier.tweeners = new[] { tweener };
+			notifier.tweeners = new[] { ObjectivesNotifierPopup<HUDChallengeProgressBar>(hud, "Popup_Challenge") };
 		}
 	}
 
 	// The in-game messages' graph (IGM/Messages): an entry event counts a visit of its node in the
 	// graph's IGMSaveData and, unless a message of its own or of IGMManager is up, shows the first
 	// of the entry's messages whose conditions hold (each "when" true and each "unless" false, asked
-	// in order); the message's own node is visited as it shows. Its yes runs its prompt; its no only closes it. A prompt that takes the player into a shop does not raise that shop's message at
-	// once (as the shops' suppression does for the message manager).
+	// in order); the message's own node is visited as it shows. Its yes runs its prompt; its no
+	// only closes it. A prompt that takes the player into a shop does not raise that shop's message
+	// at once (as the shops' suppression does for the message manager).
 	public sealed class MetaMessageGraph : MonoBehaviour
 	{
 		public MetaMessage[] messages = new MetaMessage[0];

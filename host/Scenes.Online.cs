@@ -8,10 +8,10 @@
 // brag and the tattoo perks' exit report. Buttons whose PlayMaker graph calls a method on a click
 // carry a PlayMakerFSM and the NGUI event proxy (Scenes.Menus.cs); the builder registers what the
 // graph does. On the map, the camera's controller that starts the friends' loading, each
-// district's grid of friend markers
-// (Prefabs/OnlineMapFriend), each tower's summary of the friends who stopped there
-// (Prefabs/OnlineTowerFriend) and the report of the endless district's button. On the floor HUD,
-// the pause menu's analytics and, in endless runs, the passed friend and the friends' streets.
+// district's grid of friend markers (Prefabs/OnlineMapFriend), each tower's summary of the friends
+// who stopped there (Prefabs/OnlineTowerFriend) and the report of the endless district's button.
+// On the floor HUD, the pause menu's analytics and, in endless runs, the passed friend and the
+// friends' streets.
 using System;
 using UnityEngine;
 

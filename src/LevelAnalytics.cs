@@ -206,8 +206,6 @@ public class LevelAnalytics
 	/// </summary>
 	private void SubmitFloorEnd(CurrentLevelDataContainer currentLevelData, string floorResult, bool success, bool firstCompletion)
 	{
-		SendCombatCounts();
-
 		int districtIndex = currentLevelData.currentDistrictParams.Index;
 		int towerIndex = currentLevelData.currentTowerParams.TowerIndex;
 		int floorIndex = currentLevelData.currentFloorIdx;
