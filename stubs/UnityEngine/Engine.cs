@@ -765,6 +765,8 @@ namespace UnityEngine
 			}
 		}
 
+		// As Unity quits: OnApplicationQuit to all, then every object still alive is disabled and destroyed,
+		// the scene's before those kept on load.
 		public static void Quit()
 		{
 			if (QuitRequested)
@@ -772,7 +774,12 @@ namespace UnityEngine
 				return;
 			}
 			QuitRequested = true;
+			Log.WriteLine("[quit]");
 			SendToAll("OnApplicationQuit");
+			foreach (GameObject go in LiveGameObjects().Where(g => g.transform.parent == null).OrderBy(g => g.keptOnLoad).ToList())
+			{
+				DestroyNow(go);
+			}
 			PlayerPrefs.Save();
 		}
 

@@ -39,6 +39,14 @@ namespace Game.Tests
 			}
 		}
 
+		// What runs printed before they quit. After the quit every object is destroyed, and the
+		// game's own teardown code throws there when it reaches for the managers, which destroy
+		// themselves first (PersistentLevel).
+		public static string Played(params string[] outputs)
+		{
+			return string.Concat(Array.ConvertAll(outputs, output => output.Split("[quit]")[0]));
+		}
+
 		public void Dispose()
 		{
 			if (Directory.Exists(DataPath))

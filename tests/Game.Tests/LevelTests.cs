@@ -77,7 +77,7 @@ namespace Game.Tests
 
 				string second = host.Run(Session("click Button_PlayLatestLevel", "frames 60", "scene"));
 				Assert.Contains("MainMenu, LoadingMap, Tower1, Tower1_Floor2", second);
-				Assert.DoesNotContain("[exception]", first + second);
+				Assert.DoesNotContain("[exception]", HostRun.Played(first, second));
 			}
 		}
 

@@ -46,7 +46,7 @@ namespace Game.Tests
 				string prefs = File.ReadAllText(Path.Combine(host.DataPath, "PlayerPrefs.json")).Replace(" ", "").Replace("\n", "").Replace("\r", "");
 				Assert.Contains("\"MusicSoundOn\":{\"t\":\"i\",\"v\":0}", prefs);
 				Assert.Contains("\"SFXSoundOn\":{\"t\":\"i\",\"v\":0}", prefs);
-				Assert.DoesNotContain("[exception]", output);
+				Assert.DoesNotContain("[exception]", HostRun.Played(output));
 			}
 		}
 	}

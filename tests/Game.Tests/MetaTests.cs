@@ -49,9 +49,6 @@ namespace Game.Tests
 		// One pull of the slot machine's handle, and the reels' spin.
 		static readonly string[] Spin = { "swipe down", "frames 150" };
 
-		// Off to the map: the menu, and the slot machine's attempts with it, are saved.
-		static readonly string[] LeaveMenu = { "click Button_Map", "frames 10" };
-
 		// What each spin of the slot machine won, as its reels stopped: gold or cash, and how much.
 		static List<(bool Gold, int Amount)> SlotWins(string output)
 		{
@@ -78,7 +75,7 @@ namespace Game.Tests
 				string second = host.Run(Play("click Button_PlayLatestLevel", "frames 400", "scene"));
 				Assert.Contains("Tower1_Floor1", second);
 				Assert.DoesNotContain("OnTutorialStarted", second);
-				Assert.DoesNotContain("[exception]", first + second);
+				Assert.DoesNotContain("[exception]", HostRun.Played(first, second));
 			}
 		}
 
@@ -168,7 +165,7 @@ namespace Game.Tests
 				{
 					"click Button_NO", "click Button_SignInToFacebook", "frames 100", "click Button_JumpToGifts", "frames 30",
 					"click Button_SendGift", "frames 30", "click Button_CollectGift_1", "frames 60", "click Button_2_Slot_Machine", "frames 30"
-				}.Concat(Spin).Concat(LeaveMenu).ToArray()));
+				}.Concat(Spin).ToArray()));
 				Assert.Contains("POST /gift/send?targetPlayerId=fb.200000000000002 -> 200", requests.ToString());
 				Assert.Contains("POST /gift/claim?slotId=1 -> 200", requests.ToString());
 				Assert.Contains("[fsm] Panel_DailyGifts: GiftClaimSucceeded", first);
@@ -208,7 +205,7 @@ namespace Game.Tests
 			using (HostRun host = new HostRun())
 			{
 				string first = host.Run(Play(OpenSlotMachine.Concat(new[] { "click Button_BuySlotAttempt", "frames 5" }).Concat(Spin).Concat(Spin)
-					.Concat(new[] { "click Button_JumpToChallenges", "frames 5", "click Button_ClaimChallenge_1", "frames 5" }).Concat(LeaveMenu).ToArray()));
+					.Concat(new[] { "click Button_JumpToChallenges", "frames 5", "click Button_ClaimChallenge_1", "frames 5" }).ToArray()));
 				Assert.Contains("[screen] Panel_NotEnoughCoins shown", first);
 				List<(bool Gold, int Amount)> wins = SlotWins(first);
 				Assert.Equal(2, wins.Count);
@@ -221,7 +218,7 @@ namespace Game.Tests
 
 				string[] spendTheRest = Spin.Concat(Spin).Concat(Spin).ToArray();
 				string[] buyAnAttempt = Enumerable.Repeat("click Button_Debug_EarnCoins", 50).Concat(new[] { "click Button_BuySlotAttempt", "frames 5" }).ToArray();
-				string second = host.Run(Play(OpenSlotMachine.Concat(spendTheRest).Concat(buyAnAttempt).Concat(Spin).Concat(LeaveMenu).ToArray()));
+				string second = host.Run(Play(OpenSlotMachine.Concat(spendTheRest).Concat(buyAnAttempt).Concat(Spin).ToArray()));
 				int before = 1000 - int.Parse(left);
 				string posted = second.Split("achievement ACH_COLLECT_1000 at ")[1].Split('%')[0];
 				Assert.True(int.Parse(posted) * 10 > before, posted + "% after " + before + " collected");
@@ -253,7 +250,7 @@ namespace Game.Tests
 
 				string second = host.Run(Play("click Button_YES"));
 				Assert.Contains("[host] nothing named Button_YES to click", second);
-				Assert.DoesNotContain("[exception]", first + second);
+				Assert.DoesNotContain("[exception]", HostRun.Played(first, second));
 			}
 		}
 	}

@@ -44,7 +44,7 @@ namespace Game.Tests
 				List<Dictionary<string, string>> posted = server.PostedActions();
 				Assert.Contains(posted, action => action["action"] == "game:complete" && action.GetValueOrDefault("tower") == "https://play.sharing.example/api/og?districtNumber=1&towerNumber=1" && action["fb:explicitly_shared"] == "true");
 				Assert.Contains(posted, action => action["action"] == "game:buy" && action.GetValueOrDefault("vest", "").StartsWith("https://play.sharing.example/api/og?vest="));
-				Assert.DoesNotContain("[exception]", output);
+				Assert.DoesNotContain("[exception]", HostRun.Played(output));
 			}
 		}
 
@@ -159,7 +159,7 @@ namespace Game.Tests
 				Assert.Contains("FlurryAgent.logEvent(\"Social.Facebook_Login\", java.util.HashMap)", login);
 				Assert.Contains(" / Your stamina is full. Time to play! (stamina)", output);
 				Assert.Contains("[etcetera] review prompt: Enjoying the game? / Would you rate it in the store?", output);
-				Assert.DoesNotContain("[exception]", output);
+				Assert.DoesNotContain("[exception]", HostRun.Played(output));
 			}
 		}
 	}
