@@ -471,7 +471,7 @@ namespace Host
 		}
 
 		// The supplies: the ribbon of the kinds of supply, the rows of the consumables the shop
-		// sells, each with its buy buttons, their pips and arrows, and the centred supply's prices.
+		// sells, each with its buy buttons and prices, their pips and arrows.
 		static GameObject MenuSuppliesScreen(GameObject root, FrontendConsumablesMediator mediator)
 		{
 			GameObject panel = MenuPanel(root, "Panel_Supplies");
@@ -487,8 +487,6 @@ namespace Host
 			MenuChild(panel, "Pips_Supplies").AddComponent<FrontendConsumablesDiscreteScrollPips>().pipPrefab = MenuPrefab("Frontend/Pip");
 			MenuChild(panel, "Arrow_SupplyNext").AddComponent<FrontendConsumablesItemArrows>();
 			MenuChild(panel, "Arrow_SupplyPrevious").AddComponent<FrontendConsumablesItemArrows>().isLeft = true;
-			MenuLabel(panel, "Label_SupplyPriceCoin").gameObject.AddComponent<FrontendConsumablesPrice>().moneyType = FrontendConsumablesPrice.MoneyType.Coins;
-			MenuLabel(panel, "Label_SupplyPriceGold").gameObject.AddComponent<FrontendConsumablesPrice>().moneyType = FrontendConsumablesPrice.MoneyType.Gold;
 			return panel;
 		}
 

@@ -85,12 +85,7 @@ namespace Host
 			entry.delay = new FrontendDelayTriggerIgnoreTimescale();
 			GameObject offer = LevelChild(promotion, "Panel_EndlessPromotion");
 			offer.SetActive(false);
-			IGMDisplayYesButton accept = LevelChild(offer, "Button_EndlessPromotion_YES").AddComponent<IGMDisplayYesButton>();
-			accept.igmFsmObject = promotion;
-			accept.delay = new FrontendDelayTriggerIgnoreTimescale();
-			IGMDisplayNoButton decline = LevelChild(offer, "Button_EndlessPromotion_NO").AddComponent<IGMDisplayNoButton>();
-			decline.igmFsmObject = promotion;
-			decline.delay = new FrontendDelayTriggerIgnoreTimescale();
+			MetaAnswers(LevelChild(offer, "Button_EndlessPromotion_YES"), LevelChild(offer, "Button_EndlessPromotion_NO"), promotion);
 			IGMConditionEvent noRankYet = Resources.Load<IGMConditionEvent>("IGM/HasNeverBeenEndlessRank1");
 			IGMActionEvent playEndless = Resources.Load<IGMActionEvent>("IGM/PromptEndlessMode");
 			chain.On("PromptEndlessMode", () => NGUITools.SetActive(offer, noRankYet.Evaluate(promotion)));
@@ -160,13 +155,19 @@ namespace Host
 			panel.AddComponent<UIPanel>();
 			panel.AddComponent<IGMPanel>().panelType = IGMPanel.ButtonsType.YesNoChoice;
 			MetaLabel(panel, "Label_MESSAGE").gameObject.AddComponent<MenuShownOnScreen>().shownAs = panel.name;
-			IGMDisplayYesButton yes = MetaPopupButton(panel, "Button_Message_YES").AddComponent<IGMDisplayYesButton>();
-			yes.igmFsmObject = graph;
-			yes.delay = new FrontendDelayTriggerIgnoreTimescale();
-			IGMDisplayNoButton no = MetaPopupButton(panel, "Button_Message_NO").AddComponent<IGMDisplayNoButton>();
-			no.igmFsmObject = graph;
-			no.delay = new FrontendDelayTriggerIgnoreTimescale();
+			MetaAnswers(MetaPopupButton(panel, "Button_Message_YES"), MetaPopupButton(panel, "Button_Message_NO"), graph);
 			return panel;
+		}
+
+		// A message's yes and no buttons: each sends its answer to the message's graph.
+		static void MetaAnswers(GameObject yes, GameObject no, GameObject graph)
+		{
+			IGMDisplayYesButton accept = yes.AddComponent<IGMDisplayYesButton>();
+			accept.igmFsmObject = graph;
+			accept.delay = new FrontendDelayTriggerIgnoreTimescale();
+			IGMDisplayNoButton decline = no.AddComponent<IGMDisplayNoButton>();
+			decline.igmFsmObject = graph;
+			decline.delay = new FrontendDelayTriggerIgnoreTimescale();
 		}
 
 		static GameObject MetaPopupButton(GameObject panel, string name)
@@ -222,12 +223,7 @@ namespace Host
 			LevelChild(panel, "SPRITE_Portrait").AddComponent<UISprite>();
 			if (type == IGMPanel.ButtonsType.YesNoChoice)
 			{
-				IGMDisplayYesButton yes = MetaMessageButton(panel, "Button_YES", "Label_YES").AddComponent<IGMDisplayYesButton>();
-				yes.igmFsmObject = panel;
-				yes.delay = new FrontendDelayTriggerIgnoreTimescale();
-				IGMDisplayNoButton no = MetaMessageButton(panel, "Button_NO", "Label_NO").AddComponent<IGMDisplayNoButton>();
-				no.igmFsmObject = panel;
-				no.delay = new FrontendDelayTriggerIgnoreTimescale();
+				MetaAnswers(MetaMessageButton(panel, "Button_YES", "Label_YES"), MetaMessageButton(panel, "Button_NO", "Label_NO"), panel);
 			}
 			else
 			{

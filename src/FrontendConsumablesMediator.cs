@@ -359,11 +359,6 @@ public class FrontendConsumablesMediator : MonoBehaviour,IFrontendShopMediator
 		CustomisationMgr.ConsumableType outType;
 		GetConsumableInfo(itemIndex, out outGroup, out outType);
 
-		if (outType == null)
-		{
-			return -1;
-		}
-
 		int startingPrice = isCoins ? outType.coinPrice : outType.goldPrice;
 
 		// A found upgrade is always free, whichever currency is asked for.
