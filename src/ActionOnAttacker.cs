@@ -26,10 +26,14 @@ public class ActionOnAttacker : ScriptableObject, ActionInterface<CombatContextI
 	}
 	
 	/// <summary>
-	/// The victim variant returns early when Action is null, which this one does not check.
+	/// Like the victim variant, this returns early when Action is null.
 	/// </summary>
 	public void Finish(CombatContextInterface context, bool interrupted)
 	{
+		if (Action == null)
+		{
+			return;
+		}
 		GameObject attacker = context.Attack.Attacker;
 		if (attacker != null)
 		{

@@ -27,6 +27,10 @@ public class ActionOnVictim : ScriptableObject, ActionInterface<CombatContextInt
 	
 	public void Finish(CombatContextInterface context, bool interrupted)
 	{
+		if (Action == null)
+		{
+			return;
+		}
 		GameObject victim = context.Victim;
 		if (victim != null)
 		{
