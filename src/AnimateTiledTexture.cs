@@ -30,6 +30,11 @@ public class AnimateTiledTexture : MonoBehaviour
 		StartCoroutine(updateTiling());
 	}
 
+	void OnDisable()
+	{
+		StopAllCoroutines();
+	}
+
 	/// <summary>
 	/// Update the texture's offset
 	/// </summary>
