@@ -77,7 +77,9 @@ public class AppRatingProxy : MonoBehaviour, IDisposable, IAppRatingIntegration
 	{
 		IAppRatingIntegration result = new AppRatingIntegrationDefault();
 		
+#if UNITY_ANDROID && !UNITY_EDITOR
 		result = new AppRatingIntegrationAndroid();
+#endif
 		
 		return result;
 	}
