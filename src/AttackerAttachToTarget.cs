@@ -77,7 +77,7 @@ public class AttackerAttachToTarget : ScriptableObject, ActionInterface<CombatCo
 			attacker.transform.Translate(step, 0, 0);
 
 			// once our final movement is within a tollerance of the max range, we are attached.
-			isAttached = (Mathf.Abs(attacker.transform.position.x - destinationX) <= float.Epsilon);
+			isAttached = Mathf.Approximately(attacker.transform.position.x, destinationX);
 			timeLeft -= Time.deltaTime;
 			travelDistanceLeft -= Mathf.Abs(step);
 			yield return null;
