@@ -63,8 +63,8 @@ public class AttackerScaledMovement : ScriptableObject, ActionInterface<CombatCo
 
 			float toMove = destinationX - attackerX;
 			
-			// The step stops once the remaining gap is under DistanceFromVictim.
-			if(Mathf.Abs(toMove) < DistanceFromVictim) {
+			// The step stops once the attacker has reached the destination.
+			if(Mathf.Approximately(toMove, 0f)) {
 				yield break; // already at our ideal distance
 			}
 			
