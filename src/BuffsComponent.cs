@@ -64,12 +64,13 @@ public class BuffsComponent : MonoBehaviour
 		Token = new DamageToken(Value);
 		CAC.AddDamageToken(Token);
 		
+		MahTimeline = new NTTimeline();
 		MahTimeline.ScheduleEvent(
 			new NTTimelineEvent(Duration, new Command_CancelBuff(this)));
 		
 		if(BuffEffect != null && BuffEffect.Table != null)
 		{
-			EffectsContainer.RequestOverrideDuration(BuffEffect, Duration);
+			EffectsContainer.RequestOverride(BuffEffect);
 		}
 	}
 }
