@@ -97,9 +97,10 @@ public class CameraSlerper : MonoBehaviour {
 			transform.rotation = q2;
 			
             if(onFinish != null) {
-                onFinish();
-                // Cleared after the call so a finished callback never runs twice.
+                OnFinishDelegate callback = onFinish;
+                // Cleared before the call so a finished callback never runs twice.
                 onFinish = null;
+                callback();
             }
 			
 			return;

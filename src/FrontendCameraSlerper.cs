@@ -39,8 +39,9 @@ public class FrontendCameraSlerper : CameraSlerper
 					bInTransition = false;
 					if(onFinish != null)
 					{
-						onFinish();
+						OnFinishDelegate callback = onFinish;
 						onFinish = null;
+						callback();
 					}
 				}
 			}
