@@ -255,6 +255,7 @@ public class Challenge : System.IComparable
             if (TimeLimit != 0f && !Failed && TimeTaken >= TimeLimit)
             {
                 RegisterMiss();
+                TimeTaken = 0;
             }
 
         }
