@@ -228,7 +228,7 @@ public class ChallengeMgr : SingletonBehaviour<ChallengeMgr>
 
 		foreach(Challenge challenge in CurrentChallenge.challenges)
 		{
-			if (challenge.Reference == checkChallenge.Reference)
+			if (challenge != null && challenge.Reference == checkChallenge.Reference)
 				return true;
 		}
 
@@ -597,7 +597,11 @@ public class ChallengeMgr : SingletonBehaviour<ChallengeMgr>
 		// missing challenge.
 		NextChallenge = NextChallenge + challengesNotFound;
 
-		// Fills the null slots left by missing challenges, and any claimed slots, from the
+		// Slots that were empty when saved are not written out, so they are restored as null.
+		while (CurrentChallenge.challenges.Count < ChallengesPerSet)
+			CurrentChallenge.challenges.Add(null);
+
+		// Fills the null slots left by missing or empty challenges, and any claimed slots, from the
 		// restored NextChallenge.
 		GenerateChallengeSet();
 	}
