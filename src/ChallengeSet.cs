@@ -113,7 +113,10 @@ public class ChallengeSet : ScriptableObject
 
 		foreach (Challenge challenge in challenges)
 		{
-			// Unlike the other methods, this one and GetOpenChallenges do not skip null slots.
+			// Like the other methods, this one and GetOpenChallenges skip null slots.
+			if (challenge == null)
+				continue;
+
 			if (challenge.Failed)
 				completedChallenges.Add(challenge);
 		}
@@ -127,6 +130,9 @@ public class ChallengeSet : ScriptableObject
 
 		foreach (Challenge challenge in challenges)
 		{
+			if (challenge == null)
+				continue;
+
 			if (challenge.Completed == false && challenge.Failed == false)
 				completedChallenges.Add(challenge);
 		}
