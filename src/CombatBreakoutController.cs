@@ -80,6 +80,7 @@ public class CombatBreakoutController : MonoBehaviour
 	public void ScheduleAction( float duration, float breakoutTime)
 	{
 		CancelInvoke();
+		m_IsReverseBreakoutAllowed = false;
 		
 		m_IsActive = true;
 		
@@ -103,6 +104,7 @@ public class CombatBreakoutController : MonoBehaviour
 	public void ScheduleAction()
 	{
 		CancelInvoke();
+		m_IsReverseBreakoutAllowed = false;
 		
 		m_IsActive = true;
 		
@@ -116,6 +118,7 @@ public class CombatBreakoutController : MonoBehaviour
 	public void ScheduleAction(float breakoutTime)
 	{
 		CancelInvoke();
+		m_IsReverseBreakoutAllowed = false;
 		
 		m_IsActive = true;
 		
