@@ -79,9 +79,10 @@ public class CombatReviveComponent : MonoBehaviour
         Singleton<CinematicMode>.Instance.SetCinematicMode(false, SingletonBehaviour<LevelManager>.Instance);
         m_PlayerController.ResetState();
         SingletonBehaviour<AICoordinator>.Instance.KickStartAttacking();
-        // Only lastAttack is cleared; lastReaction keeps its value and will be replayed again on a
-        // later revive if no new killing hit is recorded.
+        // Both lastAttack and lastReaction are cleared so a later revive only replays a newly
+        // recorded killing hit.
         lastAttack = null;
+        lastReaction = null;
     }
 
     void OnDestroy()
