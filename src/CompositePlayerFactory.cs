@@ -74,6 +74,25 @@ public class CompositePlayerFactory : MonoBehaviour {
 
 		GameObject newObject = Instantiate(attachment) as GameObject;
 		newObject.transform.parent = baseObject.transform;
+
+		foreach (SkinnedMeshRenderer part in newObject.GetComponentsInChildren<SkinnedMeshRenderer>(true))
+		{
+			Transform[] partBones = part.bones;
+			for (int i = 0; i < partBones.Length; i++)
+			{
+				if (partBones[i] == null) continue;
+				string boneName = partBones[i].name;
+				Transform match = System.Array.Find(bones, b => b.name == boneName);
+				if (match != null) partBones[i] = match;
+			}
+			part.bones = partBones;
+			if (part.rootBone != null)
+			{
+				string rootName = part.rootBone.name;
+				Transform rootMatch = System.Array.Find(bones, b => b.name == rootName);
+				if (rootMatch != null) part.rootBone = rootMatch;
+			}
+		}
 	}
 
 	/// <summary>
@@ -104,6 +123,8 @@ public class CompositePlayerFactory : MonoBehaviour {
 			List<Material> modSkinMat = new List<Material>();
 			List<Transform> updatedModBones = new List<Transform>();
 			SkinnedMeshRenderer modMesh = mod.GetComponent<SkinnedMeshRenderer>();
+			foreach (Transform modBone in modMesh.bones)
+				updatedModBones.Add(System.Array.Find(bones, b => b.name == modBone.name));
 			
 			GameObject goMod = null;
 			

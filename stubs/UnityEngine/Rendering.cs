@@ -245,6 +245,7 @@ namespace UnityEngine
 	public class SkinnedMeshRenderer : Renderer
 	{
 		[field: SerializeField] public Transform[] bones { get; set; } = new Transform[0];
+		[field: SerializeField] public Transform rootBone { get; set; }
 		[field: SerializeField] public Mesh sharedMesh { get; set; }
 		[field: SerializeField] public bool updateWhenOffscreen { get; set; }
 	}
