@@ -28,6 +28,8 @@ public class CustomObjectManager<T> : MonoBehaviour where T : Component
 
 	protected bool shuttingDown;
 
+	private bool elementsSorted;
+
 	/// <summary>
 	/// The bundle version.
 	/// </summary>
@@ -111,8 +113,8 @@ public class CustomObjectManager<T> : MonoBehaviour where T : Component
 	/// <returns><c>true</c> if this instance is ready; otherwise, <c>false</c>.</returns>
 	public bool IsReady()
 	{
-		// True once Setup has created the sorted tables, even if no element parsed successfully.
-		if (sortedElements == null)
+		// True once Setup has finished sorting the tables, even if no element parsed successfully.
+		if (sortedElements == null || !elementsSorted)
 		{
 			return false;
 		}
@@ -151,8 +153,7 @@ public class CustomObjectManager<T> : MonoBehaviour where T : Component
 			yield break;
 		}
 
-		// Created before the elements are parsed, so IsReady turns true while sorting is still in
-		// progress.
+		// Created before the elements are parsed; IsReady stays false until sorting has finished.
 		sortedElements = new Dictionary<string, Dictionary<string, List<ObjectElementBundleData<T>>>>();
 
 		Log("Setting up CustomObjectManager");
@@ -201,6 +202,8 @@ public class CustomObjectManager<T> : MonoBehaviour where T : Component
 
 			sortedElements[obj][category].Add(element);
 		}
+
+		elementsSorted = true;
 
 		//After parsing the element bundles
 		//Invoke the delegates that got registered to the ManagerReadyDelegates
