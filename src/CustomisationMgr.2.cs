@@ -2269,12 +2269,14 @@ public class CustomisationMgr : MonoBehaviour
         {
             // This passes weaponLevel - 1 on to GetStats, which also takes 0 as the base and
             // indexes upgrades[level-1]. So recommended level 1 means the base weapon and level 2
-            // means the first upgrade. A level of 0 here passes -1, which GetStats and the key
-            // lookups index as upgrades[-2] and throw.
-            recommendedData.weaponFirepower = weaponForID.GetStats(weaponLevel - 1).firePower;
+            // means the first upgrade. A level of 0 leaves the level-dependent fields unset.
             recommendedData.weaponIconName = weaponForID.recommendedGearIcon;
-            recommendedData.weaponLocalizationKey = weaponForID.GetLocalisationKey(weaponID, weaponLevel - 1);
-            recommendedData.weaponSwrveID = weaponForID.GetSwrveID(weaponID, weaponLevel - 1);
+            if (weaponLevel > 0)
+            {
+                recommendedData.weaponFirepower = weaponForID.GetStats(weaponLevel - 1).firePower;
+                recommendedData.weaponLocalizationKey = weaponForID.GetLocalisationKey(weaponID, weaponLevel - 1);
+                recommendedData.weaponSwrveID = weaponForID.GetSwrveID(weaponID, weaponLevel - 1);
+            }
         }
 
         recommendedData.attachmentIDs = attachmentIDs;
@@ -3003,10 +3005,10 @@ public class CustomisationMgr : MonoBehaviour
                 {
                     if (towerData.TowerNumber == towerNumber)
                     {
-                        // This fast path expects floor N at index N-1. It throws when fewer than N
-                        // floors are stored, before the fallback scan can run. The scan covers
+                        // This fast path expects floor N at index N-1. It is skipped when fewer
+                        // than N floors are stored, and the fallback scan runs. The scan covers
                         // towers whose floors are out of order.
-                        if (towerData.FloorData[floorNumber - 1].FloorNumber == floorNumber)
+                        if (floorNumber <= towerData.FloorData.Count && towerData.FloorData[floorNumber - 1].FloorNumber == floorNumber)
                         {
                             return this.CalculateFloorBounty(towerData.FloorData[floorNumber - 1], success, isRepeatPlay);
                         }
@@ -3048,7 +3050,7 @@ public class CustomisationMgr : MonoBehaviour
                 {
                     if (towerData.TowerNumber == towerNumber)
                     {
-                        if (towerData.FloorData[floorNumber - 1].FloorNumber == floorNumber)
+                        if (floorNumber <= towerData.FloorData.Count && towerData.FloorData[floorNumber - 1].FloorNumber == floorNumber)
                         {
                             return this.CalculateStarBounty(towerData.FloorData[floorNumber - 1]);
                         }
@@ -3092,7 +3094,7 @@ public class CustomisationMgr : MonoBehaviour
                 {
                     if (towerData.TowerNumber == towerNumber)
                     {
-                        if (towerData.FloorData[floorNumber - 1].FloorNumber == floorNumber)
+                        if (floorNumber <= towerData.FloorData.Count && towerData.FloorData[floorNumber - 1].FloorNumber == floorNumber)
                         {
                             // The factor is the reciprocal of the divisor, so a divisor of 4 gives
                             // 0.25. A missing floor gives 1, meaning no change.
@@ -3125,7 +3127,7 @@ public class CustomisationMgr : MonoBehaviour
                 {
                     if (towerData.TowerNumber == towerNumber)
                     {
-                        if (towerData.FloorData[floorNumber - 1].FloorNumber == floorNumber)
+                        if (floorNumber <= towerData.FloorData.Count && towerData.FloorData[floorNumber - 1].FloorNumber == floorNumber)
                         {
                             return 1f / (float)towerData.FloorData[floorNumber - 1].FailureDivisor;
                         }
