@@ -179,6 +179,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 						// Each equipped vest loses one charge per use; an item already at 0 is
 						// left as it is.
 						ownedClothing[k].charges--;
+						isSaveDirty = true;
 
 						if (ownedClothing[k].charges == 0)
 						{
@@ -434,7 +435,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 			}
 			else if (time.upgrade.IsSaved())
 			{
-				saveStr.AppendFormat("|TimeBasedBuff|{0}", time.expireTime);
+				saveStr.AppendFormat("|TimeBasedBuff|{0}", time.expireTime.ToString(System.Globalization.CultureInfo.InvariantCulture));
 				saveStr.AppendFormat("|{0}", time.originalMinutes);
 				saveStr.AppendFormat("|{0}", time.upgrade.GetSaveStr());
 			}
