@@ -110,8 +110,11 @@ namespace DortaRa
       {
       }
 
-      // Throws if the current process is null, e.g. after SetNoneState.
-      m_CurrentProcess.UpdateProcess(deltaTime);
+      // Skipped while no process is running, e.g. after SetNoneState.
+      if (m_CurrentProcess != null)
+      {
+        m_CurrentProcess.UpdateProcess(deltaTime);
+      }
     }
 
     void OnProcessFinished(StateProcess process)
