@@ -117,6 +117,8 @@
 		
 		private void RequestAttack(EnemyState currentState)
 		{			
+			if (enemyControl == null)
+				return;
 			AttackParameters attackParams = enemyControl.SelectAttack();
 			if( attackParams == null )
 				return;
