@@ -147,7 +147,7 @@ public class EnemyIntroManager : SingletonBehaviour<EnemyIntroManager>
             foreach (var enemyIntro in currentEnemyIntroItems)
             {
                 // Check for blocking scenario: the enemy info has been seen
-                if (cEnemyParams != null && seenEnemies.Contains(GetEnemySaveString(enemyIntro, cEnemyParams)))
+                if (cEnemyParams == null || seenEnemies.Contains(GetEnemySaveString(enemyIntro, cEnemyParams)))
                 {
                     continue;
                 }
@@ -303,7 +303,7 @@ public class EnemyIntroManager : SingletonBehaviour<EnemyIntroManager>
 
         var items = saveData.Split('|');
 
-        // Each recognised key consumes itself and its value. An unknown key leaves i unchanged,
+        // Each recognised key consumes itself and its value. An unknown key is skipped on its own,
         // and a key at the very end would index past the array.
         for (int i = 0, len = items.Length; i < len;)
         {
@@ -327,6 +327,9 @@ public class EnemyIntroManager : SingletonBehaviour<EnemyIntroManager>
                     var enemyID = items[i + 1];
                     seenEnemies.Add(enemyID);
                     i += 2;
+                    break;
+                default:
+                    i++;
                     break;
             }
         }
