@@ -34,6 +34,7 @@ public class EventDistributor : SingletonBehaviour<EventDistributor>
 		yield return new UnityEngine.WaitForEndOfFrame();
 		// Listeners present at delivery time are used, not those present when the event was
 		// raised.
-		OnEventRecieve(cEvent);
+		if (OnEventRecieve != null)
+			OnEventRecieve(cEvent);
 	}
 }
