@@ -13,12 +13,12 @@ public class FacebookPostLinkJob : SocialMediaBaseJob, ISocialMediaJob
     
     public FacebookPostLinkJob(string message, string link, string caption, string title)
     {
-        // The caption argument is stored in LinkTitle and the title argument in LinkCaption.
+        // The title argument is stored in LinkTitle and the caption argument in LinkCaption.
         // FB.Feed then receives them in that order.
         Message = message;
         Link = link;
-        LinkTitle = caption;
-        LinkCaption = title;
+        LinkTitle = title;
+        LinkCaption = caption;
     }
     
     #region IEnumerator implementation
