@@ -100,6 +100,11 @@ public class FlowEndlessRunnerParameters : FlowParameters
         CustomisationPlayer persistInstance = CustomisationPlayer.GetPersistentInstance();
         int startWaveModifier = persistInstance.GetEndlessStartModifier();
 
+        mediumChain.StartWave = 0;
+        mediumChain.InsertCutscene = false;
+        hardChain.StartWave = 0;
+        hardChain.InsertCutscene = false;
+
         // Values of zero or less also take this branch.
         if (startWaveModifier <= easyChain.Flows.Count)
         {
