@@ -27,6 +27,8 @@ public class FriendProgressEndlessPopulator : MonoBehaviour
 
     private bool labelsUpdateRequired = false;
 
+    private HashSet<string> windowPlayerIDs = new HashSet<string>();
+
 	// Use this for initialization
 	void Awake () 
     {
@@ -225,8 +227,10 @@ public class FriendProgressEndlessPopulator : MonoBehaviour
 
         rankOffset = friendHead;
 
+        windowPlayerIDs.Clear();
         for (int i = friendHead; i < friendTail; i++)
         {
+            windowPlayerIDs.Add(orderedFriendList[i].playerID);
             ProcessFriend(orderedFriendList[i]);
         }
     }
@@ -234,6 +238,7 @@ public class FriendProgressEndlessPopulator : MonoBehaviour
     public void ProcessFriend(FriendProgressItem friendItem)
     {
         if (!gameObject.activeInHierarchy) { return; }
+        if (focusOnLocalPlayer && !windowPlayerIDs.Contains(friendItem.playerID)) { return; }
 
         friends.ProcessFriend(friendItem);
 

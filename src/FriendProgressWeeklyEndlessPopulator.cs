@@ -29,6 +29,7 @@ public class FriendProgressWeeklyEndlessPopulator : MonoBehaviour
 
     int rankOffset;
 
+    HashSet<string> windowPlayerIDs = new HashSet<string>();
 
     public void DoPopulate()
     {
@@ -288,8 +289,10 @@ public class FriendProgressWeeklyEndlessPopulator : MonoBehaviour
 
         // rankOffset shifts label numbering to match the window's place in the full list.
         rankOffset = firstIndex;
+        windowPlayerIDs.Clear();
         for (int i = firstIndex; i < lastIndex; i++)
         {
+            windowPlayerIDs.Add(orderedFriendList[i].playerID);
             ProcessFriend(orderedFriendList[i]);
         }
     }
@@ -297,6 +300,10 @@ public class FriendProgressWeeklyEndlessPopulator : MonoBehaviour
     public void ProcessFriend(FriendProgressItem friendItem)
     {
         if (!gameObject.activeInHierarchy)
+        {
+            return;
+        }
+        if (focusOnLocalPlayer && !windowPlayerIDs.Contains(friendItem.playerID))
         {
             return;
         }
