@@ -12,10 +12,10 @@ public class FriendListFilter_WeeklyEndless : FriendListFilter
 		int num = (friend.weeklyEndless != -1) ? friend.weeklyEndless : 0;
 		int num2 = (friend.weeklyEndlessEnemiesKilled != -1) ? friend.weeklyEndlessEnemiesKilled : 0;
 		int num3 = (friend.weeklyEndlessPerksUsed != -1) ? friend.weeklyEndlessPerksUsed : 0;
-		return string.Format("{0}{1}{2}{3}", new object[]
+		return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:D10}{1:D10}{2:D10}{3}", new object[]
 		{
-			9999 - num,
-			9999 - num2,
+			int.MaxValue - num,
+			int.MaxValue - num2,
 			num3,
 			friend.playerID
 		});
@@ -26,10 +26,10 @@ public class FriendListFilter_WeeklyEndless : FriendListFilter
 		int num = (friend.weeklyEndless != -1) ? friend.weeklyEndless : 0;
 		int num2 = (friend.weeklyEndlessEnemiesKilled != -1) ? friend.weeklyEndlessEnemiesKilled : 0;
 		int num3 = (friend.weeklyEndlessPerksUsed != -1) ? friend.weeklyEndlessPerksUsed : 0;
-		return string.Format("{0}{1}{2}{3}", new object[]
+		return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:D10}{1:D10}{2:D10}{3}", new object[]
 		{
-			9999 - num,
-			9999 - num2,
+			int.MaxValue - num,
+			int.MaxValue - num2,
 			num3,
 			friend.playerID
 		});

@@ -177,7 +177,7 @@ public class FriendProgressItem
         int secondaryPerksUsed = (lastWeeklyEndlessPerksUsed == -1)? 0 : lastWeeklyEndlessPerksUsed;
 
         // Subtract each to allow for reverse order sorting in positions
-        return string.Format("{0}{1}{2}", 9999 - secondaryMaxEndless, 9999 - secondaryEnemiesKilled, secondaryPerksUsed);
+        return string.Format(CultureInfo.InvariantCulture, "{0:D10}{1:D10}{2:D10}", int.MaxValue - secondaryMaxEndless, int.MaxValue - secondaryEnemiesKilled, secondaryPerksUsed);
     }
 
     public string GetWeeklyEndlessSortString()
@@ -187,6 +187,6 @@ public class FriendProgressItem
         int primaryPerksUsed = (weeklyEndlessPerksUsed == -1)? 0 : weeklyEndlessPerksUsed;
 
         // Subtract each to allow for reverse order sorting in positions
-        return string.Format("{0}{1}{2}", 9999 - primaryMaxEndless, 9999 - primaryEnemiesKilled, primaryPerksUsed);
+        return string.Format(CultureInfo.InvariantCulture, "{0:D10}{1:D10}{2:D10}", int.MaxValue - primaryMaxEndless, int.MaxValue - primaryEnemiesKilled, primaryPerksUsed);
     }
 }

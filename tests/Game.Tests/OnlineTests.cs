@@ -48,19 +48,20 @@ namespace Game.Tests
 			}
 		}
 
-		// The friends' records on the server: Ann leads all-time and led last week, Bob trails.
+		// The friends' records on the server: Ann leads all-time and led last week, where Bob
+		// matched her wave and kills with more perks used.
 		static string FriendsOnServer()
 		{
 			DateTime now = DateTime.UtcNow;
 			int week = (int)Math.Floor((now - new DateTime(2014, 2, 3, 0, 0, 0, DateTimeKind.Utc)).TotalHours / 168);
-			string Run(int wave, string at) => "{\"MaxEndless\":" + wave + ",\"EnemiesKilled\":" + wave * 5 + ",\"PerksUsed\":0,\"UpdatedAt\":\"" + at + "\"}";
+			string Run(int wave, int perks, string at) => "{\"MaxEndless\":" + wave + ",\"EnemiesKilled\":" + wave * 5 + ",\"PerksUsed\":" + perks + ",\"UpdatedAt\":\"" + at + "\"}";
 			string Player(int endless, string weeks) => "{\"Lifetime\":{\"MaxDistrict\":0,\"MaxTower\":0,\"MaxFloor\":1,\"MaxEndless\":" + endless + "},\"Weeks\":{" + weeks + "}}";
 			string lastWeek = now.AddDays(-7).ToString("yyyy-MM-ddTHH:mm:ss");
 			string thisWeek = now.ToString("yyyy-MM-ddTHH:mm:ss");
 			string file = Path.Combine(Path.GetTempPath(), "progress-" + Guid.NewGuid().ToString("N") + ".json");
 			File.WriteAllText(file, "{\"Players\":{"
-				+ "\"fb.200\":" + Player(7, "\"" + (week - 1) + "\":" + Run(9, lastWeek) + ",\"" + week + "\":" + Run(5, thisWeek)) + ","
-				+ "\"fb.300\":" + Player(3, "\"" + (week - 1) + "\":" + Run(4, lastWeek)) + "}}");
+				+ "\"fb.200\":" + Player(7, "\"" + (week - 1) + "\":" + Run(9, 9, lastWeek) + ",\"" + week + "\":" + Run(5, 0, thisWeek)) + ","
+				+ "\"fb.300\":" + Player(3, "\"" + (week - 1) + "\":" + Run(9, 10, lastWeek)) + "}}");
 			return file;
 		}
 
