@@ -217,6 +217,11 @@ public class FriendProgressGlobalPopulator : MonoBehaviour
         // straight away or the loop never ends.
         while (transform.GetChildCount() > 0) {
             Transform child = transform.GetChild(0);
+            Transform icon = child.FindChild("IMG_FRIEND");
+            UITexture iconTexture = icon != null ? icon.GetComponent<UITexture>() : null;
+            if (iconTexture != null && iconTexture.material != null && iconTexture.material.hideFlags == HideFlags.DontSave) {
+                Destroy(iconTexture.material);
+            }
             NGUITools.Destroy(child.gameObject);
         }
         

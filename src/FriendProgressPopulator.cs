@@ -216,6 +216,13 @@ public class FriendProgressPopulator : MonoBehaviour
 		{
 			Transform item = transform.GetChild(0);
 
+			Transform iconTransform = item.FindChild("IMG_FRIEND");
+			UITexture friendIcon = iconTransform != null ? iconTransform.GetComponent<UITexture>() : null;
+			if (friendIcon != null && friendIcon.material != null && friendIcon.material.hideFlags == HideFlags.DontSave)
+			{
+				Destroy(friendIcon.material);
+			}
+
 			NGUITools.Destroy(item.gameObject);
 		}
 	}
