@@ -825,10 +825,12 @@ public class FriendTrackerProxy : SingletonBehaviour<FriendTrackerProxy>
 		// marked sent before the save request is issued.
 		if (GiftTrackerInstance.HasFriendBeenGiftedToday(whichFriend.PlayerIDWithNetwork))
 			return false;
-		GiftTrackerInstance.SendGiftToFriend(whichFriend.PlayerIDWithNetwork);
 		// The as-cast yields null for any other saver type, including the ProgressSaverStub
-		// fallback added in Awake.
+		// fallback added in Awake. No gift is sent in that case.
 		GiftSendRequestSaverAmazon giftSendRequestSaverAmazon = GiftSendRequestSaverInstance as GiftSendRequestSaverAmazon;
+		if (giftSendRequestSaverAmazon == null)
+			return false;
+		GiftTrackerInstance.SendGiftToFriend(whichFriend.PlayerIDWithNetwork);
 		giftSendRequestSaverAmazon.SetCurrentFriendID(whichFriend.PlayerIDWithNetwork);
     	giftSendRequestSaverAmazon.SaveProgress(ProgressAuthenticatorInstance, localUserProgress);
 		return true;
