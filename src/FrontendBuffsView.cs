@@ -100,9 +100,9 @@ public class FrontendBuffsView : MonoBehaviour
 
 					int utc;
 					TimeSpan delta = u.expireTime - System.DateTime.UtcNow;
-					// Shows only the Hours component: 1 day 3 hours left reads "3", and 40 minutes
+					// Shows whole hours left: 1 day 3 hours left reads "27", and 40 minutes
 					// reads "0".
-					utc = delta.Hours;
+					utc = Math.Max(0, (int)delta.TotalHours);
 					string label = utc.ToString();
 
 					SetSlot(slotIndex++, u.upgrade.GetHudIconName(), true, label);
