@@ -64,13 +64,18 @@ public class FrontendCameraCaptureScreenshot : MonoBehaviour
 
 			byte[] bytes = takenScreenshot.EncodeToPNG();
 			string filename = ScreenShotName();
-			System.IO.File.WriteAllBytes(filename, bytes);
-
-			camera.clearFlags = oldClearFlags;
-			camera.transform.rotation = Quaternion.Euler(rot);
+			try
+			{
+				System.IO.File.WriteAllBytes(filename, bytes);
+			}
+			finally
+			{
+				camera.clearFlags = oldClearFlags;
+				camera.transform.rotation = Quaternion.Euler(rot);
+				screenshotReqd = false;
+			}
 
 			lastTakenScreenshotPath = filename;
-			screenshotReqd = false;
 
 			// The requester is told once and then cleared; clicks and the key have no requester.
 			if(shotRequester)
