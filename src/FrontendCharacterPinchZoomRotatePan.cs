@@ -349,6 +349,7 @@ public class FrontendCharacterPinchZoomRotatePan : MonoBehaviour {
         if(dragAttemptStarted == true && 
             currentTouch0Active == false){
             dragAttemptStarted = false;
+            isZoomable = false;
             if(dragAttemptActive == true){
                 dragAttemptActive = false;
                 //show menu
@@ -461,11 +462,11 @@ public class FrontendCharacterPinchZoomRotatePan : MonoBehaviour {
         }
         if (firstRun)
         {
+            currentDefaultPosition = runningPortrait ? defaultPositionPortrait : defaultPositionLandscape;
             if (null != charViewerCamera)
             {
-                charViewerCamera.transform.localPosition = defaultPositionLandscape;
+                charViewerCamera.transform.localPosition = currentDefaultPosition;
             }
-            currentDefaultPosition = defaultPositionLandscape;
 
             revolver.transform.rotation = Quaternion.Euler(defaultRevolverRotation);
             currentDefaultRotation = defaultRevolverRotation;
@@ -706,6 +707,8 @@ public class FrontendCharacterPinchZoomRotatePan : MonoBehaviour {
                 }else{
                     charViewerCamera.transform.localRotation = Quaternion.Euler(desiredRotation);
                     runningOrientation = targetOrientation;
+                    runningPortrait = runningOrientation == DeviceOrientation.Portrait || runningOrientation == DeviceOrientation.PortraitUpsideDown;
+                    currentDefaultPosition = runningPortrait ? defaultPositionPortrait : defaultPositionLandscape;
 
                     // Landscape targets turn the real screen, so the camera roll returns to zero
                     // to match the new screen.
