@@ -287,8 +287,8 @@ public class FrontendConsumablesItemPopulator : MonoBehaviour
     }
 
     /// <summary>
-    /// Minutes take priority over floors. The minutes are shown unconverted as hours, so 90 minutes
-    /// displays as 90. Only a null type returns false.
+    /// Minutes take priority over floors. The minutes are shown as whole hours, rounded up, so 90
+    /// minutes displays as 2. Only a null type returns false.
     /// </summary>
     private static bool TranslateDurationValue(out FrontendConsumablesMediator.DurationType durationType, out int durationValue, CustomisationMgr.ConsumedEffect consumableGroup, CustomisationMgr.ConsumableType consumableType)
     {
@@ -297,7 +297,7 @@ public class FrontendConsumablesItemPopulator : MonoBehaviour
             if (consumableType.lifetimeMinutes > 0.0f)
             {
                 durationType = FrontendConsumablesMediator.DurationType.Hours;
-                durationValue = (int)consumableType.lifetimeMinutes;
+                durationValue = Mathf.CeilToInt(consumableType.lifetimeMinutes / 60.0f);
                 return true;
             }
 
