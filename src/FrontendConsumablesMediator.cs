@@ -535,13 +535,18 @@ public class FrontendConsumablesMediator : MonoBehaviour,IFrontendShopMediator
 	}
 
 	/// <summary>
-	/// Stored under the raw reference, not a resolved tag, so it only matches an item whose unique
-	/// tag equals that string. Repeat calls add duplicates rather than replacing.
+	/// Stored under the unique tag the reference resolves to, or under the raw reference when it
+	/// does not resolve. Repeat calls add duplicates rather than replacing.
 	/// </summary>
 	public void ApplyDiscount(string itemReference, float goldDiscount, float coinDiscount)
 	{
 		Discount newDiscount = new Discount();
-		newDiscount.uniqueTag = itemReference;
+		string itemUniqueTag;
+		if (!DoItemReferenceLookUp(out itemUniqueTag, itemReference))
+		{
+			itemUniqueTag = itemReference;
+		}
+		newDiscount.uniqueTag = itemUniqueTag;
 		newDiscount.coinDiscount = coinDiscount;
 		newDiscount.goldDiscount = goldDiscount;
 		discounts.Add(newDiscount);
