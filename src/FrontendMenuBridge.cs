@@ -88,6 +88,7 @@ public class FrontendMenuBridge : MonoBehaviour
             {
                 IGMManager IGM = IGMManager.GetFromInGameMessaging();
                 IGM.CompleteMainMenuActions();
+                this.transitionOnUpdate = false;
             }
             else
             {
