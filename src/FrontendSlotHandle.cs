@@ -84,16 +84,19 @@ public class FrontendSlotHandle : MonoBehaviour, InputListener
 
     bool InputListener.HandleTouch(Touch touch)
     {
-        // Touch has no inputEnabled check, so touches can still reach HandleInput while the handle
-        // animates.
+        // Touches are ignored while the handle animates, as with mouse input.
+        if (!inputEnabled)
+        {
+            return false;
+        }
+
         if (touch.phase == TouchPhase.Began || touch.phase == TouchPhase.Moved)
         {
             HandleInput(touch.position);
             return true;
         }
-        // Only Canceled resets the swipe; an Ended touch leaves startedInput set until a later
-        // pull clears it.
-        if (touch.phase == TouchPhase.Canceled)
+        // Ended or Canceled resets the swipe so the next touch starts a new one.
+        if (touch.phase == TouchPhase.Canceled || touch.phase == TouchPhase.Ended)
         {
             startedInput = false;
         }
@@ -108,6 +111,9 @@ public class FrontendSlotHandle : MonoBehaviour, InputListener
 
     void OnEnable()
     {
+        // A pull cut short by closing the screen stops its coroutine, so input is opened again.
+        inputEnabled = true;
+        startedInput = false;
         SingletonBehaviour<NTInput>.Instance.Register(this);
     }
     

@@ -172,6 +172,7 @@ namespace Game.Tests
 				Assert.Contains("|GiftStatus|0|0|", Pref(host, "GiftTrackerData"));
 				Assert.Contains("|GiftedFriend|fb.200000000000002|", Pref(host, "GiftTrackerData"));
 				Assert.Contains("[fsm] Panel_SlotMachine: SpinEnded", first);
+				Assert.Single(Regex.Matches(first, "Panel_SlotMachine: HandlePulled"));
 				string state = Pref(host, "SlotMachineState");
 				Assert.Contains("|AttemptsLeft|4|", state);
 				Assert.Contains("|TotalAmountSlotMachineUsed|1|", state);
