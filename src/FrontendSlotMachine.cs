@@ -172,10 +172,10 @@ public class FrontendSlotMachine : MonoBehaviour
             float previousValue = nextMultiplierValue;
 
             // one or more of the modyfiers is for some reason corrupt
-            if (slotButton.RealMultiplierMaxValue < 0.0f || slotButton.RealMultiplierIncreaseValue < 0.0f || slotButton.RealMultiplierStartValue < 0.0f)
+            if (slotButton.RealMultiplierMaxValue < 0.0f || slotButton.RealMultiplierIncreaseValue <= 0.0f || slotButton.RealMultiplierStartValue < 0.0f)
             {
-                // A negative test value would stop the list from ending, so any negative value
-                // ends it at once.
+                // A negative test value, or an increase of zero, would stop the list from ending,
+                // so either ends it at once.
                 return "done";
             }
 
