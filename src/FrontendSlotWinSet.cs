@@ -31,6 +31,7 @@ public class FrontendSlotWinSet : MonoBehaviour
             CustomisationMgr.SlotMachineWinSet set = CustomisationMgr.GetFromCustomisationCentral().allSlotMachineWinSets[value];
 
             winSet = new SlotWinSet(set.reelA, set.reelB, set.reelC, set.winAmount, set.currencyType, set.localisationKey);
+            localisationKey = set.localisationKey;
         }
     }
 
