@@ -10,7 +10,7 @@ public class FrontendStaminaConditionAction : MonoBehaviour
 	{
         if(enabled)
 		{
-		    if(staminaFailPanel != null)
+		    if(staminaFailPanel != null && SingletonBehaviour<StaminaBridge>.Instance != null)
 		    {
                 SingletonBehaviour<StaminaBridge>.Instance.SetStaminaFailPanel(staminaFailPanel);
 		    }
