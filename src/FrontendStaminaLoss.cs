@@ -35,6 +35,10 @@ public class FrontendStaminaLoss : MonoBehaviour
 
 	private void Update()
 	{		
+		if (SingletonBehaviour<StaminaBridge>.Instance == null)
+		{
+			return;
+		}
 		filledSprite.fillAmount = Mathf.Clamp01(moddedCurrentNumber / SingletonBehaviour<StaminaBridge>.Instance.GetMaxStamina(forGameMode));
 	}
 
@@ -54,8 +58,8 @@ public class FrontendStaminaLoss : MonoBehaviour
         }
 
 
-        // If stamina is exactly one below the cost, no particles play and nothing is subtracted.
-        if (moddedCurrentNumber == levelStaminaReductionValue - 1)
+        // If stamina is below the cost, no particles play and nothing is subtracted.
+        if (moddedCurrentNumber < levelStaminaReductionValue)
         {
             return;
         }
@@ -79,7 +83,10 @@ public class FrontendStaminaLoss : MonoBehaviour
 
     private void OnLevelWasLoaded()
     {
-		moddedCurrentNumber = SingletonBehaviour<StaminaBridge>.Instance.GetCurrentStamina(forGameMode);
+		if (SingletonBehaviour<StaminaBridge>.Instance != null)
+		{
+			moddedCurrentNumber = SingletonBehaviour<StaminaBridge>.Instance.GetCurrentStamina(forGameMode);
+		}
 	}
 	
 	private void OnDestroy()

@@ -17,6 +17,10 @@ public class StaminaRegenTimeRemainingLabel : MonoBehaviour
 
     private void Update()
     {
+        if (SingletonBehaviour<StaminaBridge>.Instance == null)
+        {
+            return;
+        }
         TimeSpan timeRemaining = SingletonBehaviour<StaminaBridge>.Instance.GetTimeRemaining(this.forGameMode);
         double seconds = timeRemaining.TotalSeconds;
 
