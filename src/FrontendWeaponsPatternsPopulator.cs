@@ -108,10 +108,11 @@ public class FrontendWeaponsPatternsPopulator : MonoBehaviour
 		// Create as many skins as weapons. Just to be safe, we fill the ribbon with a bunch of skins to give it plenty of space to distinguish the start and end of the list.
 		List<CustomisationMgr.WeaponPattern> wtl = myMediator.GetCurrentSelectedPatterns();
 		// Whole copies of the visible pattern list are added until there are at least 11 cells.
-		// With 3 visible patterns that gives 12 cells. If every pattern is hidden, this loop never
-		// ends.
+		// With 3 visible patterns that gives 12 cells. If every pattern is hidden, the loop stops
+		// with no cells.
 		while (transform.GetChildCount() < 11)
 		{
+			int childCountBefore = transform.GetChildCount();
 			foreach (CustomisationMgr.WeaponPattern wt in wtl)
 			{
 				if( wt.hidden )
@@ -126,6 +127,10 @@ public class FrontendWeaponsPatternsPopulator : MonoBehaviour
 				
 				FrontendWeaponsPatternsButton ws = newTransform.GetComponent<FrontendWeaponsPatternsButton>();
 				ws.Initialise( wt.uniqueTag, this );
+			}
+			if( transform.GetChildCount() == childCountBefore )
+			{
+				break;
 			}
 		}
 		

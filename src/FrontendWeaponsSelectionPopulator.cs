@@ -31,10 +31,15 @@ public class FrontendWeaponsSelectionPopulator : MonoBehaviour
 		}
 
 		// Adds whole passes of the visible weapon types until there are at least 6 children. With
-		// 4 visible types that gives 8. If every type is hidden, this loop never ends.
+		// 4 visible types that gives 8. If every type is hidden, the loop stops with no children.
 		while( transform.GetChildCount() < 6 )
 		{
+			int childCountBefore = transform.GetChildCount();
 			PopulateRibbon ();
+			if( transform.GetChildCount() == childCountBefore )
+			{
+				break;
+			}
 		}
 
 		if( gameObject.GetComponent<UIGrid>() )
