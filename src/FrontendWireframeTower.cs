@@ -185,7 +185,7 @@ public class FrontendWireframeTower : MonoBehaviour
 				{
 					num3 = (int)System.TimeSpan.FromMilliseconds(floorCompletionData.FastestTime).TotalSeconds;
 				}
-				floorRanking.SetStars(numStars, num3 != 0 && num3 <= mapFloor.floorData.greatTimeCutoff, floorCompletionData.PerfectRun);
+				floorRanking.SetStars(numStars, num3 != 0 && mapFloor != null && mapFloor.floorData != null && num3 <= mapFloor.floorData.greatTimeCutoff, floorCompletionData.PerfectRun);
 			}
 			FrontendFloorBountyLabel.SetUI(levelIndex.DistrictIndex + 1, levelIndex.TowerIndex + 1, levelIndex.FloorIndex + 1, floorCompletionData.BonusClaimed);
 		}
