@@ -7,7 +7,7 @@ public class HUDHitsStar : HUDStatStar
 {	
 	void Start()
 	{
-		GameObject playerObject = PlayerController.LocalPlayer.gameObject;
+		GameObject playerObject = PlayerController.LocalPlayer != null ? PlayerController.LocalPlayer.gameObject : null;
 		if (playerObject != null)
 		{
 			CombatHealth health = playerObject.GetComponent<CombatHealth>();
