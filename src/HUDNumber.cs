@@ -20,7 +20,7 @@ public class HUDNumber : ScriptableObject
     {
         set
         {
-            FloatProvider = () => value();
+            FloatProvider = value == null ? null : (Func<float>)(() => value());
         }
     }
 
