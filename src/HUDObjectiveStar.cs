@@ -65,9 +65,10 @@ public class HUDObjectiveStar : MonoBehaviour
 	/// <returns><c>true</c> if this instance is star work done; otherwise, <c>false</c>.</returns>
 	public bool IsStarWorkDone( bool isSkipping )
 	{
-		// Measured from lastTick, which is set once in Start; this elapsed time is added to the
+		// Measured from lastTick, which is reset on every call; this elapsed time is added to the
 		// fill on every call.
 		float timeSpent = Time.realtimeSinceStartup - lastTick;
+		lastTick = Time.realtimeSinceStartup;
 		if( isWorking == true )
 		{
 			if( isSkipping == false )
