@@ -103,10 +103,16 @@ public class HUDObjectivesDetailsMenu : MonoBehaviour
 			{
 				// Description is read before the null check below, so a null entry throws here.
 				DescriptionLabels[i].text = challenges[i].Description.ToUpper();
+				DescriptionLabels[i].gameObject.SetActive(true);
+				if(borders != null && borders.Length != 0)
+				{
+					borders[i].gameObject.SetActive(true);
+				}
 				
 				if(challenges[i] != null)
 				{
 					progressBars[i].SetChallenge(challenges[i]);
+					progressBars[i].gameObject.SetActive(true);
 					
 					int success = challenges[i].SuccessesRequired;
 					if(success == 1)
