@@ -20,7 +20,8 @@ public class HUDScoreStar : HUDStatStar
 			// Level indices are zero-based but the floor data lookup is one-based, so district 0
 			// is looked up as 1.
 			var data = customisationData.GetFloorData(currentLevel.DistrictIndex + 1, currentLevel.TowerIndex + 1, currentLevel.FloorIndex + 1);
-			scoreThreshold = data.floorData.greatScoreCutoff;
+			if(data != null)
+				scoreThreshold = data.floorData.greatScoreCutoff;
 		}
 		
 		SetLabel(scoreThreshold.ToString());

@@ -17,7 +17,8 @@ public class HUDTimeStar : HUDStatStar
 		if(customisationData != null)
 		{
 			var data = customisationData.GetFloorData(currentLevel.DistrictIndex + 1, currentLevel.TowerIndex + 1, currentLevel.FloorIndex + 1);
-			timeThreshold = data.floorData.greatTimeCutoff;
+			if(data != null)
+				timeThreshold = data.floorData.greatTimeCutoff;
 		}
 		
 		// Minutes only is shown, so cutoffs of an hour or more wrap; 3725 seconds shows as 02:05.
