@@ -48,7 +48,10 @@ namespace HutongGames.PlayMaker.Actions
 					
 					// The name comparison is exact and case-sensitive.
 					if (field.Name == targetVariable.Value) {
-						field.GetSetMethod().Invoke(component,new object[] {textureToSet.Value});
+						MethodInfo setter = field.GetSetMethod();
+						if (setter != null) {
+							setter.Invoke(component,new object[] {textureToSet.Value});
+						}
 					}			
 				}		
 			}

@@ -47,7 +47,10 @@ namespace HutongGames.PlayMaker.Actions
 					// This is plain string equality, so the case must match the property name
 					// exactly.
 					if (field.Name == targetVariable.Value) {
-						field.GetSetMethod().Invoke(component,new object[] {vectorToSet.Value});
+						MethodInfo setter = field.GetSetMethod();
+						if (setter != null) {
+							setter.Invoke(component,new object[] {vectorToSet.Value});
+						}
 					}			
 				}		
 			}

@@ -46,7 +46,10 @@ namespace HutongGames.PlayMaker.Actions
 					
 					// The name must match exactly, including case.
 					if (field.Name == targetVariable.Value) {
-						field.GetSetMethod().Invoke(component,new object[] {vectorToSet.Value});
+						MethodInfo setter = field.GetSetMethod();
+						if (setter != null) {
+							setter.Invoke(component,new object[] {vectorToSet.Value});
+						}
 					}			
 				}		
 			}

@@ -54,7 +54,10 @@ namespace HutongGames.PlayMaker.Actions
 						// appear on the next frame when everyFrame is on. For example, X=1, Y=2,
 						// Z=3, W=0 gives (1, 2, 3, 0).
 						Vector4 vector = new Vector4(vectorX.Value, vectorY.Value, vectorZ.Value, vectorW.Value);
-						field.GetSetMethod().Invoke(component,new object[] {vector});
+						MethodInfo setter = field.GetSetMethod();
+						if (setter != null) {
+							setter.Invoke(component,new object[] {vector});
+						}
 					}			
 				}		
 			}
