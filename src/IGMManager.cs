@@ -545,6 +545,10 @@ public class IGMManager : MonoBehaviour
 		if(actionToTrigger.IsValidToTrigger())
 		{
 			InGameCharacter character = FindCharacter(actionToTrigger.CharacterID);
+			if(character == null)
+			{
+				return;
+			}
 			MessageBox mbType = actionToTrigger.PlayerHasChoice ? MessageBox.MB_YESNO : MessageBox.MB_OK;
 			TriggerTemplate(character, mbType, actionToTrigger.CopyText);
 			actionAwaitingResponse = actionToTrigger;			
@@ -718,7 +722,7 @@ public class IGMManager : MonoBehaviour
 		foreach(InGameCharacter eachCharacter in allInGameCharacters)
 		{
 			// Character names match regardless of case. A character that is not found gives null,
-			// which TriggerTemplate then dereferences.
+			// and no popup is shown for it.
 			if(eachCharacter.uniqueName.ToLower() == uniqueName.ToLower())
 			{
 				return eachCharacter;
