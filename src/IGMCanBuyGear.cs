@@ -12,6 +12,7 @@ public class IGMCanBuyGear : IGMCondition
 	{
 		bool canBuyUnOwnedGear = false;
 		CustomisationPlayer player = CustomisationPlayer.GetPersistentInstance();
+		if( player == null ) { BaseDoFloorUpdate( false ); return; }
 		int currentGold = player.GetCurrentGold();
 		int currentCoin = player.GetCurrentCoins();
 		CustomisationMgr custMgr = CustomisationMgr.GetFromCustomisationCentral();

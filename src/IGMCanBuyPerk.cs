@@ -7,6 +7,7 @@ public class IGMCanBuyPerk : IGMCondition
 	override public void OnFloorComplete()
 	{
 		CustomisationPlayer player = CustomisationPlayer.GetPersistentInstance();
+		if( player == null ) { BaseDoFloorUpdate( false ); return; }
 		int currentGold = player.GetCurrentGold();
 		int currentCoin = player.GetCurrentCoins();
 		CustomisationMgr custMgr = CustomisationMgr.GetFromCustomisationCentral();

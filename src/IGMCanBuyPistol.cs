@@ -13,7 +13,7 @@ public class IGMCanBuyPistol : IGMCondition
 		bool canBuyUnOwnedPistol = false;
 		CustomisationPlayer playerPersistentScript = CustomisationPlayer.GetPersistentInstance();
 		CustomisationMgr.WeaponType pistolData;
-		if( playerPersistentScript.IsWeaponOwned("Pistol") == false
+		if( playerPersistentScript != null && playerPersistentScript.IsWeaponOwned("Pistol") == false
 		    && CustomisationMgr.GetFromCustomisationCentral().FindWeaponType( "Pistol", out pistolData ) )
 		{
 			// Check we have the dosh

@@ -13,7 +13,7 @@ public class IGMCanBuyShotgun : IGMCondition
 		bool canBuyUnOwnedShotgun = false;
 		CustomisationPlayer playerPersistentScript = CustomisationPlayer.GetPersistentInstance();
 		CustomisationMgr.WeaponType shotgunData;
-		if( playerPersistentScript.IsWeaponOwned("Shotgun") == false
+		if( playerPersistentScript != null && playerPersistentScript.IsWeaponOwned("Shotgun") == false
 		    && CustomisationMgr.GetFromCustomisationCentral().FindWeaponType( "Shotgun", out shotgunData ) )
 		{
 			// Check we have the dosh

@@ -16,6 +16,7 @@ public class IGMCanBuyTattoo : IGMCondition
 		bool foundCouldBuy = false;
 		
 		CustomisationPlayer player = CustomisationPlayer.GetPersistentInstance();
+		if( player == null ) return false;
 		int currentGold = player.GetCurrentGold();
 		int currentCoin = player.GetCurrentCoins();
 		CustomisationMgr custMgr = CustomisationMgr.GetFromCustomisationCentral();

@@ -11,7 +11,7 @@ public class IGMOutOfAmmo : IGMCondition
 	{
 		bool isOutOfAmmoTimeChecker = false;
 		CustomisationPlayer playerPersistentScript = CustomisationPlayer.GetPersistentInstance();
-		if( playerPersistentScript.HasEquippedWeaponAmmo() == false ) isOutOfAmmoTimeChecker = true;
+		if( playerPersistentScript != null && playerPersistentScript.HasEquippedWeaponAmmo() == false ) isOutOfAmmoTimeChecker = true;
 		BaseDoFloorUpdate( isOutOfAmmoTimeChecker );
 	}
 }
