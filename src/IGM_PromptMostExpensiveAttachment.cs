@@ -72,6 +72,8 @@ public class IGM_PromptMostExpensiveAttachment : IGMActionEvent
 			
 				foreach(var attachment in upgrade.attachments)
 				{
+					if(customisationPlayer.IsWeaponAttachmentOwned(weaponTag, configLevel - 1, attachment.uniqueTag))
+						continue;
 					if(attachment.coinPrice != -1 && attachment.coinPrice > currentAttachmentCoinPrice
 						&& currentCoins >= attachment.coinPrice)
 					{
