@@ -1683,7 +1683,7 @@ public partial class LevelManager : SingletonBehaviour<LevelManager>
 			towerName = currentLevelDataContainer.gameParams.Districts[districtIndex].TowerWithinDistrict[towerIndex].TowerDisplayName;
 			return true;
 		}
-		catch (ArgumentOutOfRangeException)
+		catch (IndexOutOfRangeException)
 		{
 			towerName = string.Empty;
 			return false;
