@@ -200,7 +200,7 @@ public class LevelPolicy_Endless : LevelPolicy
         }
 
 		if (customisation.WeeklyEndlessHighestWaveReached < report.WaveReached
-            || customisation.IsWeeklyEndlessDataValid())
+            || !customisation.IsWeeklyEndlessDataValid())
 		{
 			customisation.RegisterWeeklyEndlessData(report.WaveReached,0,0);
 		}
