@@ -657,9 +657,10 @@ public class LevelProgressionData : SingletonBehaviour<LevelProgressionData>
             floor.FloorData.PerfectRun = data.PerfectRun;
 		 }
 		 
-		// Stars are recomputed from the merged best values and can only increase, so a stored
-		// count higher than the calculated one is kept.
+		// Stars are the larger of the passed count and the count recomputed from the merged best
+		// values, and can only increase, so a stored count higher than both is kept.
 		int numStars = FrontendUtils.CalculateStarCount(districtIndex, towerIndex, floorIndex, floor.FloorData.HighScore, floor.FloorData.FastestTime, floor.FloorData.PerfectRun);
+		numStars = Math.Max(numStars, data.NumStars);
          if (floor.FloorData.NumStars < numStars)
          {
             floor.FloorData.NumStars = numStars;
@@ -874,7 +875,7 @@ public class LevelProgressionData : SingletonBehaviour<LevelProgressionData>
       int count = 0;
       for( int i = 0; i < tower.AllChildren.Count; ++i )
       {
-         if( tower.GetChild(i).FloorData.FastestTime < long.MaxValue )
+         if( tower.AllChildren[i].FloorData.FastestTime < long.MaxValue )
          {
             ++count;
          }
@@ -916,7 +917,7 @@ public class LevelProgressionData : SingletonBehaviour<LevelProgressionData>
       int count = 0;
       for( int i = 0; i < tower.AllChildren.Count; ++i )
       {
-         if( tower.GetChild(i).FloorData.FastestTime < long.MaxValue )
+         if( tower.AllChildren[i].FloorData.FastestTime < long.MaxValue )
          {
             ++count;
          }
@@ -927,7 +928,7 @@ public class LevelProgressionData : SingletonBehaviour<LevelProgressionData>
    }
    
    /// <summary>
-   /// Towers are looked up by Index 0 to Count-1.
+   /// Walks every tower of the district, passing each tower's own Index.
    /// </summary>
    public int GetDistrictStarCount( int cityIndex, int districtIndex )
    {
@@ -956,7 +957,7 @@ public class LevelProgressionData : SingletonBehaviour<LevelProgressionData>
       int count = 0;
       for( int i = 0; i < district.AllChildren.Count; ++i )
       {
-         count += GetTowerStarCount(cityIndex, districtIndex, i);
+         count += GetTowerStarCount(cityIndex, districtIndex, district.AllChildren[i].Index);
       }
       
       return count;
@@ -995,14 +996,14 @@ public class LevelProgressionData : SingletonBehaviour<LevelProgressionData>
       int count = 0;
       for( int i = 0; i < tower.AllChildren.Count; ++i )
       {
-         count += tower.GetChild(i).FloorData.NumStars;
+         count += tower.AllChildren[i].FloorData.NumStars;
       }
       
       return count;
    }
    
    /// <summary>
-   /// Walks cities, districts and towers by Index from 0 up to each level's child count.
+   /// Walks every city, district and tower in the tree, passing each node's own Index.
    /// </summary>
    public int GetTotalStarCount()
    {
@@ -1014,13 +1015,13 @@ public class LevelProgressionData : SingletonBehaviour<LevelProgressionData>
       int count = 0;
       for( int cityIndex = 0; cityIndex < world.AllChildren.Count; ++cityIndex )
       {
-         City city = world.GetChild(cityIndex);
+         City city = world.AllChildren[cityIndex];
          for( int districtIndex = 0; districtIndex < city.AllChildren.Count; ++districtIndex )
          {
-            District district = city.GetChild(districtIndex);
+            District district = city.AllChildren[districtIndex];
             for( int towerIndex = 0; towerIndex < district.AllChildren.Count; ++towerIndex )
             {
-               count += GetTowerStarCount(cityIndex, districtIndex, towerIndex);
+               count += GetTowerStarCount(city.Index, district.Index, district.AllChildren[towerIndex].Index);
             }
          }
       }
