@@ -63,7 +63,7 @@ public class LevelTimeComponent
         if (activeTimer == null || TimeDisabled)
             return;
 
-        activeTimer.Update(UnityEngine.Time.deltaTime);
+        activeTimer.Update(deltaTime);
     }
 
     public void TimeUp(float extraTime)
