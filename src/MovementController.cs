@@ -73,6 +73,7 @@ public class MovementController : MonoBehaviour {
 	{
 		moveIntoFormation = true;
 		gameObject.PlayAnimation(IdleAnim.Anim, 0, IdleAnim.BlendTime);
+		StopAllCoroutines();
 		StartCoroutine(UpdateMovement());
 	}
 	
@@ -171,7 +172,12 @@ public class MovementController : MonoBehaviour {
 					// CombatRangeMaxOffset - is the fuzziness for restinbg characters.
 					if (opponentDistSq < NTMaths.Square(attackDistance + CombatRangeMaxOffset))
 					{
-						// when we are close don't do anything at all
+						// when we are close don't move, just report the move as complete
+						if (MoveCompleteCallback != null)
+						{
+							MoveCompleteCallback();
+							MoveCompleteCallback = null;
+						}
 					}
 					else if (MinDistanceForAttackMove > 0 &&
 					         opponentDistSq < NTMaths.Square(attackDistance + CombatRangeMaxOffset + MinDistanceForAttackMove))
