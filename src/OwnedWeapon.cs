@@ -62,9 +62,13 @@ public class OwnedWeapon
 	private void ParsePatternsSaveStr(string patternsSaveStr)
 	{
 		//E, then O's, repeat. ^'s are formatters.
+		if (patternsSaveStr.Length == 0)
+		{
+			return;
+		}
 		string[] subArray = patternsSaveStr.Split( new char[] { '^' });
-		// Entries come in pairs: "E2" or "O2" followed by a pattern tag. An empty or odd-length
-		// string throws on Substring, Parse or index+1.
+		// Entries come in pairs: "E2" or "O2" followed by a pattern tag. An empty string means no
+		// patterns; an odd-length string throws on Substring, Parse or index+1.
 		for(int index=0; index<subArray.Count(); index+=2)
 		{
 			string tagAndLevel = subArray[index];	//E# or O#
