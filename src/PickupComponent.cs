@@ -77,6 +77,7 @@ public class PickupComponent : MonoBehaviour
         if (currentPickup != null && newPickup.IsRetainable())
         {
             DiscardCurrentPickup();
+            oldPickup = null;
         }
 
         currentPickup = newPickup;
