@@ -31,7 +31,7 @@ public class PickupLifetime_Died_DataDriven : IPickupLifetime
 		// seven characters makes Remove throw.
 		string ownerName = owner.name.Remove(owner.name.Length - 7 , 7);
 
-		// owner is the object given to the constructor; Reset does not change it. A true drop
+		// owner is the object given to the constructor or to the latest Reset. A true drop
 		// result ends the pickup.
 		if (ScoreManager.Instance.GetDropResult(ownerName))
 		{
@@ -48,6 +48,7 @@ public class PickupLifetime_Died_DataDriven : IPickupLifetime
 		health.Died -= OnDied;
 		health = owner.GetOrCreateComponent<CombatHealth>();
 		health.Died += OnDied;
+		this.owner = owner;
 		valid = true;
 	}
 	
