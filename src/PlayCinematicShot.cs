@@ -321,6 +321,11 @@ public class PlayCinematicShot : MonoBehaviour
 		float maxEndTime = 0;
 		float temporaryEndTime = 0;
 		
+		if (track.cinematicShots == null)
+		{
+			return maxEndTime;
+		}
+		
 		for (int index = 0; index < track.cinematicShots.Length; ++index)
 		{
 			CinematicShot shot = track.cinematicShots[index];
