@@ -82,8 +82,8 @@ public class PlayerSaveData
 
 		int version = 1;
 		string data = "Ver" + splitter + version;
-		data += splitter + "MaxHealth" + splitter + MaxHealth;
-		data += splitter + "CurrentHealth" + splitter + CurrentHealth;
+		data += splitter + "MaxHealth" + splitter + MaxHealth.ToString(CultureInfo.InvariantCulture);
+		data += splitter + "CurrentHealth" + splitter + CurrentHealth.ToString(CultureInfo.InvariantCulture);
 		PlayerPrefs.SetString(GetType().ToString(), data);
 	}
 
