@@ -33,7 +33,7 @@ public class PlayerTargetSelector : TargetSelector
 
         foreach(GameObject enemy in GameObject.FindGameObjectsWithTag(TargetTag))
         {
-            if(enemy.HasCharacterTag(CharacterTag.Fixed.NotTargetable) &&
+            if(enemy.HasCharacterTag(CharacterTag.Fixed.NotTargetable) ||
                 enemy.GetOrCreateComponent<CombatHealth>().IsDead)
             {
                 continue;

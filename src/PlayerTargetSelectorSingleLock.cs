@@ -160,7 +160,7 @@ public class PlayerTargetSelectorSingleLock : TargetSelector
 
             // Remove not targetable and dead target
             if(LockedTargets[targetIndex].HasCharacterTag(CharacterTag.Fixed.NotTargetable) 
-                && LockedTargets[targetIndex].GetOrCreateComponent<CombatHealth>().IsDead)
+                || LockedTargets[targetIndex].GetOrCreateComponent<CombatHealth>().IsDead)
             {
                 LockedTargets.RemoveAt(targetIndex);
                 continue;
@@ -223,7 +223,7 @@ public class PlayerTargetSelectorSingleLock : TargetSelector
 
         foreach(GameObject enemy in GameObject.FindGameObjectsWithTag(TargetTag))
         {
-            if(enemy.HasCharacterTag(CharacterTag.Fixed.NotTargetable) &&
+            if(enemy.HasCharacterTag(CharacterTag.Fixed.NotTargetable) ||
                 enemy.GetOrCreateComponent<CombatHealth>().IsDead)
             {
                 continue;
