@@ -37,10 +37,12 @@ public class PlayerTargetSelectorSingleLock : TargetSelector
     /// </summary>
     public void SwitchTargets()
     {
-        // OnUnlockTarget resets LockedSearchDirection to Undecided before Retarget reads it, so
-        // the rebuild always searches both sides.
+        // The side and the lock are kept before OnUnlockTarget resets them, so the rebuild
+        // searches the same side.
+        Facing previousSearchDirection = LockedSearchDirection;
+        GameObject previousLockedTarget = MostRecentLockedTarget;
         OnUnlockTarget();
-        Retarget(LockedSearchDirection);
+        Retarget(previousSearchDirection);
         int LockedTargetsData = 0;
         for(int targetIndex = 0; targetIndex < LockedTargets.Count; targetIndex++)
         {
@@ -54,11 +56,10 @@ public class PlayerTargetSelectorSingleLock : TargetSelector
             }
         }
         // With only one single target left, the current one stays in the list and gets reselected.
-        if(LockedTargetsData > 1 && MostRecentLockedTarget != null)
+        if(LockedTargetsData > 1 && previousLockedTarget != null)
         {
-            // MostRecentLockedTarget is already null here after OnUnlockTarget, so Remove(null)
-            // only drops a null entry, if any.
-            LockedTargets.Remove(MostRecentLockedTarget);
+            // The previous lock is dropped so a different target gets picked.
+            LockedTargets.Remove(previousLockedTarget);
         }
         ReselectLockedTarget();
     }
