@@ -99,7 +99,7 @@ public class PlayerXPState
 	
 	public bool WouldLevelUp(int addedXP)
     {
-        int xpIndex = currentLevel - 1;
+        int xpIndex = GetCurrentLevel() - 1;
 
         // Check we're not over max level
         if (xpIndex >= xpToLevelTable.Length)
@@ -164,6 +164,7 @@ public class PlayerXPState
 			return;	
 		}
 		
+		GetCurrentLevel();
 		int result = currentXP + addedXP;
 		currentXP = result;
 		
