@@ -107,7 +107,7 @@ public class PoolManager : MonoBehaviour
     {
         PreparePool(prefab);
         
-		if(pool[prefab.name].Count > 0 && !HasConfig(prefab.name))
+		if(pool[prefab.name].Count > NonSetupInstanceCount && !HasConfig(prefab.name))
 		{
 			GameObject temp = pool[prefab.name][0];
 			pool[prefab.name].RemoveAt(0);
