@@ -37,8 +37,8 @@ public class ProgressAuthenticatorAmazon : MonoBehaviour, ProgressAuthenticatorI
 		}
 
 		FriendProgressItem progress = localPlayer.myProgress;
-		// The query values are inserted without URL escaping.
-		string requestUrl = string.Format("{0}?providerName={1}&providerUserId={2}&providerToken={3}", BaseAmazonUrl, progress.idProvider, progress.playerID, localPlayer.AuthToken);
+		// The query values are URL escaped before they are inserted.
+		string requestUrl = string.Format("{0}?providerName={1}&providerUserId={2}&providerToken={3}", BaseAmazonUrl, EscapeQueryValue(progress.idProvider), EscapeQueryValue(progress.playerID), EscapeQueryValue(localPlayer.AuthToken));
 		
 		// Only the first caller starts a request. Later callers just queue their callback on it,
 		// and the URL built for them is not used.
@@ -79,6 +79,11 @@ public class ProgressAuthenticatorAmazon : MonoBehaviour, ProgressAuthenticatorI
 		// Cleared after Finish. A callback that calls Authenticate again joins the finished
 		// request instead of starting a new one.
 		CurrentlyRunningRequest = null;
+	}
+
+	private static string EscapeQueryValue(object value)
+	{
+		return value == null ? string.Empty : Uri.EscapeDataString(value.ToString());
 	}
 
 	private void HandleFinishedRequest(AuthenticationRequest request)
