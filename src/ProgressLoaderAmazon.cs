@@ -15,6 +15,8 @@ public class ProgressLoaderAmazon : MonoBehaviour, ProgressLoaderInterface
 	/// </summary>
 	private Action<FriendProgressItem, bool> workerComplete = delegate(FriendProgressItem a, bool b) {};
 
+	private Dictionary<IPlayerProgressionRetriever, Action<FriendProgressItem, bool>> workerCallbacks = new Dictionary<IPlayerProgressionRetriever, Action<FriendProgressItem, bool>>();
+
  	private ProgressAuthenticatorInterface CurrentAuthenticator;
 
 	public void SetFactory(PlayerProgressionRetrieverFactory inFactory)
@@ -43,9 +45,10 @@ public class ProgressLoaderAmazon : MonoBehaviour, ProgressLoaderInterface
 	private void LoadAuthenticatedProgress(ProgressAuthenticatorInterface authenticator, FriendProgressItem friend, Action<FriendProgressItem, bool> completeCallback)
 	{
 		// Checked again because the sign-in callback also runs when sign-in failed. In that case
-		// the load is dropped and completeCallback never fires.
+		// the load is dropped and completeCallback reports failure.
 		if (authenticator != null && !authenticator.HasValidCredentials)
 		{
+			completeCallback(friend, false);
 			return;
 		}
 
@@ -55,8 +58,8 @@ public class ProgressLoaderAmazon : MonoBehaviour, ProgressLoaderInterface
 		if (thing != null)
 		{
 			workers.Add(thing);
-			// There is one shared callback, so the latest load's callback receives the results of
-			// every retriever still running.
+			// Each retriever keeps its own callback; the shared one holds the latest load's callback.
+			workerCallbacks[thing] = completeCallback;
 			workerComplete = completeCallback;
 		}
 	}
@@ -84,8 +87,14 @@ public class ProgressLoaderAmazon : MonoBehaviour, ProgressLoaderInterface
 		foreach (IPlayerProgressionRetriever worker in removeWorkers)
 		{
 			workers.Remove(worker);
+			Action<FriendProgressItem, bool> callback;
+			if (!workerCallbacks.TryGetValue(worker, out callback))
+			{
+				callback = workerComplete;
+			}
+			workerCallbacks.Remove(worker);
 			// The flag passed is always true, even for failed or unauthenticated retrievals.
-			workerComplete(worker.GetResult(), true);
+			callback(worker.GetResult(), true);
 		}
 
 		removeWorkers.Clear();

@@ -12,6 +12,7 @@ abstract public class PostToAmazonUsingURL : PlayerProgressionPoster
 	protected WWW	www;
 	protected string playerStoreURL;
 	protected FriendProgressItem item;
+	private bool signInFailed;
 
 	override public void SendProgress(ProgressAuthenticatorInterface authenticator, SocialUserIdentifier localPlayer)
 	{
@@ -34,7 +35,8 @@ abstract public class PostToAmazonUsingURL : PlayerProgressionPoster
 	{
 		if (authenticator != null && !authenticator.HasValidCredentials)
 		{
-			// When credentials are still invalid, www stays null and Update reports SaveInvalid.
+			// When credentials are still invalid, www stays null and Update reports SaveFailed once.
+			signInFailed = true;
 			return;
 		}
 
@@ -79,6 +81,11 @@ abstract public class PostToAmazonUsingURL : PlayerProgressionPoster
 				return ProgressSaveStatus.SaveSucceeded;
 			}
 			return ProgressSaveStatus.SaveInProgress;
+		}
+		if (signInFailed)
+		{
+			signInFailed = false;
+			return ProgressSaveStatus.SaveFailed;
 		}
 		return ProgressSaveStatus.SaveInvalid;
 	}
