@@ -32,6 +32,10 @@ public class ProgressionRetrieverFromWWW : IPlayerProgressionRetriever
 
 			return ProgressRetrieveStatus.RetrieveSucceeded;
 		}
+		else if (timeElapsed >= duration)
+		{
+			return ProgressRetrieveStatus.RetrieveFailed;
+		}
 
 		return ProgressRetrieveStatus.RetrieveInProgress;
 	}
