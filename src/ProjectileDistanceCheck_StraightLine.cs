@@ -26,22 +26,30 @@ public class ProjectileDistanceCheck_StraightLine : MonoBehaviour {
             // The projectile's height picks the high or low evade prompt, with 1.0 on y as the
             // boundary.
             if (gameObject.transform.position.y > 1.0f) {
-                evadeHighTutorialFired = true;
-                SingletonBehaviour<EventDistributor>.Instance.RecieveEvent( new GameplayEvent(GameplayEvent.Type.BladeProjectileInEvadeDistanceHigh, gameObject, 0));
+                if (!evadeHighTutorialFired) {
+                    evadeHighTutorialFired = true;
+                    SingletonBehaviour<EventDistributor>.Instance.RecieveEvent( new GameplayEvent(GameplayEvent.Type.BladeProjectileInEvadeDistanceHigh, gameObject, 0));
+                }
             }
             else {
-                evadeLowTutorialFired = true;
-                SingletonBehaviour<EventDistributor>.Instance.RecieveEvent( new GameplayEvent(GameplayEvent.Type.BladeProjectileInEvadeDistanceLow, gameObject, 0));
+                if (!evadeLowTutorialFired) {
+                    evadeLowTutorialFired = true;
+                    SingletonBehaviour<EventDistributor>.Instance.RecieveEvent( new GameplayEvent(GameplayEvent.Type.BladeProjectileInEvadeDistanceLow, gameObject, 0));
+                }
             }
         }
         else if (diff < 0 && diff > -1.5f) {
             if (gameObject.transform.position.y > 1.0f) {
-                evadeHighTutorialFired = true;
-                SingletonBehaviour<EventDistributor>.Instance.RecieveEvent( new GameplayEvent(GameplayEvent.Type.BladeProjectileInEvadeDistanceHighLeft, gameObject, 0));
+                if (!evadeHighTutorialFired) {
+                    evadeHighTutorialFired = true;
+                    SingletonBehaviour<EventDistributor>.Instance.RecieveEvent( new GameplayEvent(GameplayEvent.Type.BladeProjectileInEvadeDistanceHighLeft, gameObject, 0));
+                }
             }
             else {
-                evadeLowTutorialFired = true;
-                SingletonBehaviour<EventDistributor>.Instance.RecieveEvent( new GameplayEvent(GameplayEvent.Type.BladeProjectileInEvadeDistanceLowLeft, gameObject, 0));
+                if (!evadeLowTutorialFired) {
+                    evadeLowTutorialFired = true;
+                    SingletonBehaviour<EventDistributor>.Instance.RecieveEvent( new GameplayEvent(GameplayEvent.Type.BladeProjectileInEvadeDistanceLowLeft, gameObject, 0));
+                }
             }
         }
 
