@@ -23,7 +23,7 @@ public class SceneryFactory : ISceneryFactory
     }
 	
     /// <summary>
-    /// Returns a pooled tile, or the tileset's geometry object when the pool is empty. Lookup falls
+    /// Returns a pooled tile, or a new instance of the tileset's geometry object when the pool is empty. Lookup falls
     /// back to vending tiles and throws if neither has the ID.
     /// </summary>
     public GameObject CreateTile(int ID)
@@ -57,9 +57,11 @@ public class SceneryFactory : ISceneryFactory
 
         if (bucket.Count == 0)
         {
-            // The tileset's own geometry object is handed out here, and its position and component
+            // A new instance of the tileset's geometry object is handed out here, and its position and component
             // are set up once.
-            tile = tileMeta.geometry;
+            tile = GameObject.Instantiate(tileMeta.geometry);
+            // Kept under the scenery scene's root, so the copies go with it when the scenery changes.
+            tile.transform.parent = tileMeta.geometry.transform.parent;
             tile.transform.position = new Vector3(0, -0.1052181f, -4.124292f);
             SceneryTileComponent sceneryComponent = tile.GetOrCreateComponent<SceneryTileComponent>();
             sceneryComponent.width = tileMeta.Width;
