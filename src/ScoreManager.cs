@@ -694,9 +694,12 @@ public class ScoreManager : SingletonBehaviour<ScoreManager>
         m_CurrentMultiplier = nextLevel.Multiplier;
         m_CurrentLevelHitTimes.Clear();
 
-        // Not clamped here. Passing the last index leaves it equal to Count, which
-        // CheckMultiplierLevel guards against but AddHit and MoveToNextMultiplierLevel do not.
+        // Clamped to the last index, as in MoveToNextMultiplierLevel.
         m_NextMultiplierLevel = multiplierLevel + 1;
+        if (m_NextMultiplierLevel >= Multipliers.Count)
+        {
+            m_NextMultiplierLevel = Multipliers.Count - 1;
+        }
 
         if (MultiplierIncreased != null)
             MultiplierIncreased(m_CurrentMultiplier);
