@@ -39,12 +39,12 @@ public class SequentialAudio : MonoBehaviour
 		
 		CurrentAudioIndex += 1;
 		
-		// Once the last clip is assigned it either loops or the component is shut down.
+		// Once the last clip is assigned it either loops or the component is shut down after it plays.
 		if( CurrentAudioIndex == SequentialClips.Length)
 		{
 			if(LoopFinalClip)
 				audio.loop = true;
-			else KillSequentialAudio();
+			else Invoke("KillSequentialAudio", audio.clip.length);
 		}
 		if (AudioManager.Instance.SFX)
 			audio.Play();
