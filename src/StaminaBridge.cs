@@ -198,9 +198,8 @@ public class StaminaBridge : SingletonBehaviour<StaminaBridge>
 
             if (this.StaminaDiscount > 0)
             {
-                // A discount larger than the cost makes reduction negative; ReduceStaminaBy(-1)
-                // then adds stamina, unclamped by max.
-                reduction -= this.StaminaDiscount;
+                // A discount larger than the cost brings the reduction to 0, never below.
+                reduction = Math.Max(0, reduction - this.StaminaDiscount);
                 this.StaminaDiscount = 0;
             }
 
@@ -298,13 +297,18 @@ public class StaminaBridge : SingletonBehaviour<StaminaBridge>
     }
 
     /// <summary>
-    /// Endless checks the arcade pool against the endless cost; everything else checks the story
-    /// pool.
+    /// Endless checks the arcade pool against the endless cost, unless arcade stamina is disabled;
+    /// everything else checks the story pool.
     /// </summary>
     public bool HasEnoughStamina(bool isEndless)
     {
         if (isEndless)
         {
+            if (this.IsArcadeStaminaDisabled)
+            {
+                return true;
+            }
+
             return this.GetStaminaContainerByMode(Mode.Arcade).CurrentStamina >= this.EndlessStaminaReduction;
         }
 
