@@ -29,7 +29,7 @@ public class StaminaLabel : MonoBehaviour
 
     void OnStaminaChanged(int newValue, Mode forGameMode)
     {
-        // Updates on changes from both modes, so the text can show the other mode's count.
-        Label.text = newValue.ToString();
+        // Updates on changes from both modes, and always shows the current mode's count.
+        Label.text = SingletonBehaviour<StaminaBridge>.Instance.CurrentStamina.ToString();
     }
 }
