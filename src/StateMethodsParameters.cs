@@ -112,9 +112,9 @@ public class StateParameters : ScriptableObject, State, StateConstructionInterfa
     {
       if (!action.IsValid(context, evt)) { continue; }
 
-      var parameters = action.Action as ActionInterface<GameObjectContextInterface>;
+      var parameters = action.Action as ActionInterface<GameObject>;
       // Each matching action is scheduled with zero delay rather than run immediately.
-      actionController.ScheduleAction<GameObjectContextInterface>(0.0f, parameters, context as GameObjectContextInterface, null);
+      actionController.ScheduleAction<GameObject>(0.0f, parameters, gameObject, null);
     }
   }
 }
