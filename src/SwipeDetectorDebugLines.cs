@@ -22,7 +22,7 @@ public class SwipeDetectorDebugLines : MonoBehaviour, TouchInputListener
 		// Depth 1 places the container one unit in front of this object's camera.
 		Vector3 worldPosition = camera.ScreenToWorldPoint(new Vector3(screenPosition.x, screenPosition.y, 1));
 		
-		m_LineContainer.transform.localPosition = worldPosition;
+		m_LineContainer.transform.position = worldPosition;
 	}
 	
 	private void CreateLineContainer()
