@@ -46,6 +46,7 @@ public class TapDetector : SingletonBehaviour<TapDetector>, TouchInputListener
 	
 	public void OnTouchBegan(Vector2 screenPosition)
 	{
+		var previousPosition = m_TouchLastPosition;
 		m_TouchLastPosition = screenPosition;
 
 		// Clears every pending CancelTap, FinishTap or EndBetweenTaps, so a second touch arriving
@@ -67,6 +68,7 @@ public class TapDetector : SingletonBehaviour<TapDetector>, TouchInputListener
 			// A second touch too far from the first starts a new first tap, not a double tap.
 			if (dist > TapMaxMovement)
 			{
+				m_Listeners.ForEach(listener => listener.OnSingleTapDetected(previousPosition));
 				m_TouchStartPosition = screenPosition;
 				m_TapState = TapState.FirstTap;
 			}
@@ -102,7 +104,8 @@ public class TapDetector : SingletonBehaviour<TapDetector>, TouchInputListener
 	{
 		m_TouchLastPosition = screenPosition;
 		
-		FinishTap();
+		if (m_TapState != TapState.BetweenTaps)
+			FinishTap();
 	}
 	
 	private void FinishTap()
