@@ -22,7 +22,7 @@ public class CombatTargetName : ScriptableObject
 			{
 				if ( FixedIndex == CombatTargets.TargetName.AutoIndex )
 				{
-					m_Index = NextAssignedIndex++;
+					m_Index = ++NextAssignedIndex;
 				}
 				else
 				{
