@@ -779,7 +779,7 @@ public class TutorialStage : ScriptableObject
     }
     private bool ShouldInputBeDisabled()
     {
-		return Time.realtimeSinceStartup > GetTutorialTime() + DisableInputFor + DelayGameplayModifiersFor;
+		return Time.realtimeSinceStartup < GetTutorialTime() + DisableInputFor + DelayGameplayModifiersFor;
     }
     /// <summary>
     /// Throws if successEvents is empty; it is called for every event in RecieveEvent.

@@ -58,14 +58,15 @@ namespace Game.Tests
 
 		// Job 7: on the first floor the first hit the player takes starts the tutorial stage; a tap
 		// is refused while it asks for a swipe to the right, two swipes to the right complete it,
-		// and once saved it does not start again.
+		// also after a pause, and once saved it does not start again.
 		[Fact]
 		public void FirstFloorTutorialAdvancesOnMatchingInputAndStaysDone()
 		{
 			using (HostRun host = new HostRun())
 			{
 				string first = host.Run(Play("click Button_NO", "frames 5", "click Button_PlayLatestLevel", "frames 400", "scene",
-					"tap 900 360", "frames 5", "scene", "swipe right", "frames 5", "swipe right", "frames 30"));
+					"tap 900 360", "frames 5", "scene", "click Button_Pause", "frames 10", "click Button_Resume", "frames 5",
+					"swipe right", "frames 5", "swipe right", "frames 30"));
 				string[] steps = first.Split("[host] scene ");
 				Assert.Contains("[fsm] Managers: OnTutorialStarted", steps[0]);
 				Assert.DoesNotContain("OnTutorialFinished", steps[1]);
