@@ -21,7 +21,9 @@ public class AIBehaviourComponent_Ranged : AIBehaviourComponent{
 	}
 	
 	public void Start(){
-		this.RangedBehaviourInstance.Start();
+		if (this.RangedBehaviourInstance != null){
+			this.RangedBehaviourInstance.Start();
+		}
 	}
 	
 	public void OutOfAmmo(){
