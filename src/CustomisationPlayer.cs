@@ -282,9 +282,9 @@ public partial class CustomisationPlayer : MonoBehaviour
 		OwnedWeaponLevel ownedWeaponLevel = this.FindWeaponLevel(weaponUniqueTag, weaponLevelIndex);
 		if (ownedWeaponLevel != null)
 		{
-			foreach (string text in ownedWeaponLevel.ownedPatterns)
+			foreach (string ownedPatternTag in ownedWeaponLevel.ownedPatterns)
 			{
-				if (text == weaponPatternUniqueTag)
+				if (ownedPatternTag == weaponPatternUniqueTag)
 				{
 					return true;
 				}
@@ -392,14 +392,14 @@ public partial class CustomisationPlayer : MonoBehaviour
 		{
 			return false;
 		}
-		float num = originalType.lifetimeMinutes;
-		if (num > 0f)
+		float lifetimeMinutes = originalType.lifetimeMinutes;
+		if (lifetimeMinutes > 0f)
 		{
 			TimeBasedUpgrade item = new TimeBasedUpgrade
 			{
 				upgrade = (CustomisationPlayer.BaseUpgrade)upgrade,
-				expireTime = DateTime.UtcNow.AddMinutes((double)num),
-				originalMinutes = num
+				expireTime = DateTime.UtcNow.AddMinutes((double)lifetimeMinutes),
+				originalMinutes = lifetimeMinutes
 			};
 			targetTat.ApplyPerk(item, targetSlot);
 			this.upgradesUpdated = true;
@@ -480,14 +480,14 @@ public partial class CustomisationPlayer : MonoBehaviour
 			this.isSaveDirty = true;
 			return true;
 		}
-		int num = originalType.lifetimeFloors;
-		float num2 = originalType.lifetimeMinutes;
+		int lifetimeFloors = originalType.lifetimeFloors;
+		float lifetimeMinutes = originalType.lifetimeMinutes;
 		int lifetimeWaves = originalType.lifetimeWaves;
 		// Floor-limited perks: a type that also has a minute lifetime is refused, as is one
 		// already running on a timer.
-		if (num > 0)
+		if (lifetimeFloors > 0)
 		{
-			if (num2 > 0f)
+			if (lifetimeMinutes > 0f)
 			{
 				return false;
 			}
@@ -498,101 +498,101 @@ public partial class CustomisationPlayer : MonoBehaviour
 					return false;
 				}
 			}
-			using (List<CustomisationPlayer.TemporaryUpgrade>.Enumerator enumerator3 = this.temporaryUpgrades.GetEnumerator())
+			using (List<CustomisationPlayer.TemporaryUpgrade>.Enumerator enumerator = this.temporaryUpgrades.GetEnumerator())
 			{
-				while (enumerator3.MoveNext())
+				while (enumerator.MoveNext())
 				{
-					CustomisationPlayer.TemporaryUpgrade temporaryUpgrade2 = enumerator3.Current;
-					if (upgrade.IsTheSameAs(temporaryUpgrade2.upgrade))
+					CustomisationPlayer.TemporaryUpgrade temporaryUpgrade = enumerator.Current;
+					if (upgrade.IsTheSameAs(temporaryUpgrade.upgrade))
 					{
 						// A repeat purchase stacks onto the running entry: with 2 floors left and
 						// a 3-floor perk, numOfLimit becomes 5 while originalLimit becomes 3.
-						temporaryUpgrade2.numOfLimit += num;
-						temporaryUpgrade2.originalLimit = num;
+						temporaryUpgrade.numOfLimit += lifetimeFloors;
+						temporaryUpgrade.originalLimit = lifetimeFloors;
 						this.upgradesUpdated = true;
 						this.isSaveDirty = true;
 						return true;
 					}
 				}
 			}
-			CustomisationPlayer.TemporaryUpgrade temporaryUpgrade3 = new CustomisationPlayer.TemporaryUpgrade();
-			temporaryUpgrade3.upgrade = (CustomisationPlayer.BaseUpgrade)upgrade;
+			CustomisationPlayer.TemporaryUpgrade newTemporaryUpgrade = new CustomisationPlayer.TemporaryUpgrade();
+			newTemporaryUpgrade.upgrade = (CustomisationPlayer.BaseUpgrade)upgrade;
 			// Ammo pool perks grant their modifier value as extra ammo on the equipped weapon at
 			// once, raising the clip cap by the same amount.
 			if (groupEffect == CustomisationMgr.ConsumedEffect.Modifier_Ammo_Pool)
 			{
 				this.AcceptWeaponAmmo(this.GetEquippedWeaponTag(), this.GetEquippedWeaponLevel(), originalType.modifierValue, this.GetEquippedWeaponStats().maxClip + originalType.modifierValue);
 			}
-			bool flag = false;
-			CustomisationPlayer.ModifierUpgrade modifierUpgrade = temporaryUpgrade3.upgrade as CustomisationPlayer.ModifierUpgrade;
+			bool isExtraLevelTime = false;
+			CustomisationPlayer.ModifierUpgrade modifierUpgrade = newTemporaryUpgrade.upgrade as CustomisationPlayer.ModifierUpgrade;
 			if (modifierUpgrade != null)
 			{
 				// Extra level time perks are counted in uses, and both limit counts keep their
 				// default values.
-				flag = (modifierUpgrade.toWhat == CustomisationPlayer.ModifierToWhat.ExtraLevelTime);
-				if (flag)
+				isExtraLevelTime = (modifierUpgrade.toWhat == CustomisationPlayer.ModifierToWhat.ExtraLevelTime);
+				if (isExtraLevelTime)
 				{
-					temporaryUpgrade3.howLimited = CustomisationPlayer.TemporaryUpgrade.LimitedBy.Uses;
+					newTemporaryUpgrade.howLimited = CustomisationPlayer.TemporaryUpgrade.LimitedBy.Uses;
 				}
 			}
-			if (!flag)
+			if (!isExtraLevelTime)
 			{
 				// Vending machine perks run for waves and take lifetimeWaves rather than
 				// lifetimeFloors.
 				if (originalType.fromVendingMachine)
 				{
-					temporaryUpgrade3.howLimited = CustomisationPlayer.TemporaryUpgrade.LimitedBy.Waves;
-					temporaryUpgrade3.originalLimit = lifetimeWaves;
-					temporaryUpgrade3.numOfLimit = lifetimeWaves;
+					newTemporaryUpgrade.howLimited = CustomisationPlayer.TemporaryUpgrade.LimitedBy.Waves;
+					newTemporaryUpgrade.originalLimit = lifetimeWaves;
+					newTemporaryUpgrade.numOfLimit = lifetimeWaves;
 				}
 				else
 				{
-					temporaryUpgrade3.howLimited = CustomisationPlayer.TemporaryUpgrade.LimitedBy.Floors;
-					temporaryUpgrade3.numOfLimit = num;
-					temporaryUpgrade3.originalLimit = num;
+					newTemporaryUpgrade.howLimited = CustomisationPlayer.TemporaryUpgrade.LimitedBy.Floors;
+					newTemporaryUpgrade.numOfLimit = lifetimeFloors;
+					newTemporaryUpgrade.originalLimit = lifetimeFloors;
 				}
 			}
-			this.temporaryUpgrades.Add(temporaryUpgrade3);
+			this.temporaryUpgrades.Add(newTemporaryUpgrade);
 			this.upgradesUpdated = true;
 			this.isSaveDirty = true;
 			return true;
 		}
 		// Time-limited perks: refused when the same upgrade is floor or use limited, extended when
 		// it is already timed.
-		if (num2 > 0f)
+		if (lifetimeMinutes > 0f)
 		{
-			using (List<CustomisationPlayer.TemporaryUpgrade>.Enumerator enumerator5 = this.temporaryUpgrades.GetEnumerator())
+			using (List<CustomisationPlayer.TemporaryUpgrade>.Enumerator enumerator = this.temporaryUpgrades.GetEnumerator())
 			{
-				while (enumerator5.MoveNext())
+				while (enumerator.MoveNext())
 				{
-					if (upgrade.IsTheSameAs(enumerator5.Current.upgrade))
+					if (upgrade.IsTheSameAs(enumerator.Current.upgrade))
 					{
 						return false;
 					}
 				}
 			}
-			foreach (TimeBasedUpgrade timeBasedUpgrade2 in this.timeBasedUpgrades)
+			foreach (TimeBasedUpgrade timeBasedUpgrade in this.timeBasedUpgrades)
 			{
-				if (upgrade.IsTheSameAs(timeBasedUpgrade2.upgrade))
+				if (upgrade.IsTheSameAs(timeBasedUpgrade.upgrade))
 				{
 					// Extending adds to the existing expiry, so unexpired time is kept;
 					// originalMinutes holds only the latest purchase.
-					timeBasedUpgrade2.expireTime = timeBasedUpgrade2.expireTime.AddMinutes((double)num2);
-					timeBasedUpgrade2.originalMinutes = num2;
+					timeBasedUpgrade.expireTime = timeBasedUpgrade.expireTime.AddMinutes((double)lifetimeMinutes);
+					timeBasedUpgrade.originalMinutes = lifetimeMinutes;
 					this.upgradesUpdated = true;
 					this.isSaveDirty = true;
 					return true;
 				}
 			}
-			TimeBasedUpgrade timeBasedUpgrade3 = new TimeBasedUpgrade
+			TimeBasedUpgrade newTimeBasedUpgrade = new TimeBasedUpgrade
 			{
 				upgrade = (CustomisationPlayer.BaseUpgrade)upgrade
 			};
 			// The new entry's expireTime starts from its default value here, unlike tattoo perks
 			// which start from DateTime.UtcNow.
-			timeBasedUpgrade3.expireTime = timeBasedUpgrade3.expireTime.AddMinutes((double)num2);
-			timeBasedUpgrade3.originalMinutes = num2;
-			this.timeBasedUpgrades.Add(timeBasedUpgrade3);
+			newTimeBasedUpgrade.expireTime = newTimeBasedUpgrade.expireTime.AddMinutes((double)lifetimeMinutes);
+			newTimeBasedUpgrade.originalMinutes = lifetimeMinutes;
+			this.timeBasedUpgrades.Add(newTimeBasedUpgrade);
 			this.upgradesUpdated = true;
 			this.isSaveDirty = true;
 			return true;
@@ -614,11 +614,11 @@ public partial class CustomisationPlayer : MonoBehaviour
 		AnalyticsAttributes.InventoryItem invItem = new AnalyticsAttributes.InventoryItem(foundType.swrveID);
 		AnalyticsAttributes.FloorId floorId = new AnalyticsAttributes.FloorId(SingletonBehaviour<LevelManager>.Instance.LastTowerVisitedLevel.DistrictIndex + 1, SingletonBehaviour<LevelManager>.Instance.LastTowerVisitedLevel.TowerIndex + 1, SingletonBehaviour<LevelManager>.Instance.LastTowerVisitedLevel.FloorIndex + 1, SingletonBehaviour<LevelManager>.Instance.LastTowerVisitedLevel.IsEndless);
 		AnalyticsSubmitter.PerkPurchaseTime perkPurchaseTime = null;
-		foreach (AnalyticsSubmitter.PerkPurchaseTime perkPurchaseTime2 in AnalyticsSubmitter.PerksCollected)
+		foreach (AnalyticsSubmitter.PerkPurchaseTime collectedPerk in AnalyticsSubmitter.PerksCollected)
 		{
-			if (perkPurchaseTime2.perkId == foundType.uniqueTag)
+			if (collectedPerk.perkId == foundType.uniqueTag)
 			{
-				perkPurchaseTime = perkPurchaseTime2;
+				perkPurchaseTime = collectedPerk;
 				break;
 			}
 		}
@@ -629,11 +629,11 @@ public partial class CustomisationPlayer : MonoBehaviour
 			return;
 		}
 		// Times stored at collection and the running totals are both in seconds.
-		TimeSpan ts = TimeSpan.FromSeconds((double)perkPurchaseTime.missionTime);
-		TimeSpan ts2 = TimeSpan.FromSeconds((double)perkPurchaseTime.endlessModeTime);
-		TimeSpan ts3 = TimeSpan.FromSeconds((double)AnalyticsSubmitter.TotalMissionTimeSec);
-		TimeSpan ts4 = TimeSpan.FromSeconds((double)AnalyticsSubmitter.TotalEndlessModeTimeSec);
-		AnalyticsSubmitter.Instance.Submit(new EndlessModeRedeemMysteryItemEvent(sessID, invItem, floorId, new AnalyticsAttributes.PerkCollectedMissionTime(ts), new AnalyticsAttributes.PerkCollectedEndlessTime(ts2), new AnalyticsAttributes.PerkRedeemedMissionTime(ts3), new AnalyticsAttributes.PerkRedeemedEndlessTime(ts4)));
+		TimeSpan collectedMissionTime = TimeSpan.FromSeconds((double)perkPurchaseTime.missionTime);
+		TimeSpan collectedEndlessTime = TimeSpan.FromSeconds((double)perkPurchaseTime.endlessModeTime);
+		TimeSpan redeemedMissionTime = TimeSpan.FromSeconds((double)AnalyticsSubmitter.TotalMissionTimeSec);
+		TimeSpan redeemedEndlessTime = TimeSpan.FromSeconds((double)AnalyticsSubmitter.TotalEndlessModeTimeSec);
+		AnalyticsSubmitter.Instance.Submit(new EndlessModeRedeemMysteryItemEvent(sessID, invItem, floorId, new AnalyticsAttributes.PerkCollectedMissionTime(collectedMissionTime), new AnalyticsAttributes.PerkCollectedEndlessTime(collectedEndlessTime), new AnalyticsAttributes.PerkRedeemedMissionTime(redeemedMissionTime), new AnalyticsAttributes.PerkRedeemedEndlessTime(redeemedEndlessTime)));
 	}
 
 	public bool AcceptFoundConsumable(CustomisationMgr.ConsumableType foundType)
@@ -688,11 +688,11 @@ public partial class CustomisationPlayer : MonoBehaviour
 				return false;
 			}
 		}
-		OwnedGearItem ownedGearItem2 = new OwnedGearItem();
-		ownedGearItem2.uniqueTag = uniqueTag;
-		ownedGearItem2.charges = charges;
-		ownedGearItem2.shieldProtection = shieldProtection;
-		ownedThings.Add(ownedGearItem2);
+		OwnedGearItem newGearItem = new OwnedGearItem();
+		newGearItem.uniqueTag = uniqueTag;
+		newGearItem.charges = charges;
+		newGearItem.shieldProtection = shieldProtection;
+		ownedThings.Add(newGearItem);
 		this.isSaveDirty = true;
 		return true;
 	}
@@ -706,28 +706,28 @@ public partial class CustomisationPlayer : MonoBehaviour
 				return false;
 			}
 		}
-		OwnedTattooItem ownedTattooItem2 = new OwnedTattooItem(slots);
-		ownedTattooItem2.uniqueTag = uniqueTag;
-		ownedTattooItem2.Slots = slots;
-		this.ownedTattoos.Add(ownedTattooItem2);
+		OwnedTattooItem newTattoo = new OwnedTattooItem(slots);
+		newTattoo.uniqueTag = uniqueTag;
+		newTattoo.Slots = slots;
+		this.ownedTattoos.Add(newTattoo);
 		// Default perks fill slots from 0 upward; tags that cannot be found are skipped without
 		// using a slot, and extras beyond the slot count are ignored.
 		if (defaultPerks != null)
 		{
 			CustomisationMgr customisationMgr = CustomisationMgr.GetFromCustomisationCentral();
-			int num = 0;
-			foreach (string text in defaultPerks)
+			int nextSlot = 0;
+			foreach (string perkTag in defaultPerks)
 			{
-				if (num >= slots)
+				if (nextSlot >= slots)
 				{
 					break;
 				}
 				CustomisationMgr.ConsumableGroup consumableGroup;
 				CustomisationMgr.ConsumableType consumableType;
-				if (customisationMgr.FindConsumableTypeAndGroup(text, out consumableType, out consumableGroup))
+				if (customisationMgr.FindConsumableTypeAndGroup(perkTag, out consumableType, out consumableGroup))
 				{
-					this.AcceptBoughtTattooConsumable(consumableGroup.effect, consumableType, num, ownedTattooItem2.uniqueTag);
-					num++;
+					this.AcceptBoughtTattooConsumable(consumableGroup.effect, consumableType, nextSlot, newTattoo.uniqueTag);
+					nextSlot++;
 				}
 			}
 		}
@@ -761,11 +761,11 @@ public partial class CustomisationPlayer : MonoBehaviour
 		// ownedWeapons, which may be a different set when applyToAuthoritative is false.
 		CharacterDataEquipmentSet equipmentSet = applyToAuthoritative ? this.equipmentSetContainer.GetAuthoritativeEquipmentSet() : this.equipmentSetContainer.GetCurrentModeEquipmentSet();
 		OwnedWeapon ownedWeapon = null;
-		foreach (OwnedWeapon ownedWeapon2 in equipmentSet.ownedWeapons)
+		foreach (OwnedWeapon weapon in equipmentSet.ownedWeapons)
 		{
-			if (ownedWeapon2.uniqueTag == uniqueTag)
+			if (weapon.uniqueTag == uniqueTag)
 			{
-				ownedWeapon = ownedWeapon2;
+				ownedWeapon = weapon;
 			}
 		}
 		// On the first level a weapon is created with that level's uses; buying a level already
@@ -985,12 +985,12 @@ public partial class CustomisationPlayer : MonoBehaviour
 		{
 			return 1;
 		}
-		int num = level - 1;
-		if (num == this.equippedWeapon.weaponType.upgrades.Count)
+		int upgradeIndex = level - 1;
+		if (upgradeIndex == this.equippedWeapon.weaponType.upgrades.Count)
 		{
 			return level;
 		}
-		return this.equippedWeapon.weaponType.upgrades[num].level;
+		return this.equippedWeapon.weaponType.upgrades[upgradeIndex].level;
 	}
 
 	public string GetEquippedWeaponLocalisationKey()
