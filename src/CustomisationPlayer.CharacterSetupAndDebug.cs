@@ -343,13 +343,13 @@ public partial class CustomisationPlayer : MonoBehaviour
         {
             return (x as CustomisationPlayer.AmmoBox) != null;
         });
-        foreach (CustomisationPlayer.TemporaryUpgrade upgrade2 in this.temporaryUpgrades)
+        foreach (CustomisationPlayer.TemporaryUpgrade temporaryUpgrade in this.temporaryUpgrades)
         {
-            CustomisationPlayer.AmmoBox box2 = upgrade2.upgrade as CustomisationPlayer.AmmoBox;
-            if (box2 != null)
+            CustomisationPlayer.AmmoBox box = temporaryUpgrade.upgrade as CustomisationPlayer.AmmoBox;
+            if (box != null)
             {
                 // A temporary box adds its remaining numOfLimit to level 0, uncapped.
-                ApplyBoughtAmmo(box2.weaponName, 0, upgrade2.numOfLimit, int.MaxValue);
+                ApplyBoughtAmmo(box.weaponName, 0, temporaryUpgrade.numOfLimit, int.MaxValue);
             }
         }
         this.temporaryUpgrades.RemoveAll(delegate(CustomisationPlayer.TemporaryUpgrade x)

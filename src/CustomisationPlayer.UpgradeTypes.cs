@@ -129,8 +129,8 @@ public partial class CustomisationPlayer : MonoBehaviour
 	
 			// Split never returns an empty array, so this guard never fires; an empty saveStr
 			// still gives one element, an empty tag, which the lookup below fails to match.
-			string[] str = saveStr.Split('^');
-			if(str.Length < 1) {
+			string[] fields = saveStr.Split('^');
+			if(fields.Length < 1) {
 				return null;
 			}
 	
@@ -141,7 +141,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 			CustomisationMgr.ConsumableGroup toBeFoundGroup;
 			// The first field is taken as the shop item's unique tag, so this path only accepts
 			// the new single-tag format, not the "Multiplier^..." old style.
-			if(custMgr.FindConsumableTypeAndGroup(str[0], out toBeFoundConsumableType, out toBeFoundGroup))
+			if(custMgr.FindConsumableTypeAndGroup(fields[0], out toBeFoundConsumableType, out toBeFoundGroup))
 			{
 				// The group's effect picks the upgrade kind and the consumable type supplies its
 				// value, so two tags sharing an effect yield upgrades that differ only in value.
