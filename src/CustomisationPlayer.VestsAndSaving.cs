@@ -732,40 +732,40 @@ public partial class CustomisationPlayer : MonoBehaviour
 
 		// Save fields are pipe-delimited tokens, so a value containing '|' would shift every later
 		// field; each case consumes its value tokens by advancing i past them.
-		string[] array = loadStr.Split('|');
+		string[] tokens = loadStr.Split('|');
 
 		// Fields are matched by name rather than position, so their order in the string does not
 		// matter, and unknown names (including the "NotSaved" fallback entries) fall to default
 		// and are skipped one token at a time.
-		for (int i = 0, n = array.Length; i < n; ++i)
+		for (int i = 0, n = tokens.Length; i < n; ++i)
 		{
-			switch (array[i])
+			switch (tokens[i])
 			{
 				case "Version":
 					// Version is read inside the loop, so the AccessoryWorn/TattooWorn/ClothesWorn
 					// skip counts depend on the Version field appearing before them, as
 					// BuildSaveString writes it.
-					version = int.Parse(array[i + 1]);
+					version = int.Parse(tokens[i + 1]);
 					i += 1;
 					break;
 				
 				case "TimeStamp":
-					timestamp = DateTime.Parse(array[i + 1], System.Globalization.CultureInfo.InvariantCulture);
+					timestamp = DateTime.Parse(tokens[i + 1], System.Globalization.CultureInfo.InvariantCulture);
 					i += 1;
 					break;
 				
 				case "Coins":
-					currentCoins = int.Parse(array[i + 1]);
+					currentCoins = int.Parse(tokens[i + 1]);
 					i += 1;
 					break;
 				
 				case "Gold":
-					currentGold = int.Parse(array[i + 1]);
+					currentGold = int.Parse(tokens[i + 1]);
 					i += 1;
 					break;
 					
 				case "XP":
-					int tempXP = int.Parse(array[i + 1]);
+					int tempXP = int.Parse(tokens[i + 1]);
 					if (tempXP >= 0)
 					{ 
 						playerXPState.SetXPRaw(tempXP);
@@ -774,32 +774,32 @@ public partial class CustomisationPlayer : MonoBehaviour
 					break;
 				
 				case "RatedApp":
-					playerAppRateState = (RateMyAppStatus)int.Parse(array[i + 1]);
+					playerAppRateState = (RateMyAppStatus)int.Parse(tokens[i + 1]);
 					i += 1;
 					break;
 
 				case "Weapon":
-					string weaponLoadTag = array[i + 1];
-					string weaponLoadUniqueTag = array[i + 2];
+					string weaponLoadTag = tokens[i + 1];
+					string ownedLevelsStr = tokens[i + 2];
 					// Written as the fixed value 0 by BuildSaveString, but still passed through to
 					// OwnedWeapon.
-					int avoidingBothForeach = int.Parse(array[i + 3]);
-					string loadedPatterns = array[i + 4];
-					string loadedAttachments = array[i + 5];
+					int initialUses = int.Parse(tokens[i + 3]);
+					string loadedPatterns = tokens[i + 4];
+					string loadedAttachments = tokens[i + 5];
 
 					equipmentSetContainer.GetAuthoritativeEquipmentSet().ownedWeapons.Add(
-						new OwnedWeapon(weaponLoadTag, weaponLoadUniqueTag,
-							avoidingBothForeach,
+						new OwnedWeapon(weaponLoadTag, ownedLevelsStr,
+							initialUses,
 							loadedPatterns, loadedAttachments));
 				
-					// Consumes tag, unique tag, the fixed 0, patterns and attachments: five tokens
+					// Consumes tag, owned levels, the fixed 0, patterns and attachments: five tokens
 					// after "Weapon".
 					i += 5;
 					break;
 				
 				case "Clothes":
 					OwnedGearItem newGo = new OwnedGearItem();
-					string clothesToAdd = array[i + 1];
+					string clothesToAdd = tokens[i + 1];
 					int charges = 0;
 					int shieldProtection = 0;
 
@@ -854,7 +854,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 
 				case "Accessory":
 					OwnedGearItem acc = new OwnedGearItem();
-					acc.uniqueTag = array[i + 1];
+					acc.uniqueTag = tokens[i + 1];
 					equipmentSetContainer.GetAuthoritativeEquipmentSet().ownedAccessories.Add(acc);
 				
 					i += 1;
@@ -862,14 +862,14 @@ public partial class CustomisationPlayer : MonoBehaviour
 					
 				case "Tattoo":
 					OwnedTattooItem tattoo = new OwnedTattooItem();
-					tattoo.uniqueTag = array[i + 1];
+					tattoo.uniqueTag = tokens[i + 1];
 					equipmentSetContainer.GetAuthoritativeEquipmentSet().ownedTattoos.Add(tattoo);
 
 					i += 1;
 					break;
 				
 				case "PermanentBuff":
-					IUpgrade permanentBuff = UpgradeBase.ParseUpgrade(array[i + 1]);
+					IUpgrade permanentBuff = UpgradeBase.ParseUpgrade(tokens[i + 1]);
 
 					if (permanentBuff != null)
 					{
@@ -882,12 +882,12 @@ public partial class CustomisationPlayer : MonoBehaviour
 				case "TemporaryBuff":
 					TemporaryUpgrade tempBuffTemp = new TemporaryUpgrade();
 					// Any value other than "Floors" is read as Uses.
-					tempBuffTemp.howLimited = array[i + 1] == "Floors" ? TemporaryUpgrade.LimitedBy.Floors : TemporaryUpgrade.LimitedBy.Uses;
-					tempBuffTemp.numOfLimit = int.Parse(array[i + 2]);
-					tempBuffTemp.originalLimit = int.Parse(array[i + 3]);
+					tempBuffTemp.howLimited = tokens[i + 1] == "Floors" ? TemporaryUpgrade.LimitedBy.Floors : TemporaryUpgrade.LimitedBy.Uses;
+					tempBuffTemp.numOfLimit = int.Parse(tokens[i + 2]);
+					tempBuffTemp.originalLimit = int.Parse(tokens[i + 3]);
 					// If the parsed upgrade is null or not a BaseUpgrade, the entry is dropped,
 					// but its four tokens are still skipped.
-					tempBuffTemp.upgrade = UpgradeBase.ParseUpgrade(array[i + 4]) as BaseUpgrade;
+					tempBuffTemp.upgrade = UpgradeBase.ParseUpgrade(tokens[i + 4]) as BaseUpgrade;
 
 					if (tempBuffTemp.upgrade != null)
 					{
@@ -899,9 +899,9 @@ public partial class CustomisationPlayer : MonoBehaviour
 				
 				case "TimeBasedBuff":
 					TimeBasedUpgrade tempBuffTime = new TimeBasedUpgrade();
-					tempBuffTime.expireTime = DateTime.Parse(array[i + 1], System.Globalization.CultureInfo.InvariantCulture);
-					tempBuffTime.originalMinutes = int.Parse(array[i + 2]);
-					tempBuffTime.upgrade = UpgradeBase.ParseUpgrade(array[i + 3]) as BaseUpgrade;
+					tempBuffTime.expireTime = DateTime.Parse(tokens[i + 1], System.Globalization.CultureInfo.InvariantCulture);
+					tempBuffTime.originalMinutes = int.Parse(tokens[i + 2]);
+					tempBuffTime.upgrade = UpgradeBase.ParseUpgrade(tokens[i + 3]) as BaseUpgrade;
 
 					if (tempBuffTime.upgrade != null)
 					{
@@ -912,7 +912,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 					break;
 				
 				case "AccessoryWorn":
-					equipmentSetContainer.GetAuthoritativeEquipmentSet().equippedAccessories.Add(new EquippedThing(array[i + 1], array[i + 2]));
+					equipmentSetContainer.GetAuthoritativeEquipmentSet().equippedAccessories.Add(new EquippedThing(tokens[i + 1], tokens[i + 2]));
 					
 					// Saves before version 12 wrote one extra token per worn item, so three tokens
 					// are skipped instead of two.
@@ -927,7 +927,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 					break;
 					
 				case "TattooWorn":
-					equipmentSetContainer.GetAuthoritativeEquipmentSet().equippedTattoos.Add(new EquippedThing(array[i + 1], array[i + 2]));
+					equipmentSetContainer.GetAuthoritativeEquipmentSet().equippedTattoos.Add(new EquippedThing(tokens[i + 1], tokens[i + 2]));
 
 					if (version < 12)
 					{
@@ -940,7 +940,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 					break;
 				
 				case "ClothesWorn":
-					equipmentSetContainer.GetAuthoritativeEquipmentSet().equippedClothing.Add(new EquippedThing(array[i + 1], array[i + 2]));
+					equipmentSetContainer.GetAuthoritativeEquipmentSet().equippedClothing.Add(new EquippedThing(tokens[i + 1], tokens[i + 2]));
 					
 					if (version < 12)
 					{
@@ -953,19 +953,19 @@ public partial class CustomisationPlayer : MonoBehaviour
 					break;
 				
 				case "WeaponEquipped":
-					equipmentSetContainer.GetAuthoritativeEquipmentSet().equippedWeapon.weaponTag = array[i + 1];
-					equipmentSetContainer.GetAuthoritativeEquipmentSet().equippedWeapon.level = int.Parse(array[i + 2]);
+					equipmentSetContainer.GetAuthoritativeEquipmentSet().equippedWeapon.weaponTag = tokens[i + 1];
+					equipmentSetContainer.GetAuthoritativeEquipmentSet().equippedWeapon.level = int.Parse(tokens[i + 2]);
 					
 					i += 2;
 					break;
 				
 				case "WeaponCooldown":
 					WeaponCooldown newCooldown = new WeaponCooldown();
-					newCooldown.weaponTag = array[i + 1];
-					newCooldown.level = int.Parse(array[i + 2]);
+					newCooldown.weaponTag = tokens[i + 1];
+					newCooldown.level = int.Parse(tokens[i + 2]);
 					// An unreadable cooldown becomes 0 instead of throwing, unlike the int fields
 					// in this loop, where a bad value throws FormatException out of Load.
-					bool parsed = float.TryParse(array[i + 3], out newCooldown.cooldownRemaining);
+					bool parsed = float.TryParse(tokens[i + 3], out newCooldown.cooldownRemaining);
 					newCooldown.cooldownRemaining = parsed ? newCooldown.cooldownRemaining : 0F;
 					equipmentSetContainer.GetAuthoritativeEquipmentSet().weaponCooldowns.Add(newCooldown);
 					
@@ -973,7 +973,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 					break;
 				
 				case "DojoSkills":
-					string[] data = array[i + 1].Split('^');
+					string[] data = tokens[i + 1].Split('^');
 
 					dojoSkills.Load(data);
 
@@ -981,52 +981,52 @@ public partial class CustomisationPlayer : MonoBehaviour
 					break;
 				
 				case "LevelHealthLock":
-					isLevelHealthLocked = bool.Parse( array[i + 1] );
+					isLevelHealthLocked = bool.Parse( tokens[i + 1] );
 
 					i += 1;
 					break;
 
 				case "HasUsedVendingMachines":
-					hasUsedVendingMachines = bool.Parse(array[i + 1]);
+					hasUsedVendingMachines = bool.Parse(tokens[i + 1]);
 					i += 1;
 					break;
 				
 				case "FirstTwentyMinutes":
-					hasCompletedFirstTwentyMinutes = bool.Parse(array[i + 1]);
+					hasCompletedFirstTwentyMinutes = bool.Parse(tokens[i + 1]);
 					i += 1;
 					break;
 				
 				case "EndlessHighestWave":
-					EndlessHighestLevel = int.Parse(array[i + 1]);
+					EndlessHighestLevel = int.Parse(tokens[i + 1]);
 					i += 1;
 					break;
 				
 				case "FoundUpgrade":
-					string upgrade = array[i + 1];
+					string upgrade = tokens[i + 1];
 					foundUpgrades.Add(upgrade);
 
 					i += 1;
 					break;
 				
 				case "InvldRcpts":
-					invalidReceipts = int.Parse(array[i + 1]);
+					invalidReceipts = int.Parse(tokens[i + 1]);
 						
 					i += 1;
 					break;
 				
 				case "VldRcpts":
-					validReceipts = int.Parse(array[i + 1]);
+					validReceipts = int.Parse(tokens[i + 1]);
 						
 					i += 1;
 					break;
 				
 				case "FldRcpts":
-					failedReceipts = int.Parse(array[i + 1]);
+					failedReceipts = int.Parse(tokens[i + 1]);
 						
 					i += 1;
 					break;
 				case "HasRecievedVestReimbursement":
-					bool refundGiven = bool.Parse(array[i + 1]);
+					bool refundGiven = bool.Parse(tokens[i + 1]);
 					if(refundGiven)
 					{
 						reimbursementSaveData.SetHasRecievedVestReimbursement();

@@ -90,18 +90,18 @@ public partial class CustomisationPlayer : MonoBehaviour
 					break;
 				}
 
-				// Weapon consumes five value tokens: the tag, the creation date, the level, the
-				// ammo string and the primary ammo string.
+				// Weapon consumes five value tokens: the tag, the owned levels string, the initial
+				// uses, the patterns string and the attachments string.
 				case "Weapon":
 				{
 					string weaponTag = loadStrs[i + 1];
-					string creationDate = loadStrs[i + 2];
-					int level = Int32.Parse(loadStrs[i + 3]);
+					string ownedLevelsStr = loadStrs[i + 2];
+					int initialUses = Int32.Parse(loadStrs[i + 3]);
 
-					string ammoStr = loadStrs[i+4];
-					string primaryAmmoStr = loadStrs[i + 5];
+					string patternsSaveStr = loadStrs[i+4];
+					string attachmentsSaveStr = loadStrs[i + 5];
 
-					equipmentSetContainer.GetAuthoritativeEquipmentSet().ownedWeapons.Add(new OwnedWeapon(weaponTag, creationDate, level, ammoStr, primaryAmmoStr));
+					equipmentSetContainer.GetAuthoritativeEquipmentSet().ownedWeapons.Add(new OwnedWeapon(weaponTag, ownedLevelsStr, initialUses, patternsSaveStr, attachmentsSaveStr));
 
 					i = i+5;
 				}
