@@ -916,7 +916,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 					
 					// Saves before version 12 wrote one extra token per worn item, so three tokens
 					// are skipped instead of two.
-					if (version < 12)
+					if (version < c_equippedItemDataNarrowVersion)
 					{
 						i += 3;
 					}
@@ -929,7 +929,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 				case "TattooWorn":
 					equipmentSetContainer.GetAuthoritativeEquipmentSet().equippedTattoos.Add(new EquippedThing(tokens[i + 1], tokens[i + 2]));
 
-					if (version < 12)
+					if (version < c_equippedItemDataNarrowVersion)
 					{
 						i += 3;
 					}
@@ -942,7 +942,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 				case "ClothesWorn":
 					equipmentSetContainer.GetAuthoritativeEquipmentSet().equippedClothing.Add(new EquippedThing(tokens[i + 1], tokens[i + 2]));
 					
-					if (version < 12)
+					if (version < c_equippedItemDataNarrowVersion)
 					{
 						i += 3;
 					}
@@ -1058,7 +1058,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 		if (!reimbursementSaveData.HasRecievedVestReimbursement)
 		{
 			// Refunds run over ownedClothing, which at this point holds the clothing just loaded.
-			if(version < 12)
+			if(version < c_equippedItemDataNarrowVersion)
 			{
 				// Older saves get their vests refunded.
 				foreach (OwnedGearItem owned in ownedClothing)
