@@ -145,8 +145,7 @@ public partial class CustomisationPlayer : MonoBehaviour
 			{
 				// The group's effect picks the upgrade kind and the consumable type supplies its
 				// value, so two tags sharing an effect yield upgrades that differ only in value.
-				IUpgrade ret = custPlayer.Translate(toBeFoundGroup.effect, toBeFoundConsumableType);
-				return ret;
+				return custPlayer.Translate(toBeFoundGroup.effect, toBeFoundConsumableType);
 			}
 	
 			return null;
