@@ -424,7 +424,7 @@ public partial class CustomisationPlayer : MonoBehaviour
                 List<OwnedGearItem> convertedLst = new List<OwnedGearItem>();
                 foreach (OwnedTattooItem otattoo in ownedTattoos)
                 {
-                    convertedLst.Add((OwnedGearItem)otattoo);
+                    convertedLst.Add(otattoo);
                 }
                 return IsThingOwned(convertedLst, uniqueTag);
         }
@@ -1001,7 +1001,7 @@ public partial class CustomisationPlayer : MonoBehaviour
             {
                 if (upgrade != null)
                 {
-                    upgrades.Add((CustomisationPlayer.Upgrade)upgrade);
+                    upgrades.Add(upgrade);
                 }
             }
         }
