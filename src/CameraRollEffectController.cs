@@ -31,8 +31,8 @@ public class CameraRollEffectController : CameraTransformEffect
 	{
 		// Rolls add to the current angle and are capped only from above. Example: current 25,
 		// Angle 10, MaxAngle 30 gives 30.
-		float a = Mathf.Min(m_Parameters.MaxAngle, m_CurrentRollDegrees.Value + effectParameters.Angle * multiplier);
-		SetTargetRoll(a, effectParameters.IncreaseTime, effectParameters.HoldTime);
+		float newRoll = Mathf.Min(m_Parameters.MaxAngle, m_CurrentRollDegrees.Value + effectParameters.Angle * multiplier);
+		SetTargetRoll(newRoll, effectParameters.IncreaseTime, effectParameters.HoldTime);
 	}
 
 	public void SetTargetRoll(float newTarget, float increaseTime, float holdTime)
@@ -47,8 +47,8 @@ public class CameraRollEffectController : CameraTransformEffect
 	public void RollOpposite(CameraRollEffectParameters effectParameters)
 	{
 		// Unity's Mathf.Sign returns 1 for zero, so from a level camera this rolls to minus Angle.
-		float num = Mathf.Min(m_Parameters.MaxAngle, effectParameters.Angle * Mathf.Sign(m_CurrentRollDegrees.Value));
-		SetTargetRoll(num * -1f, effectParameters.IncreaseTime, effectParameters.HoldTime);
+		float currentSideRoll = Mathf.Min(m_Parameters.MaxAngle, effectParameters.Angle * Mathf.Sign(m_CurrentRollDegrees.Value));
+		SetTargetRoll(currentSideRoll * -1f, effectParameters.IncreaseTime, effectParameters.HoldTime);
 	}
 
 	public void Update(float deltaTime, ref CameraTransform camTransform)

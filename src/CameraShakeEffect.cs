@@ -22,10 +22,10 @@ public class CameraShakeEffect : CameraTransformEffect
 		m_ShakeIntensity.SetStage(2, 0f, m_Parameters.DecreaseTime);
 		// Starts at zero so the shake fades in over IncreaseTime and does not pop.
 		m_ShakeIntensity.StartAt(0f);
-		Vector3 amplitude = new Vector3(m_Parameters.SidewaysMovement, m_Parameters.UpDownMovement, m_Parameters.ForwardBackwardMovement);
-		m_PositionWave = new PerlinNoiseWaveVector(m_Parameters.Frequency, amplitude);
-		Vector3 amplitude2 = new Vector3(m_Parameters.Panning, m_Parameters.Tilting, m_Parameters.Rolling);
-		m_RotationWave = new PerlinNoiseWaveVector(m_Parameters.Frequency, amplitude2);
+		Vector3 positionAmplitude = new Vector3(m_Parameters.SidewaysMovement, m_Parameters.UpDownMovement, m_Parameters.ForwardBackwardMovement);
+		m_PositionWave = new PerlinNoiseWaveVector(m_Parameters.Frequency, positionAmplitude);
+		Vector3 rotationAmplitude = new Vector3(m_Parameters.Panning, m_Parameters.Tilting, m_Parameters.Rolling);
+		m_RotationWave = new PerlinNoiseWaveVector(m_Parameters.Frequency, rotationAmplitude);
 	}
 
 	public void Update(float deltaTime, ref CameraTransform camTransform)
@@ -36,8 +36,8 @@ public class CameraShakeEffect : CameraTransformEffect
 		// Rotation noise is in degrees per axis: Panning, Tilting, Rolling.
 		Vector3 euler = m_ShakeIntensity.Value * m_RotationWave.Sample();
 		camTransform.Rotation *= Quaternion.Euler(euler);
-		Vector3 vector = m_ShakeIntensity.Value * m_PositionWave.Sample();
-		camTransform.Position += vector;
+		Vector3 positionOffset = m_ShakeIntensity.Value * m_PositionWave.Sample();
+		camTransform.Position += positionOffset;
 	}
 
 	public bool IsFinished

@@ -42,8 +42,8 @@ public class CameraTrackBossEffect : CameraTransformEffect
 
 	public virtual void Update(float deltaTime, ref CameraTransform camTransform)
 	{
-		float value = m_PlayerTransform.position.x - m_BossTransform.position.x;
-		float num = NTMaths.Square(value);
+		float separation = m_PlayerTransform.position.x - m_BossTransform.position.x;
+		float separationSquared = NTMaths.Square(separation);
 		float t = 1f;
 		if (m_BlendInTime > 0f)
 		{
@@ -53,20 +53,20 @@ public class CameraTrackBossEffect : CameraTransformEffect
 			t = 1f - Mathf.Clamp(t, 0f, 1f);
 			m_BlendInTime -= deltaTime;
 		}
-		if (num > NTMaths.Square(m_Parameters.MaxSeparation))
+		if (separationSquared > NTMaths.Square(m_Parameters.MaxSeparation))
 		{
 			// Clamps the separation at MaxSeparation before it is scaled.
-			value = m_Parameters.MaxSeparation;
+			separation = m_Parameters.MaxSeparation;
 		}
-		if (num > NTMaths.Square(m_Parameters.MinSeparation))
+		if (separationSquared > NTMaths.Square(m_Parameters.MinSeparation))
 		{
 			// Abs drops the side, so the shift is always toward +x.
-			value = Mathf.Abs(value);
-			float num2 = m_Parameters.MaxSeparation - m_Parameters.MinSeparation;
-			float num3 = (value - m_Parameters.MinSeparation) / num2;
-			// The product comes to (value minus MinSeparation) times the weight. Example:
+			separation = Mathf.Abs(separation);
+			float separationRange = m_Parameters.MaxSeparation - m_Parameters.MinSeparation;
+			float separationFraction = (separation - m_Parameters.MinSeparation) / separationRange;
+			// The product comes to (separation minus MinSeparation) times the weight. Example:
 			// separation 6, Min 1, weight 0.5 gives 2.5.
-			camTransform.Position.x += num3 * num2 * m_Parameters.BossWeight * t;
+			camTransform.Position.x += separationFraction * separationRange * m_Parameters.BossWeight * t;
 		}
 	}
 }
