@@ -20,8 +20,8 @@ public class AchievementManager : SingletonBehaviour<AchievementManager>
 	
 	private void InitAchievementManager ()
 	{
-		GameObject gameObject = GameObject.Find("CustomisationCentralStandalone");
-		if (gameObject == null)
+		GameObject customisationCentralObject = GameObject.Find("CustomisationCentralStandalone");
+		if (customisationCentralObject == null)
 		{
 			return;
 		}

@@ -9,13 +9,13 @@ public class CameraTransformFactory
 			return null;
 		}
 		// Instantiate can return null, which is checked below.
-		GameObject gameObject = Object.Instantiate(cameraPrefab) as GameObject;
-		if (gameObject == null)
+		GameObject cameraGameObject = Object.Instantiate(cameraPrefab) as GameObject;
+		if (cameraGameObject == null)
 		{
 			return null;
 		}
-		InitializeCameraGameObject(gameObject, baseCamParameters);
-		return gameObject;
+		InitializeCameraGameObject(cameraGameObject, baseCamParameters);
+		return cameraGameObject;
 	}
 
 	private void InitializeCameraGameObject(GameObject camGameObject, CameraTransformBaseParameters baseCamParameters)
@@ -26,8 +26,8 @@ public class CameraTransformFactory
 			return;
 		}
 		CameraTransformBase ourCamera = ConstructCameraTransformBase(baseCamParameters, camGameObject.camera.GetCameraTransform());
-		CameraTransformBridge orCreateComponent = camGameObject.GetOrCreateComponent<CameraTransformBridge>();
-		orCreateComponent.Construct(camGameObject.camera, ourCamera);
+		CameraTransformBridge bridge = camGameObject.GetOrCreateComponent<CameraTransformBridge>();
+		bridge.Construct(camGameObject.camera, ourCamera);
 	}
 
 	public CameraTransformBase ConstructCameraTransformBase(CameraTransformBaseParameters parameters, CameraTransform initialTransform)

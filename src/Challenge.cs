@@ -184,9 +184,9 @@ public class Challenge : System.IComparable
     /// </summary>
     public int CompareTo(object obj)
     {
-        var challenge2 = (Challenge)obj;
+        var other = (Challenge)obj;
 
-        return this.Order.CompareTo(challenge2.Order);
+        return this.Order.CompareTo(other.Order);
     }
 
     /// <summary>

@@ -50,11 +50,11 @@ public class CharacterMeshToggler : MonoBehaviour
 		{
 			if ( pair.MeshType == mesh && pair.MeshObjects != null )
 			{
-				foreach ( GameObject gameObject in pair.MeshObjects )
+				foreach ( GameObject meshObject in pair.MeshObjects )
 				{
-					if ( gameObject != null )
+					if ( meshObject != null )
 					{
-						gameObject.SetActive( true );
+						meshObject.SetActive( true );
 					}
 				}
 			}
@@ -77,9 +77,9 @@ public class CharacterMeshToggler : MonoBehaviour
 		{
 			if ( pair.MeshType == mesh && pair.MeshObjects != null )
 			{
-				foreach ( GameObject gameObject in pair.MeshObjects )
+				foreach ( GameObject meshObject in pair.MeshObjects )
 				{
-					gameObject.SetActive( false );
+					meshObject.SetActive( false );
 				}
 			}
 		}
@@ -91,11 +91,11 @@ public class CharacterMeshToggler : MonoBehaviour
 		{
 			if ( pair.MeshObjects != null )
 			{
-				foreach ( GameObject gameObject in pair.MeshObjects )
+				foreach ( GameObject meshObject in pair.MeshObjects )
 				{
-					if ( gameObject != null )
+					if ( meshObject != null )
 					{
-						gameObject.SetActive( false );
+						meshObject.SetActive( false );
 					}
 				}
 			}
