@@ -1741,11 +1741,11 @@ public class CustomisationMgr : MonoBehaviour
     public void AddFloorRating(int districtNum, int towerNum, int floorNum, int greatScoreCutoff, float greatTimeCutoff, int floorCompleteXP, int legacyGreatScoreCutoff, int legacyAverageScoreCutoff, int legacyBadScoreCutoff)
     {
         DistrictRatingData districtRatingData = null;
-        foreach (DistrictRatingData current in this.allDistrictRatingDatas)
+        foreach (DistrictRatingData existingDistrict in this.allDistrictRatingDatas)
         {
-            if (current.districtNumber == districtNum)
+            if (existingDistrict.districtNumber == districtNum)
             {
-                districtRatingData = current;
+                districtRatingData = existingDistrict;
                 break;
             }
         }
@@ -1757,11 +1757,11 @@ public class CustomisationMgr : MonoBehaviour
         }
 
         TowerRatingData towerRatingData = null;
-        foreach (TowerRatingData current2 in districtRatingData.towerRatingDatas)
+        foreach (TowerRatingData existingTower in districtRatingData.towerRatingDatas)
         {
-            if (current2.towerNumber == towerNum)
+            if (existingTower.towerNumber == towerNum)
             {
-                towerRatingData = current2;
+                towerRatingData = existingTower;
                 break;
             }
         }
@@ -1773,9 +1773,9 @@ public class CustomisationMgr : MonoBehaviour
         }
 
         // The first rating for a floor wins, and later rows for that floor are ignored.
-        foreach (FloorRatingData current3 in towerRatingData.floorRatingDatas)
+        foreach (FloorRatingData existingFloor in towerRatingData.floorRatingDatas)
         {
-            if (current3.floorNumber == floorNum)
+            if (existingFloor.floorNumber == floorNum)
             {
                 return;
             }
