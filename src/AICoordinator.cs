@@ -228,37 +228,37 @@ public class AICoordinator : SingletonBehaviour<AICoordinator>
 
 		if (checkType is TutorialEventCheck_KickDistance)
 		{
-			tutorialEventCheck = ScriptableObject.CreateInstance<TutorialEventCheck_KickDistance>() as TutorialEventCheck;
+			tutorialEventCheck = ScriptableObject.CreateInstance<TutorialEventCheck_KickDistance>();
 		}
 		else if (checkType is TutorialEventCheck_PunchDistance)
 		{
-			tutorialEventCheck = ScriptableObject.CreateInstance<TutorialEventCheck_PunchDistance>() as TutorialEventCheck;
+			tutorialEventCheck = ScriptableObject.CreateInstance<TutorialEventCheck_PunchDistance>();
 		}
 		else if (checkType is TutorialEventCheck_KickDistanceLeft)
 		{
-			tutorialEventCheck = ScriptableObject.CreateInstance<TutorialEventCheck_KickDistanceLeft>() as TutorialEventCheck;
+			tutorialEventCheck = ScriptableObject.CreateInstance<TutorialEventCheck_KickDistanceLeft>();
 		}
 		else if (checkType is TutorialEventCheck_PunchDistanceLeft)
 		{
-			tutorialEventCheck = ScriptableObject.CreateInstance<TutorialEventCheck_PunchDistanceLeft>() as TutorialEventCheck;
+			tutorialEventCheck = ScriptableObject.CreateInstance<TutorialEventCheck_PunchDistanceLeft>();
 		}
 		else if (checkType is TutorialEventCheck_BarricadeAppeared)
 		{
-			tutorialEventCheck = ScriptableObject.CreateInstance<TutorialEventCheck_BarricadeAppeared>() as TutorialEventCheck;
+			tutorialEventCheck = ScriptableObject.CreateInstance<TutorialEventCheck_BarricadeAppeared>();
 		}
         else if (checkType is TutorialEventCheck_IntroDistance)
         {
-            tutorialEventCheck = ScriptableObject.CreateInstance<TutorialEventCheck_IntroDistance>() as TutorialEventCheck;
+            tutorialEventCheck = ScriptableObject.CreateInstance<TutorialEventCheck_IntroDistance>();
             ((TutorialEventCheck_IntroDistance)tutorialEventCheck).maxDistance = ((TutorialEventCheck_IntroDistance)checkType).maxDistance;
         }
 		else if (checkType is TutorialEventCheck_Distance)
 		{
-			tutorialEventCheck = ScriptableObject.CreateInstance<TutorialEventCheck_Distance>() as TutorialEventCheck;
+			tutorialEventCheck = ScriptableObject.CreateInstance<TutorialEventCheck_Distance>();
 			((TutorialEventCheck_Distance)tutorialEventCheck).maxDistance = ((TutorialEventCheck_Distance)checkType).maxDistance;
 		}
 		else if (checkType is TutorialEventCheck_DistanceLeft)
 		{
-			tutorialEventCheck = ScriptableObject.CreateInstance<TutorialEventCheck_DistanceLeft>() as TutorialEventCheck;
+			tutorialEventCheck = ScriptableObject.CreateInstance<TutorialEventCheck_DistanceLeft>();
 			((TutorialEventCheck_DistanceLeft)tutorialEventCheck).maxDistance = ((TutorialEventCheck_DistanceLeft)checkType).maxDistance;
 		}
 
