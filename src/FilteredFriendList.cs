@@ -60,8 +60,8 @@ public class FilteredFriendList
 			return;
 		}
 		// Friends are shown only while logged in; after logout each processed friend is removed.
-		bool flag = this.policy.FilterFriend(friend) && FacebookProxy.Instance.IsLoggedIn;
-		if (flag)
+		bool showFriend = this.policy.FilterFriend(friend) && FacebookProxy.Instance.IsLoggedIn;
+		if (showFriend)
 		{
 			// Renaming comes first so an existing button's sort position follows new progress
 			// before the grid repositions.
@@ -161,18 +161,18 @@ public class FilteredFriendList
 			return;
 		}
 		Transform transform = newElement.transform;
-		Transform transform2 = transform.FindChild("IMG_FRIEND");
-		UITexture component = transform2.GetComponent<UITexture>();
+		Transform imageTransform = transform.FindChild("IMG_FRIEND");
+		UITexture imageTexture = imageTransform.GetComponent<UITexture>();
 		// A new material is made only when the texture changed, so repeated updates do not pile up
 		// materials.
-		if (component != null && this.spriteShader != null && component.mainTexture != friendTexture)
+		if (imageTexture != null && this.spriteShader != null && imageTexture.mainTexture != friendTexture)
 		{
 			Material material = new Material(this.spriteShader);
 			material.hideFlags = HideFlags.DontSave;
 			material.mainTexture = friendTexture;
-			component.mainTexture = friendTexture;
-			component.material = material;
-			component.MarkAsChanged();
+			imageTexture.mainTexture = friendTexture;
+			imageTexture.material = material;
+			imageTexture.MarkAsChanged();
 		}
 	}
 

@@ -27,19 +27,19 @@ public class FriendBragPopulator : MonoBehaviour
 		{
 			return;
 		}
-		UILabel component = this.nameLabel.GetComponent<UILabel>();
-		component.text = friend.Name;
-		UITexture component2 = this.profileIcon.GetComponent<UITexture>();
-		UISprite component3 = this.uiSprite.GetComponent<UISprite>();
-		if (component2 != null && component3 != null)
+		UILabel nameText = this.nameLabel.GetComponent<UILabel>();
+		nameText.text = friend.Name;
+		UITexture profileTexture = this.profileIcon.GetComponent<UITexture>();
+		UISprite sprite = this.uiSprite.GetComponent<UISprite>();
+		if (profileTexture != null && sprite != null)
 		{
 			// The profile picture gets a material with the sprite's shader so it renders the same
 			// way as the panel's sprites.
-			Shader shader = component3.material.shader;
+			Shader shader = sprite.material.shader;
 			Material material = new Material(shader);
 			material.hideFlags = HideFlags.DontSave;
 			material.mainTexture = friend.ProfileImage;
-			component2.material = material;
+			profileTexture.material = material;
 		}
 		FrontendShareButton frontendShareButton = (!(this.shareButton == null)) ? this.shareButton.GetComponent<FrontendShareButton>() : null;
 		if (frontendShareButton != null)

@@ -66,17 +66,17 @@ public class FriendLoaderFacebook : MonoBehaviour, FriendLoaderInterface
 		}
 		for (int i = 0; i < list.Count; i++)
 		{
-			Dictionary<string, object> dictionary = list[i] as Dictionary<string, object>;
-			if (dictionary != null)
+			Dictionary<string, object> friendData = list[i] as Dictionary<string, object>;
+			if (friendData != null)
 			{
-				string text = dictionary["id"] as string;
-				string text2 = dictionary["name"] as string;
+				string friendId = friendData["id"] as string;
+				string friendName = friendData["name"] as string;
 				// Only friends whose entry carries an "installed" key are added unless
 				// useUninstalledFriends is set; the key's value is not read.
-				if (dictionary.ContainsKey("installed") || this.useUninstalledFriends)
+				if (friendData.ContainsKey("installed") || this.useUninstalledFriends)
 				{
-					FriendProgressItem obj = new FriendProgressItem(text, "fb", text2);
-					this.FriendLoaded(obj);
+					FriendProgressItem friendItem = new FriendProgressItem(friendId, "fb", friendName);
+					this.FriendLoaded(friendItem);
 				}
 			}
 		}
