@@ -52,10 +52,10 @@ public class FrontendEndlessPerk : MonoBehaviour
 				PlayerController localPlayer = PlayerController.LocalPlayer;
 				if (localPlayer != null)
 				{
-					CombatHealth component = localPlayer.GetComponent<CombatHealth>();
-					if (component != null)
+					CombatHealth combatHealth = localPlayer.GetComponent<CombatHealth>();
+					if (combatHealth != null)
 					{
-						return component.HealthMaxed;
+						return combatHealth.HealthMaxed;
 					}
 				}
 				return false;
@@ -66,13 +66,13 @@ public class FrontendEndlessPerk : MonoBehaviour
 				// counts as maxed.
 				return this.activePerkLevel >= 1;
 			}
-			PlayerController localPlayer2 = PlayerController.LocalPlayer;
-			if (localPlayer2 != null)
+			PlayerController localPlayerController = PlayerController.LocalPlayer;
+			if (localPlayerController != null)
 			{
-				PlayerStrikeReceiver component2 = localPlayer2.GetComponent<PlayerStrikeReceiver>();
-				if (component2 != null)
+				PlayerStrikeReceiver strikeReceiver = localPlayerController.GetComponent<PlayerStrikeReceiver>();
+				if (strikeReceiver != null)
 				{
-					return component2.IsVestFullOrNotPresent;
+					return strikeReceiver.IsVestFullOrNotPresent;
 				}
 			}
 			return false;
@@ -499,10 +499,10 @@ public class FrontendEndlessPerk : MonoBehaviour
 		}
 		FrontendPerkDiscountContainer perkDiscountContainer = this.player.GetPerkDiscountContainer();
 		CustomisationMgr.ConsumableType consumableType = this.perkGroup.consumables[levelToGet];
-		bool flag = consumableType.coinPrice != -1;
+		bool hasCoinPrice = consumableType.coinPrice != -1;
 		float discountModifier = perkDiscountContainer.GetDiscountModifier(consumableType);
-		int num = 0;
-		int num2 = 0;
+		int price = 0;
+		int discount = 0;
 		if (this.player.HasFoundUpgrade(consumableType))
 		{
 			return Localization.instance.Get("Free");
@@ -515,25 +515,25 @@ public class FrontendEndlessPerk : MonoBehaviour
 			int equippedWeaponLevel = this.player.GetEquippedWeaponLevel();
 			int equippedWeaponAmmo = this.player.GetEquippedWeaponAmmo();
 			int maxClip = this.player.GetEquippedWeaponStats().maxClip;
-			num = this.mData.GetSingleAmmoCost(equippedWeaponTag, equippedWeaponLevel);
+			price = this.mData.GetSingleAmmoCost(equippedWeaponTag, equippedWeaponLevel);
 			// The discount rounds up and the price never falls below 1: 10 coins at 0.25 gives a
 			// discount of ceil(2.5)=3 and a price of 7; at a modifier of 1.0 the price still stays
 			// 1.
-			num2 = Mathf.CeilToInt((float)((float)num * discountModifier));
-			num = Mathf.Max(1, num - num2);
-			return "[FFFFFF]{[-][D8D4D5]" + string.Format("{0:n0}", num) + "[-]";
+			discount = Mathf.CeilToInt((float)((float)price * discountModifier));
+			price = Mathf.Max(1, price - discount);
+			return "[FFFFFF]{[-][D8D4D5]" + string.Format("{0:n0}", price) + "[-]";
 		}
-		if (flag)
+		if (hasCoinPrice)
 		{
-			num = consumableType.coinPrice;
-			num2 = Mathf.CeilToInt((float)((float)num * discountModifier));
-			num = Mathf.Max(1, num - num2);
-			return "[FFFFFF]{[-][D8D4D5]" + string.Format("{0:n0}", num) + "[-]";
+			price = consumableType.coinPrice;
+			discount = Mathf.CeilToInt((float)((float)price * discountModifier));
+			price = Mathf.Max(1, price - discount);
+			return "[FFFFFF]{[-][D8D4D5]" + string.Format("{0:n0}", price) + "[-]";
 		}
-		num = consumableType.goldPrice;
-		num2 = Mathf.CeilToInt((float)((float)num * discountModifier));
-		num = Mathf.Max(1, num - num2);
-		return "[FFFFFF]^[-][FBC321]" + string.Format("{0:n0}", num) + "[-]";
+		price = consumableType.goldPrice;
+		discount = Mathf.CeilToInt((float)((float)price * discountModifier));
+		price = Mathf.Max(1, price - discount);
+		return "[FFFFFF]^[-][FBC321]" + string.Format("{0:n0}", price) + "[-]";
 	}
 
 	/// <summary>
@@ -543,8 +543,8 @@ public class FrontendEndlessPerk : MonoBehaviour
 	{
 		FrontendPerkDiscountContainer perkDiscountContainer = this.player.GetPerkDiscountContainer();
 		CustomisationMgr.ConsumableType consumableType = this.perkGroup.consumables[levelToGet];
-		bool flag = consumableType.coinPrice != -1;
-		int num = 0;
+		bool hasCoinPrice = consumableType.coinPrice != -1;
+		int price = 0;
 		if (this.player.HasFoundUpgrade(consumableType))
 		{
 			return Localization.instance.Get("Free");
@@ -555,16 +555,16 @@ public class FrontendEndlessPerk : MonoBehaviour
 			int equippedWeaponLevel = this.player.GetEquippedWeaponLevel();
 			int equippedWeaponAmmo = this.player.GetEquippedWeaponAmmo();
 			int maxClip = this.player.GetEquippedWeaponStats().maxClip;
-			num = this.mData.GetSingleAmmoCost(equippedWeaponTag, equippedWeaponLevel);
-			return "[FFFFFF]{[-][D8D4D5]" + string.Format("{0:n0}", num) + "[-]";
+			price = this.mData.GetSingleAmmoCost(equippedWeaponTag, equippedWeaponLevel);
+			return "[FFFFFF]{[-][D8D4D5]" + string.Format("{0:n0}", price) + "[-]";
 		}
-		if (flag)
+		if (hasCoinPrice)
 		{
-			num = consumableType.coinPrice;
-			return "[FFFFFF]{[-][D8D4D5]" + string.Format("{0:n0}", num) + "[-]";
+			price = consumableType.coinPrice;
+			return "[FFFFFF]{[-][D8D4D5]" + string.Format("{0:n0}", price) + "[-]";
 		}
-		num = consumableType.goldPrice;
-		return "[FFFFFF]^[-][FBC321]" + string.Format("{0:n0}", num) + "[-]";
+		price = consumableType.goldPrice;
+		return "[FFFFFF]^[-][FBC321]" + string.Format("{0:n0}", price) + "[-]";
 	}
 
 	/// <summary>
@@ -578,10 +578,10 @@ public class FrontendEndlessPerk : MonoBehaviour
 		}
 		FrontendPerkDiscountContainer perkDiscountContainer = this.player.GetPerkDiscountContainer();
 		CustomisationMgr.ConsumableType consumableType = this.perkGroup.consumables[levelToGet];
-		bool flag = consumableType.coinPrice != -1;
+		bool hasCoinPrice = consumableType.coinPrice != -1;
 		float discountModifier = perkDiscountContainer.GetDiscountModifier(consumableType);
-		int num = 0;
-		int num2 = 0;
+		int price = 0;
+		int discount = 0;
 		if (this.player.HasFoundUpgrade(consumableType))
 		{
 			return 0;
@@ -592,28 +592,28 @@ public class FrontendEndlessPerk : MonoBehaviour
 			int equippedWeaponLevel = this.player.GetEquippedWeaponLevel();
 			int equippedWeaponAmmo = this.player.GetEquippedWeaponAmmo();
 			int maxClip = this.player.GetEquippedWeaponStats().maxClip;
-			num = this.mData.GetSingleAmmoCost(equippedWeaponTag, equippedWeaponLevel);
-			num2 = Mathf.CeilToInt((float)((float)num * discountModifier));
-			return Mathf.Max(1, num - num2);
+			price = this.mData.GetSingleAmmoCost(equippedWeaponTag, equippedWeaponLevel);
+			discount = Mathf.CeilToInt((float)((float)price * discountModifier));
+			return Mathf.Max(1, price - discount);
 		}
-		if (flag)
+		if (hasCoinPrice)
 		{
-			num = consumableType.coinPrice;
+			price = consumableType.coinPrice;
 		}
 		else
 		{
-			num = consumableType.goldPrice;
+			price = consumableType.goldPrice;
 		}
-		num2 = Mathf.CeilToInt((float)((float)num * discountModifier));
-		return Mathf.Max(1, num - num2);
+		discount = Mathf.CeilToInt((float)((float)price * discountModifier));
+		return Mathf.Max(1, price - discount);
 	}
 
 	private int GetOriginalPrice(int levelToGet)
 	{
 		CustomisationMgr.ConsumableType consumableType = this.perkGroup.consumables[levelToGet];
-		bool flag = consumableType.coinPrice != -1;
+		bool hasCoinPrice = consumableType.coinPrice != -1;
 		int result = 0;
-		int num = 0;
+		int price = 0;
 		if (this.player.HasFoundUpgrade(consumableType))
 		{
 			return 0;
@@ -626,7 +626,7 @@ public class FrontendEndlessPerk : MonoBehaviour
 			int maxClip = this.player.GetEquippedWeaponStats().maxClip;
 			return this.mData.GetSingleAmmoCost(equippedWeaponTag, equippedWeaponLevel);
 		}
-		if (flag)
+		if (hasCoinPrice)
 		{
 			return consumableType.coinPrice;
 		}
