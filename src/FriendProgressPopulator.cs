@@ -50,7 +50,7 @@ public class FriendProgressPopulator : MonoBehaviour
 			}
 			// Rounding re-anchors to the nearest cell, so the next tick needs another near-full
 			// cell of travel.
-			lastPanelPosition = (int)Mathf.RoundToInt(position);
+			lastPanelPosition = Mathf.RoundToInt(position);
 		}
 	}
 

@@ -519,19 +519,19 @@ public class FrontendEndlessPerk : MonoBehaviour
 			// The discount rounds up and the price never falls below 1: 10 coins at 0.25 gives a
 			// discount of ceil(2.5)=3 and a price of 7; at a modifier of 1.0 the price still stays
 			// 1.
-			discount = Mathf.CeilToInt((float)((float)price * discountModifier));
+			discount = Mathf.CeilToInt((float)price * discountModifier);
 			price = Mathf.Max(1, price - discount);
 			return "[FFFFFF]{[-][D8D4D5]" + string.Format("{0:n0}", price) + "[-]";
 		}
 		if (hasCoinPrice)
 		{
 			price = consumableType.coinPrice;
-			discount = Mathf.CeilToInt((float)((float)price * discountModifier));
+			discount = Mathf.CeilToInt((float)price * discountModifier);
 			price = Mathf.Max(1, price - discount);
 			return "[FFFFFF]{[-][D8D4D5]" + string.Format("{0:n0}", price) + "[-]";
 		}
 		price = consumableType.goldPrice;
-		discount = Mathf.CeilToInt((float)((float)price * discountModifier));
+		discount = Mathf.CeilToInt((float)price * discountModifier);
 		price = Mathf.Max(1, price - discount);
 		return "[FFFFFF]^[-][FBC321]" + string.Format("{0:n0}", price) + "[-]";
 	}
@@ -593,7 +593,7 @@ public class FrontendEndlessPerk : MonoBehaviour
 			int equippedWeaponAmmo = this.player.GetEquippedWeaponAmmo();
 			int maxClip = this.player.GetEquippedWeaponStats().maxClip;
 			price = this.mData.GetSingleAmmoCost(equippedWeaponTag, equippedWeaponLevel);
-			discount = Mathf.CeilToInt((float)((float)price * discountModifier));
+			discount = Mathf.CeilToInt((float)price * discountModifier);
 			return Mathf.Max(1, price - discount);
 		}
 		if (hasCoinPrice)
@@ -604,7 +604,7 @@ public class FrontendEndlessPerk : MonoBehaviour
 		{
 			price = consumableType.goldPrice;
 		}
-		discount = Mathf.CeilToInt((float)((float)price * discountModifier));
+		discount = Mathf.CeilToInt((float)price * discountModifier);
 		return Mathf.Max(1, price - discount);
 	}
 
