@@ -32,33 +32,33 @@ public class FrontendGearSelectionPopulator : MonoBehaviour
 		this.parentDraggable = base.transform.parent.GetComponent<UIDraggablePanel>();
 		CustomisationMgr customisationMgr = this.mediator.GetCustomisationMgr();
 		List<CustomisationMgr.GearItem> allGearOfType = customisationMgr.GetAllGearOfType(this.populatedGearTypes);
-		foreach (CustomisationMgr.GearItem current in allGearOfType)
+		foreach (CustomisationMgr.GearItem gearItem in allGearOfType)
 		{
-			if (!current.hidden)
+			if (!gearItem.hidden)
 			{
-				GameObject gameObject = NGUITools.AddChild(base.gameObject, this.uiPrefab);
+				GameObject buttonObject = NGUITools.AddChild(base.gameObject, this.uiPrefab);
 				// AddChild does not keep the prefab's scale, so it is copied back here.
-				gameObject.transform.localScale = this.uiPrefab.transform.localScale;
-				FrontendGearSelectorButton component = gameObject.GetComponent<FrontendGearSelectorButton>();
-				component.mediator = this.mediator;
-				component.uniqueTag = current.uniqueTag;
-				component.isComingSoon = current.comingSoon;
+				buttonObject.transform.localScale = this.uiPrefab.transform.localScale;
+				FrontendGearSelectorButton selectorButton = buttonObject.GetComponent<FrontendGearSelectorButton>();
+				selectorButton.mediator = this.mediator;
+				selectorButton.uniqueTag = gearItem.uniqueTag;
+				selectorButton.isComingSoon = gearItem.comingSoon;
 				// The prefab must contain IMG_WEAPON, Label_NAME and Label_EQUIPPED children; only
 				// Label_COMINGSOON may be absent.
-				Transform transform = gameObject.transform.FindChild("IMG_WEAPON");
-				UISprite component2 = transform.GetComponent<UISprite>();
-				component2.atlas = this.mediator.iconAtlas;
-				component2.spriteName = current.iconName;
-				Transform transform2 = gameObject.transform.FindChild("Label_NAME");
-				UILabel component3 = transform2.GetComponent<UILabel>();
-				component3.text = current.name;
-				component3.MarkAsChanged();
-				Transform transform3 = gameObject.transform.FindChild("Label_EQUIPPED");
-				NGUITools.SetActive(transform3.gameObject, this.mediator.IsGearEquipped(current.uniqueTag));
-				Transform transform4 = gameObject.transform.FindChild("Label_COMINGSOON");
-				if (transform4 != null)
+				Transform iconTransform = buttonObject.transform.FindChild("IMG_WEAPON");
+				UISprite iconSprite = iconTransform.GetComponent<UISprite>();
+				iconSprite.atlas = this.mediator.iconAtlas;
+				iconSprite.spriteName = gearItem.iconName;
+				Transform nameTransform = buttonObject.transform.FindChild("Label_NAME");
+				UILabel nameLabel = nameTransform.GetComponent<UILabel>();
+				nameLabel.text = gearItem.name;
+				nameLabel.MarkAsChanged();
+				Transform equippedLabel = buttonObject.transform.FindChild("Label_EQUIPPED");
+				NGUITools.SetActive(equippedLabel.gameObject, this.mediator.IsGearEquipped(gearItem.uniqueTag));
+				Transform comingSoonLabel = buttonObject.transform.FindChild("Label_COMINGSOON");
+				if (comingSoonLabel != null)
 				{
-					NGUITools.SetActive(transform4.gameObject, current.comingSoon);
+					NGUITools.SetActive(comingSoonLabel.gameObject, gearItem.comingSoon);
 				}
 			}
 		}
@@ -93,17 +93,17 @@ public class FrontendGearSelectionPopulator : MonoBehaviour
 		for (int i = 0; i < childCount; i++)
 		{
 			Transform child = base.transform.GetChild(i);
-			FrontendGearSelectorButton component = child.GetComponent<FrontendGearSelectorButton>();
-			Transform transform = child.FindChild("Label_EQUIPPED");
-			bool flag = component.mediator.IsGearEquipped(component.uniqueTag);
-			if (NGUITools.GetActive(transform.gameObject) != flag)
+			FrontendGearSelectorButton selectorButton = child.GetComponent<FrontendGearSelectorButton>();
+			Transform equippedLabel = child.FindChild("Label_EQUIPPED");
+			bool isEquipped = selectorButton.mediator.IsGearEquipped(selectorButton.uniqueTag);
+			if (NGUITools.GetActive(equippedLabel.gameObject) != isEquipped)
 			{
-				NGUITools.SetActive(transform.gameObject, flag);
+				NGUITools.SetActive(equippedLabel.gameObject, isEquipped);
 			}
-			Transform transform2 = child.FindChild("Label_COMINGSOON");
-			if (transform2 != null)
+			Transform comingSoonLabel = child.FindChild("Label_COMINGSOON");
+			if (comingSoonLabel != null)
 			{
-				NGUITools.SetActive(transform2.gameObject, component.isComingSoon);
+				NGUITools.SetActive(comingSoonLabel.gameObject, selectorButton.isComingSoon);
 			}
 		}
 		float closestPanelPosition = FrontendUtils.GetClosestPanelPosition(base.gameObject, this.parentDraggable);
