@@ -107,19 +107,19 @@ public class FilteredFriendList
 		{
 			return;
 		}
-		GameObject gameObject = NGUITools.AddChild(this.owningObject, this.uiPrefab);
+		GameObject newElement = NGUITools.AddChild(this.owningObject, this.uiPrefab);
 		if (this.localUser != null && friend.playerID.Equals(this.localUser.playerID))
 		{
-			gameObject.transform.name = this.policy.DescribeLocal(friend);
+			newElement.transform.name = this.policy.DescribeLocal(friend);
 		}
 		else
 		{
-			gameObject.transform.name = this.policy.Describe(friend);
+			newElement.transform.name = this.policy.Describe(friend);
 		}
-		gameObject.transform.localScale = this.uiPrefab.transform.localScale;
-		FriendProgressButton friendProgressButton = gameObject.GetOrCreateComponent<FriendProgressButton>();
+		newElement.transform.localScale = this.uiPrefab.transform.localScale;
+		FriendProgressButton friendProgressButton = newElement.GetOrCreateComponent<FriendProgressButton>();
 		friendProgressButton.item = friend;
-		this.SetupButtonVisuals(gameObject, friend.ProfileImage);
+		this.SetupButtonVisuals(newElement, friend.ProfileImage);
 	}
 
 	private void UpdateElementTransformName(FriendProgressItem friend)
@@ -129,14 +129,14 @@ public class FilteredFriendList
 		{
 			if (friendProgressButton.item.playerID.Equals(friend.playerID))
 			{
-				Transform transform = friendProgressButton.gameObject.transform;
+				Transform buttonTransform = friendProgressButton.gameObject.transform;
 				if (this.localUser != null && friend.playerID.Equals(this.localUser.playerID))
 				{
-					transform.name = this.policy.DescribeLocal(friend);
+					buttonTransform.name = this.policy.DescribeLocal(friend);
 				}
 				else
 				{
-					transform.name = this.policy.Describe(friend);
+					buttonTransform.name = this.policy.Describe(friend);
 				}
 			}
 		}
