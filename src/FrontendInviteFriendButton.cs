@@ -29,22 +29,22 @@ public class FrontendInviteFriendButton : MonoBehaviour
 	public void InviteViaFacebook()
 	{
 		// Strings are localisation keys resolved at tap time, so they follow the current language.
-		string text = Localization.instance.Get("ShareWithFriend_Facebook_Title");
-		string text2 = Localization.instance.Get("ShareWithFriend_Facebook_Message");
-		FacebookProxy.Instance.StartShareWithFriends(text, text2, null);
+		string title = Localization.instance.Get("ShareWithFriend_Facebook_Title");
+		string message = Localization.instance.Get("ShareWithFriend_Facebook_Message");
+		FacebookProxy.Instance.StartShareWithFriends(title, message, null);
 	}
 
 	public void InviteViaEmail()
 	{
-		string text = Localization.instance.Get("ShareWithFriend_Email_Subject");
-		string text2 = Localization.instance.Get("ShareWithFriend_Email_Body");
+		string subject = Localization.instance.Get("ShareWithFriend_Email_Subject");
+		string body = Localization.instance.Get("ShareWithFriend_Email_Body");
 		// Body is passed as plain text, not HTML.
-		InviteFriendProxy.Instance.StartComposeEmail(text, text2, false);
+		InviteFriendProxy.Instance.StartComposeEmail(subject, body, false);
 	}
 
 	public void InviteViaSms()
 	{
-		string text = Localization.instance.Get("ShareWithFriend_Sms_Message");
-		InviteFriendProxy.Instance.StartComposeSMS(text);
+		string message = Localization.instance.Get("ShareWithFriend_Sms_Message");
+		InviteFriendProxy.Instance.StartComposeSMS(message);
 	}
 }

@@ -95,12 +95,12 @@ public class FrontendLocalNotificationManager : SingletonBehaviour<FrontendLocal
 		{
 			return;
 		}
-		string text = "FIGHTBACK";
+		string title = "FIGHTBACK";
 		// fireTime is truncated to whole units; 9.9 becomes 9.
-		int value = EtceteraAndroid.scheduleNotification((long)fireTime, text, message, message, localNotificationData.Value.dataKey);
+		int notificationId = EtceteraAndroid.scheduleNotification((long)fireTime, title, message, message, localNotificationData.Value.dataKey);
 		// A new notification for the same key replaces the stored id, so only the latest can be
 		// cancelled.
-		this.NotificationKeyToId[reqdKey] = value;
+		this.NotificationKeyToId[reqdKey] = notificationId;
 	}
 
 	public void ClearNotification(string reqdKey)
@@ -124,14 +124,14 @@ public class FrontendLocalNotificationManager : SingletonBehaviour<FrontendLocal
 	/// </summary>
 	private FrontendLocalNotificationManager.LocalNotificationData? FindNotificationData(string reqdKey)
 	{
-		int num = 0;
-		while (num < this.notificationsAvailable.Length)
+		int index = 0;
+		while (index < this.notificationsAvailable.Length)
 		{
-			if (this.notificationsAvailable[num].dataKey == reqdKey)
+			if (this.notificationsAvailable[index].dataKey == reqdKey)
 			{
-				return new FrontendLocalNotificationManager.LocalNotificationData?(this.notificationsAvailable[num]);
+				return new FrontendLocalNotificationManager.LocalNotificationData?(this.notificationsAvailable[index]);
 			}
-			num++;
+			index++;
 		}
 		return null;
 	}
