@@ -57,10 +57,10 @@ public class FrontendLoadLatestLevel : MonoBehaviour
 				this.LoadLevel();
 			}
 		}
-		NeededAction[] array = this.onSuccess;
-		for (int i = 0; i < array.Length; i++)
+		NeededAction[] successActions = this.onSuccess;
+		for (int i = 0; i < successActions.Length; i++)
 		{
-			NeededAction neededAction = array[i];
+			NeededAction neededAction = successActions[i];
 			if (neededAction.delay.IsTriggered())
 			{
 				neededAction.Trigger();

@@ -54,10 +54,10 @@ public class FrontendLoadLevel : MonoBehaviour
 		this.loadLevelTriggered = false;
 		this.transiting = true;
 		this.timeToTransit = this.delay;
-		NeededAction[] array = this.onSuccess;
-		for (int i = 0; i < array.Length; i++)
+		NeededAction[] successActions = this.onSuccess;
+		for (int i = 0; i < successActions.Length; i++)
 		{
-			NeededAction neededAction = array[i];
+			NeededAction neededAction = successActions[i];
 			neededAction.delay.Set();
 		}
 		this.loadingMapDelay.Set();
@@ -85,10 +85,10 @@ public class FrontendLoadLevel : MonoBehaviour
 			}
 		}
 		// Success actions run on their own delays, even after a failed load.
-		NeededAction[] array = this.onSuccess;
-		for (int i = 0; i < array.Length; i++)
+		NeededAction[] successActions = this.onSuccess;
+		for (int i = 0; i < successActions.Length; i++)
 		{
-			NeededAction neededAction = array[i];
+			NeededAction neededAction = successActions[i];
 			if (neededAction.delay.IsTriggered())
 			{
 				neededAction.Trigger();

@@ -18,23 +18,23 @@ public class FrontendLoadedLevelTrigger : MonoBehaviour
 	{
 		if (this.levelLoaded)
 		{
-			NeededAction[] array = this.actions;
-			for (int i = 0; i < array.Length; i++)
+			NeededAction[] actionsToSet = this.actions;
+			for (int i = 0; i < actionsToSet.Length; i++)
 			{
-				NeededAction neededAction = array[i];
+				NeededAction neededAction = actionsToSet[i];
 				neededAction.delay.Set();
 			}
 			this.levelLoaded = false;
 			// Delays are checked only from the next frame on.
 			return;
 		}
-		NeededAction[] array2 = this.actions;
-		for (int j = 0; j < array2.Length; j++)
+		NeededAction[] actionsToCheck = this.actions;
+		for (int j = 0; j < actionsToCheck.Length; j++)
 		{
-			NeededAction neededAction2 = array2[j];
-			if (neededAction2.delay.IsTriggered())
+			NeededAction neededAction = actionsToCheck[j];
+			if (neededAction.delay.IsTriggered())
 			{
-				neededAction2.Trigger();
+				neededAction.Trigger();
 			}
 		}
 	}
