@@ -36,15 +36,15 @@ public class FrontendWorldMapManager : MonoBehaviour
 
 	private FrontendMapTowerInfo GetNextToCompleteTowerInfo()
 	{
-		FrontendMapDistrictInfo[] array = FindObjectsOfType(typeof(FrontendMapDistrictInfo)) as FrontendMapDistrictInfo[];
-		int num = -1;
+		FrontendMapDistrictInfo[] districtInfos = FindObjectsOfType(typeof(FrontendMapDistrictInfo)) as FrontendMapDistrictInfo[];
+		int bestDistrictIndex = -1;
 		FrontendMapTowerInfo result = null;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < districtInfos.Length; i++)
 		{
-			FrontendMapDistrictInfo frontendMapDistrictInfo = array[i];
+			FrontendMapDistrictInfo frontendMapDistrictInfo = districtInfos[i];
 			// Skips districts no higher than the best found, so the result is the highest-index
 			// qualifying district whatever order FindObjectsOfType returns.
-			if (frontendMapDistrictInfo.districtParam.Index <= num)
+			if (frontendMapDistrictInfo.districtParam.Index <= bestDistrictIndex)
 			{
 				continue;
 			}
@@ -53,7 +53,7 @@ public class FrontendWorldMapManager : MonoBehaviour
 			if (!(latestTowerInfo == null) && SingletonBehaviour<LevelProgressionData>.Instance.IsUnlock(0, frontendMapDistrictInfo.districtParam.Index, towerIndex, levelIndex))
 			{
 				result = latestTowerInfo;
-				num = frontendMapDistrictInfo.districtParam.Index;
+				bestDistrictIndex = frontendMapDistrictInfo.districtParam.Index;
 			}
 		}
 		return result;
@@ -66,14 +66,14 @@ public class FrontendWorldMapManager : MonoBehaviour
 		{
 			towerIndex = 0;
 		}
-		FrontendMapTowerInfo[] array = FindObjectsOfType(typeof(FrontendMapTowerInfo)) as FrontendMapTowerInfo[];
-		FrontendMapTowerInfo[] array2 = array;
-		foreach (FrontendMapTowerInfo frontendMapTowerInfo2 in array2)
+		FrontendMapTowerInfo[] towerInfos = FindObjectsOfType(typeof(FrontendMapTowerInfo)) as FrontendMapTowerInfo[];
+		FrontendMapTowerInfo[] array2 = towerInfos;
+		foreach (FrontendMapTowerInfo frontendMapTowerInfo in array2)
 		{
 			// Only Arcade tower entries match; an Endless tower in the same slot is skipped.
-			if (frontendMapTowerInfo2.district.districtParam.Index == districtIndex && frontendMapTowerInfo2.towerParameters.TowerIndex == towerIndex && frontendMapTowerInfo2.levelType == LevelType.Arcade)
+			if (frontendMapTowerInfo.district.districtParam.Index == districtIndex && frontendMapTowerInfo.towerParameters.TowerIndex == towerIndex && frontendMapTowerInfo.levelType == LevelType.Arcade)
 			{
-				return frontendMapTowerInfo2;
+				return frontendMapTowerInfo;
 			}
 		}
 		return null;
@@ -81,8 +81,8 @@ public class FrontendWorldMapManager : MonoBehaviour
 
 	private FrontendMapTowerInfo GetEndlessTowerInfo()
 	{
-		FrontendMapTowerInfo[] array = FindObjectsOfType(typeof(FrontendMapTowerInfo)) as FrontendMapTowerInfo[];
-		FrontendMapTowerInfo[] array2 = array;
+		FrontendMapTowerInfo[] towerInfos = FindObjectsOfType(typeof(FrontendMapTowerInfo)) as FrontendMapTowerInfo[];
+		FrontendMapTowerInfo[] array2 = towerInfos;
 		foreach (FrontendMapTowerInfo frontendMapTowerInfo in array2)
 		{
 			if (frontendMapTowerInfo.levelType == LevelType.Endless)
@@ -110,8 +110,8 @@ public class FrontendWorldMapManager : MonoBehaviour
 		{
 			return null;
 		}
-		FrontendMapDistrictInfo[] array = FindObjectsOfType(typeof(FrontendMapDistrictInfo)) as FrontendMapDistrictInfo[];
-		foreach (FrontendMapDistrictInfo frontendMapDistrictInfo in array)
+		FrontendMapDistrictInfo[] districtInfos = FindObjectsOfType(typeof(FrontendMapDistrictInfo)) as FrontendMapDistrictInfo[];
+		foreach (FrontendMapDistrictInfo frontendMapDistrictInfo in districtInfos)
 		{
 			if (!(frontendMapDistrictInfo.districtParam == null) && frontendMapDistrictInfo.districtParam.Index == districtIndex)
 			{
