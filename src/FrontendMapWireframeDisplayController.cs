@@ -15,8 +15,7 @@ public class FrontendMapWireframeDisplayController : MonoBehaviour
 		// The camera goes back to its root pose before the towers are swapped.
 		towerCamera.transform.position = cameraRootTranslation;
 		towerCamera.transform.eulerAngles = cameraRootRotation;
-		FrontendWireframeTower[] array = allTowers;
-		foreach (FrontendWireframeTower frontendWireframeTower in array)
+		foreach (FrontendWireframeTower frontendWireframeTower in allTowers)
 		{
 			// Only newTower stays active; every other tower in allTowers is deactivated.
 			if (frontendWireframeTower == newTower)

@@ -10,8 +10,7 @@ public class FrontendWireframeTowerScrollVisibility : MonoBehaviour
 	/// </summary>
 	private void Start()
 	{
-		FrontendWireframeTowerScroll[] array = scrollButtons;
-		foreach (FrontendWireframeTowerScroll frontendWireframeTowerScroll in array)
+		foreach (FrontendWireframeTowerScroll frontendWireframeTowerScroll in scrollButtons)
 		{
 			if (!(frontendWireframeTowerScroll == null))
 			{
@@ -23,8 +22,7 @@ public class FrontendWireframeTowerScrollVisibility : MonoBehaviour
 
 	private void OnEnable()
 	{
-		FrontendWireframeTowerScroll[] array = scrollButtons;
-		foreach (FrontendWireframeTowerScroll thisScrollButton in array)
+		foreach (FrontendWireframeTowerScroll thisScrollButton in scrollButtons)
 		{
 			SetVisibility(thisScrollButton);
 		}
@@ -39,8 +37,7 @@ public class FrontendWireframeTowerScrollVisibility : MonoBehaviour
 		{
 			return;
 		}
-		FrontendWireframeTowerScroll[] array = scrollButtons;
-		foreach (FrontendWireframeTowerScroll frontendWireframeTowerScroll in array)
+		foreach (FrontendWireframeTowerScroll frontendWireframeTowerScroll in scrollButtons)
 		{
 			if (!(frontendWireframeTowerScroll == null) && myScroll == frontendWireframeTowerScroll)
 			{

@@ -67,8 +67,7 @@ public class FrontendWorldMapManager : MonoBehaviour
 			towerIndex = 0;
 		}
 		FrontendMapTowerInfo[] towerInfos = FindObjectsOfType(typeof(FrontendMapTowerInfo)) as FrontendMapTowerInfo[];
-		FrontendMapTowerInfo[] array2 = towerInfos;
-		foreach (FrontendMapTowerInfo frontendMapTowerInfo in array2)
+		foreach (FrontendMapTowerInfo frontendMapTowerInfo in towerInfos)
 		{
 			// Only Arcade tower entries match; an Endless tower in the same slot is skipped.
 			if (frontendMapTowerInfo.district.districtParam.Index == districtIndex && frontendMapTowerInfo.towerParameters.TowerIndex == towerIndex && frontendMapTowerInfo.levelType == LevelType.Arcade)
@@ -82,8 +81,7 @@ public class FrontendWorldMapManager : MonoBehaviour
 	private FrontendMapTowerInfo GetEndlessTowerInfo()
 	{
 		FrontendMapTowerInfo[] towerInfos = FindObjectsOfType(typeof(FrontendMapTowerInfo)) as FrontendMapTowerInfo[];
-		FrontendMapTowerInfo[] array2 = towerInfos;
-		foreach (FrontendMapTowerInfo frontendMapTowerInfo in array2)
+		foreach (FrontendMapTowerInfo frontendMapTowerInfo in towerInfos)
 		{
 			if (frontendMapTowerInfo.levelType == LevelType.Endless)
 			{
