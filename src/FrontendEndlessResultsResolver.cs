@@ -199,9 +199,9 @@ public class FrontendEndlessResultsResolver : MonoBehaviour
 			return false;
 		}
 		this.player = CustomisationPlayer.GetPersistentInstance();
-		string empty;
+		string details;
 		CustomisationMgr.ConsumableType consumableType = this.reportCard.BonusBags[whichBonus];
-		CustomisationMgr.ConsumedEffect effectFromSlot = CustomisationMgr.ConsumableGroup.GetEffectFromSlot(consumableType.slot, out empty);
+		CustomisationMgr.ConsumedEffect effectFromSlot = CustomisationMgr.ConsumableGroup.GetEffectFromSlot(consumableType.slot, out details);
 		switch (effectFromSlot)
 		{
 		case CustomisationMgr.ConsumedEffect.Bonus_Cash01:
@@ -212,8 +212,8 @@ public class FrontendEndlessResultsResolver : MonoBehaviour
 		}
 		case CustomisationMgr.ConsumedEffect.Bonus_Gold01:
 		{
-			int coin2 = (int)consumableType.multiplierValue;
-			this.player.AddGoldEarned(coin2);
+			int gold = (int)consumableType.multiplierValue;
+			this.player.AddGoldEarned(gold);
 			break;
 		}
 		case CustomisationMgr.ConsumedEffect.Bonus_XP01:
@@ -286,19 +286,19 @@ public class FrontendEndlessResultsResolver : MonoBehaviour
 
 	private int GetNumberOfXPBags()
 	{
-		int num = 0;
+		int xpBagCount = 0;
 		foreach (CustomisationMgr.ConsumableType consumableType in this.reportCard.BonusBags)
 		{
-			string empty;
-			CustomisationMgr.ConsumableType consumableType2;
+			string details;
+			CustomisationMgr.ConsumableType slotType;
 			CustomisationMgr.ConsumedEffect effect;
-			this.GetConsumableTypeAndEffectFromSlot(consumableType.slot, out consumableType2, out effect, out empty);
+			this.GetConsumableTypeAndEffectFromSlot(consumableType.slot, out slotType, out effect, out details);
 			if (effect == CustomisationMgr.ConsumedEffect.Bonus_XP01)
 			{
-				num++;
+				xpBagCount++;
 			}
 		}
-		return num;
+		return xpBagCount;
 	}
 
 	private bool WillLevelUp(int addedXP)
@@ -309,28 +309,28 @@ public class FrontendEndlessResultsResolver : MonoBehaviour
 
 	private int CalculateTotalOfType(CustomisationMgr.ConsumedEffect whichEffect)
 	{
-		int num = 0;
+		int total = 0;
 		foreach (CustomisationMgr.ConsumableType consumableType in this.reportCard.BonusBags)
 		{
-			string empty;
-			CustomisationMgr.ConsumableType consumableType2;
+			string details;
+			CustomisationMgr.ConsumableType slotType;
 			CustomisationMgr.ConsumedEffect effect;
-			this.GetConsumableTypeAndEffectFromSlot(consumableType.slot, out consumableType2, out effect, out empty);
+			this.GetConsumableTypeAndEffectFromSlot(consumableType.slot, out slotType, out effect, out details);
 			if (effect == whichEffect)
 			{
-				num += (int)consumableType.multiplierValue;
+				total += (int)consumableType.multiplierValue;
 			}
 		}
-		return num;
+		return total;
 	}
 
 	private void DoAnalytics()
 	{
 		AnalyticsAttributes.SessionID sessionID = new AnalyticsAttributes.SessionID(AnalyticsSubmitter.SessionID);
-		string[] array = new string[this.reportCard.BonusBagsCount];
+		string[] bagSwrveIds = new string[this.reportCard.BonusBagsCount];
 		for (int i = 0; i < this.reportCard.BonusBagsCount; i++)
 		{
-			array[i] = this.reportCard.BonusBags[i].swrveID;
+			bagSwrveIds[i] = this.reportCard.BonusBags[i].swrveID;
 		}
 		// Analytics carry at most the first three bags, padded with empty strings.
 		AnalyticsSubmitter.Instance.Submit(new EndlessModeSuccessScreenAnalyticsEvent(sessionID, new AnalyticsAttributes.BonusBagsContents(new string[]
