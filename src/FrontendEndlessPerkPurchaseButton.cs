@@ -87,8 +87,8 @@ public class FrontendEndlessPerkPurchaseButton : FrontendPerkPurchaseButton
 		{
 			return;
 		}
-		bool flag = this.DoPurchase();
-		if (flag)
+		bool purchased = this.DoPurchase();
+		if (purchased)
 		{
 			// Runs only on success, and the parent's level advances after the purchase, so the
 			// next price is computed for the new level.

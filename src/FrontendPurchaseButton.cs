@@ -92,8 +92,8 @@ public class FrontendPurchaseButton : MonoBehaviour
 		delay.Reset();
 		if (item.IsPurchasable)
 		{
-			bool num = DoPurchase();
-			if (num && fsm != null)
+			bool purchased = DoPurchase();
+			if (purchased && fsm != null)
 			{
 				fsm.Fsm.Event("OnPurchaseSucceeded");
 			}
@@ -106,26 +106,26 @@ public class FrontendPurchaseButton : MonoBehaviour
 		{
 			return false;
 		}
-		bool flag = false;
+		bool paid = false;
 		switch (item.TypeOfCurrency)
 		{
 		case 0:
-			flag = player.AttemptPurchase((int)item.Price, true, false);
+			paid = player.AttemptPurchase((int)item.Price, true, false);
 			break;
 		case 1:
-			flag = player.AttemptPurchase((int)item.Price, false, false);
+			paid = player.AttemptPurchase((int)item.Price, false, false);
 			break;
 		case 2:
 			break;
 		default:
-			flag = false;
+			paid = false;
 			break;
 		}
 		// Currency is taken first, then Buy is tried; a failing Buy still shows failure.
-		if (flag)
+		if (paid)
 		{
-			bool flag2 = item.Buy();
-			if (flag2)
+			bool bought = item.Buy();
+			if (bought)
 			{
 				OnSuccess();
 				return true;

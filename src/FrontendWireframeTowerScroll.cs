@@ -38,8 +38,8 @@ public class FrontendWireframeTowerScroll : MonoBehaviour
 			if (scrollDurationPool <= 0f)
 			{
 				scrollDurationPool = persistentPauseScrollDuration;
-				bool num = targetCamera.tower.RequestFloorChange(scrollAmount);
-				if (num)
+				bool floorChanged = targetCamera.tower.RequestFloorChange(scrollAmount);
+				if (floorChanged)
 				{
 					PlayScrollAudio();
 				}
@@ -84,8 +84,8 @@ public class FrontendWireframeTowerScroll : MonoBehaviour
 		{
 			isScrolling = true;
 			scrollDurationPool = initialPauseScrollDuration;
-			bool num = targetCamera.tower.RequestFloorChange(scrollAmount);
-			if (num)
+			bool floorChanged = targetCamera.tower.RequestFloorChange(scrollAmount);
+			if (floorChanged)
 			{
 				PlayScrollAudio();
 			}
