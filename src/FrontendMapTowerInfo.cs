@@ -61,8 +61,8 @@ public class FrontendMapTowerInfo : MonoBehaviour, IFrontendMapInfo
         get
         {
             int towerStarCount = LevelProgressionData.Instance.GetTowerStarCount(0, this.district.districtParam.Index, this.towerParameters.TowerIndex);
-            int num2 = this.towerParameters.TotalFloorCount * 5;
-            return towerStarCount + "/" + num2;
+            int maxStarCount = this.towerParameters.TotalFloorCount * 5;
+            return towerStarCount + "/" + maxStarCount;
         }
     }
 

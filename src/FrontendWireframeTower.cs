@@ -96,8 +96,8 @@ public class FrontendWireframeTower : MonoBehaviour
 	/// </summary>
 	public bool CanRequestFloorChange(int changeAmount)
 	{
-		int num = selectedFloor + changeAmount;
-		if (num < 0 || num >= numFloors)
+		int targetFloor = selectedFloor + changeAmount;
+		if (targetFloor < 0 || targetFloor >= numFloors)
 		{
 			return false;
 		}
@@ -110,22 +110,22 @@ public class FrontendWireframeTower : MonoBehaviour
 	/// </summary>
 	public bool RequestFloorChange(int changeAmount)
 	{
-		int num = Mathf.Clamp(selectedFloor + changeAmount, 0, numFloors - 1);
-		bool result = selectedFloor != num;
-		selectedFloor = num;
+		int targetFloor = Mathf.Clamp(selectedFloor + changeAmount, 0, numFloors - 1);
+		bool result = selectedFloor != targetFloor;
+		selectedFloor = targetFloor;
 		SelectFloor(selectedFloor);
 		if (FriendTrackerProxy.UseFriendProgressList() && levelType != LevelType.Endless)
 		{
 			cameraCtrl_wireframe.FriendProgressTowerPopulator.SetFloor(selectedFloor);
 		}
-		// num2 is the first tower floor covered by Floors[i]; each entry covers floorCount floors,
-		// so the entry whose span holds selectedFloor is the one placed and coloured.
-		int num2 = 0;
+		// spanStart is the first tower floor covered by Floors[i]; each entry covers floorCount
+		// floors, so the entry whose span holds selectedFloor is the one placed and coloured.
+		int spanStart = 0;
 		for (int i = 0; i < Floors.Length; i++)
 		{
 			Floors[i].CreateFloorInstance(base.gameObject);
 			Floors[i].HideFloor();
-			if (selectedFloor >= num2 && selectedFloor < Floors[i].floorCount + num2)
+			if (selectedFloor >= spanStart && selectedFloor < Floors[i].floorCount + spanStart)
 			{
 				Floors[i].PositionFloor(new Vector3(0f, (float)selectedFloor * floorHeight, 0f));
 				if (levelType == LevelType.Endless || SingletonBehaviour<LevelProgressionData>.Instance.IsUnlock(towerSceneName, selectedFloor))
@@ -137,15 +137,15 @@ public class FrontendWireframeTower : MonoBehaviour
 					Floors[i].SetFloorColour(cameraCtrl_wireframe.floorLockedColour);
 				}
 			}
-			num2 += Floors[i].floorCount;
+			spanStart += Floors[i].floorCount;
 		}
 		// When selectedFloor equals the summed floorCount it lies past every span, so the last
 		// entry is placed there instead.
-		if (selectedFloor == num2)
+		if (selectedFloor == spanStart)
 		{
 			Floors[Floors.Length - 1].PositionFloor(new Vector3(0f, (float)selectedFloor * floorHeight, 0f));
-			Renderer component = Floors[Floors.Length - 1].GetComponent<Renderer>();
-			for (int j = 0; j < component.materials.Length; j++)
+			Renderer floorRenderer = Floors[Floors.Length - 1].GetComponent<Renderer>();
+			for (int j = 0; j < floorRenderer.materials.Length; j++)
 			{
 				if (SingletonBehaviour<LevelProgressionData>.Instance.IsUnlock(towerSceneName, selectedFloor))
 				{
@@ -178,14 +178,14 @@ public class FrontendWireframeTower : MonoBehaviour
 				{
 					numStars = FrontendUtils.CalculateScoreStarCount(levelIndex.DistrictIndex, levelIndex.TowerIndex, levelIndex.FloorIndex, floorCompletionData.HighScore);
 				}
-				int num3 = 0;
-				// long.MaxValue marks "no time recorded"; num3 stays 0 then and the great-time
-				// flag is false.
+				int fastestTimeSeconds = 0;
+				// long.MaxValue marks "no time recorded"; fastestTimeSeconds stays 0 then and the
+				// great-time flag is false.
 				if (floorCompletionData.FastestTime != long.MaxValue)
 				{
-					num3 = (int)System.TimeSpan.FromMilliseconds(floorCompletionData.FastestTime).TotalSeconds;
+					fastestTimeSeconds = (int)System.TimeSpan.FromMilliseconds(floorCompletionData.FastestTime).TotalSeconds;
 				}
-				floorRanking.SetStars(numStars, num3 != 0 && mapFloor != null && mapFloor.floorData != null && num3 <= mapFloor.floorData.greatTimeCutoff, floorCompletionData.PerfectRun);
+				floorRanking.SetStars(numStars, fastestTimeSeconds != 0 && mapFloor != null && mapFloor.floorData != null && fastestTimeSeconds <= mapFloor.floorData.greatTimeCutoff, floorCompletionData.PerfectRun);
 			}
 			FrontendFloorBountyLabel.SetUI(levelIndex.DistrictIndex + 1, levelIndex.TowerIndex + 1, levelIndex.FloorIndex + 1, floorCompletionData.BonusClaimed);
 		}
