@@ -61,7 +61,7 @@ public class FrontendMapTowerInfo : MonoBehaviour, IFrontendMapInfo
         get
         {
             int towerStarCount = LevelProgressionData.Instance.GetTowerStarCount(0, this.district.districtParam.Index, this.towerParameters.TowerIndex);
-            int maxStarCount = this.towerParameters.TotalFloorCount * 5;
+            int maxStarCount = this.towerParameters.TotalFloorCount * FrontendUtils.MaxStarsForFloor;
             return towerStarCount + "/" + maxStarCount;
         }
     }
