@@ -11,13 +11,13 @@ public class FrontendGearStarPanel : MonoBehaviour
 	{
 		FrontendGearMediator fromCustomisationCentral = FrontendGearMediator.GetFromCustomisationCentral();
 		this.starPrice = fromCustomisationCentral.GetStarPrice();
-		Transform transform = base.transform.FindChild("Label_Stars");
+		Transform starsTransform = base.transform.FindChild("Label_Stars");
 		// The Label_Stars child is optional; without it nothing is written.
-		if (transform != null)
+		if (starsTransform != null)
 		{
-			UILabel component = transform.gameObject.GetComponent<UILabel>();
-			component.text = this.starPrice.ToString();
-			component.MarkAsChanged();
+			UILabel starsLabel = starsTransform.gameObject.GetComponent<UILabel>();
+			starsLabel.text = this.starPrice.ToString();
+			starsLabel.MarkAsChanged();
 		}
 	}
 }

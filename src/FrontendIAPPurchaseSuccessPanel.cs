@@ -35,10 +35,10 @@ public class FrontendIAPPurchaseSuccessPanel : MonoBehaviour
 		this.myChild = base.transform.GetChild(0).gameObject;
 		if (this.myChild != null)
 		{
-			Transform transform = this.myChild.transform.FindChild("Label_AMOUNT");
-			if (transform != null)
+			Transform amountTransform = this.myChild.transform.FindChild("Label_AMOUNT");
+			if (amountTransform != null)
 			{
-				this.myItemLabel = transform.GetComponent<UILabel>();
+				this.myItemLabel = amountTransform.GetComponent<UILabel>();
 			}
 		}
 		// Becomes the Display target, replacing any panel that started earlier.

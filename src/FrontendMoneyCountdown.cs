@@ -40,20 +40,20 @@ public class FrontendMoneyCountdown : MonoBehaviour
 
     private void Update()
     {
-        int num;
+        int lerpedMoney;
         if (moneyLerper.IsCounting())
         {
-            if (moneyLerper.DoLerp(Time.deltaTime, out num))
+            if (moneyLerper.DoLerp(Time.deltaTime, out lerpedMoney))
             {
-                this.SetMoney(num);
+                this.SetMoney(lerpedMoney);
                 this.SetDisplayValue(this.currentMoney, true);
                 // Setting the initial amount to 0 at the end makes any later nonzero SetMoney
                 // count up again from 0.
                 this.SetInitialMoney(0);
             }
-            else if (num != this.currentMoney)
+            else if (lerpedMoney != this.currentMoney)
             {
-                this.SetMoney(num);
+                this.SetMoney(lerpedMoney);
                 this.SetDisplayValue(this.currentMoney, false);
             }
         }

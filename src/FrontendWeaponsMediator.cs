@@ -967,9 +967,9 @@ public class FrontendWeaponsMediator : MonoBehaviour, IFrontendShopMediator {
                 {
                     //Play a sound
                     string audioClipName = activeItem.GetPurchaseAudioName(itemIndex, isAmmo);
-                    UnityEngine.Object obj = Resources.Load(audioClipName);
-                    if (obj != null) {
-                        purchaseAudioClip = obj as AudioClip;
+                    UnityEngine.Object loadedAudio = Resources.Load(audioClipName);
+                    if (loadedAudio != null) {
+                        purchaseAudioClip = loadedAudio as AudioClip;
                         // Invoke calls the method by its name as a string, so renaming
                         // PlayPurchaseItemSound would silently stop the sound.
                         Invoke("PlayPurchaseItemSound", purchaseAudioDelay);
@@ -1068,9 +1068,9 @@ public class FrontendWeaponsMediator : MonoBehaviour, IFrontendShopMediator {
         {
             //Play a sound
             string audioClipName = activeItem.GetEquipAudioName(itemIndex);
-            UnityEngine.Object obj = Resources.Load(audioClipName);
-            if(obj != null) {
-                equipAudioClip = obj as AudioClip;
+            UnityEngine.Object loadedAudio = Resources.Load(audioClipName);
+            if(loadedAudio != null) {
+                equipAudioClip = loadedAudio as AudioClip;
                 Invoke("PlayEquipWeaponSound", equipAudioDelay);
             }
         }
