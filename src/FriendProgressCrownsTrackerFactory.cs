@@ -7,7 +7,6 @@ public class FriendProgressCrownsTrackerFactory : ScriptableObject
     /// </summary>
     public FriendProgressCrownsTracker ConstructCrownsTracker(GameObject owner)
     {
-        FriendProgressCrownsTracker friendProgressCrownsTracker = owner.AddComponent<FriendProgressCrownsTracker>();
-        return friendProgressCrownsTracker;
+        return owner.AddComponent<FriendProgressCrownsTracker>();
     }
 }

@@ -92,8 +92,7 @@ public class FrontendBuyGold : MonoBehaviour
 	
 	private GameObject FindGameObject(string name)
 	{
-		GameObject gameObject = GameObject.Find(name);
-		return gameObject;
+		return GameObject.Find(name);
 	}
 
 	private void OnPurchaseRequestComplete(string itemID, bool success, string extraInfo)
