@@ -37,9 +37,9 @@ public class FrontendConsumableSelectionPopulator : MonoBehaviour
 
         System.Collections.Generic.List<CustomisationMgr.ConsumableGroup>    consumables = mgr.allConsumableGroups;
 
-        foreach (CustomisationMgr.ConsumableGroup eild in consumables)
+        foreach (CustomisationMgr.ConsumableGroup consumableGroup in consumables)
         {
-            if (eild.effect == CustomisationMgr.ConsumedEffect.None || eild.IsEmpty())
+            if (consumableGroup.effect == CustomisationMgr.ConsumedEffect.None || consumableGroup.IsEmpty())
             {
                 continue;
             }
@@ -54,12 +54,12 @@ public class FrontendConsumableSelectionPopulator : MonoBehaviour
 
             FrontendConsumablesSelectorButton   toggle = spawn.GetComponent<FrontendConsumablesSelectorButton>();
 
-            toggle.SetGlue(mediator, eild.effect);
+            toggle.SetGlue(mediator, consumableGroup.effect);
 
             // Records the first group added; the value is not read afterwards.
             if (centerPick == null)
             {
-                centerPick = eild;
+                centerPick = consumableGroup;
             }
 
             Transform       iconTransform = spawn.transform.FindChild("IMG_WEAPON");
@@ -67,7 +67,7 @@ public class FrontendConsumableSelectionPopulator : MonoBehaviour
             UISprite        iconSprite = iconTransform.GetComponent<UISprite>();
 
             iconSprite.atlas = this.mediator.buttonAtlas;
-            iconSprite.spriteName = eild.buttonIconName;
+            iconSprite.spriteName = consumableGroup.buttonIconName;
 
             Transform equipped = spawn.transform.FindChild("Label_EQUIPPED");
 
@@ -89,7 +89,7 @@ public class FrontendConsumableSelectionPopulator : MonoBehaviour
             {
                 UILabel     label   = name.GetComponent<UILabel>();
 
-                label.text = Localization.instance.Get(eild.buttonLocalisationKey);
+                label.text = Localization.instance.Get(consumableGroup.buttonLocalisationKey);
 
                 label.MarkAsChanged();
             }

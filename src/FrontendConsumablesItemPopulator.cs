@@ -86,28 +86,28 @@ public class FrontendConsumablesItemPopulator : MonoBehaviour
         int anchor_slot             = -1;
         int total_nonprompt_slots   = 0;
 
-        foreach (CustomisationMgr.ConsumableGroup eild in mgr.allConsumableGroups)
+        foreach (CustomisationMgr.ConsumableGroup consumableGroup in mgr.allConsumableGroups)
         {
-            if (eild.effect == CustomisationMgr.ConsumedEffect.None)
+            if (consumableGroup.effect == CustomisationMgr.ConsumedEffect.None)
             {
                 continue;
             }
 
-            foreach (CustomisationMgr.ConsumableType eyu in eild.consumables)
+            foreach (CustomisationMgr.ConsumableType consumable in consumableGroup.consumables)
             {
                 // Items sold in the one-shot or endless shops, and the three fixed bonus slots,
                 // get no row here.
-                if (eyu.IsAvailableForShop(CustomisationMgr.ConsumableType.Shop.OneShot))
+                if (consumable.IsAvailableForShop(CustomisationMgr.ConsumableType.Shop.OneShot))
                 {
                     continue;
                 }
 
-                if (eyu.IsAvailableForShop(CustomisationMgr.ConsumableType.Shop.Endless))
+                if (consumable.IsAvailableForShop(CustomisationMgr.ConsumableType.Shop.Endless))
                 {
                     continue;
                 }
 
-                if (eyu.slot == "Bonus_Cash01" || eyu.slot == "Bonus_XP01" || eyu.slot == "Bonus_Gold01")
+                if (consumable.slot == "Bonus_Cash01" || consumable.slot == "Bonus_XP01" || consumable.slot == "Bonus_Gold01")
                 {
                     continue;
                 }
@@ -117,7 +117,7 @@ public class FrontendConsumablesItemPopulator : MonoBehaviour
                 ++current_slot;
                 ++total_nonprompt_slots;
 
-                if (myMediator.promptedItem != string.Empty && eyu.uniqueTag == myMediator.promptedItem)
+                if (myMediator.promptedItem != string.Empty && consumable.uniqueTag == myMediator.promptedItem)
                 {
                     anchor_slot = current_slot;
                     // The prompt is used up once it has been matched, so later rebuilds do not
@@ -133,18 +133,18 @@ public class FrontendConsumablesItemPopulator : MonoBehaviour
                 UISprite    icon_sprite     = icon_transform.GetComponent<UISprite>();
 
                 icon_sprite.atlas = this.myMediator.iconAtlas;
-                icon_sprite.spriteName = eyu.hudIconName;
+                icon_sprite.spriteName = consumable.hudIconName;
 
                 Transform   title_transform     = spawn.transform.FindChild("Label_TITLE");
                 UILabel     title_label         = title_transform.GetComponent<UILabel>();
 
-                title_label.text    = eyu.name;
+                title_label.text    = consumable.name;
                 title_label.MarkAsChanged();
 
                 Transform   description_transform   = spawn.transform.FindChild("Label_DESCRIPTION");
                 UILabel     description_label       = description_transform.GetComponent<UILabel>();
 
-                description_label.text = eyu.description;
+                description_label.text = consumable.description;
                 description_label.MarkAsChanged();
 
                 Transform   duration = spawn.transform.FindChild("Duration");
@@ -152,7 +152,7 @@ public class FrontendConsumablesItemPopulator : MonoBehaviour
                 int                                         val;
 
                 // currentEffect is never assigned, so it keeps the enum's default value.
-                TranslateDurationValue(out type, out val, currentEffect, eyu);
+                TranslateDurationValue(out type, out val, currentEffect, consumable);
 
                 if (type == FrontendConsumablesMediator.DurationType.Forever)
                 {
@@ -188,7 +188,7 @@ public class FrontendConsumablesItemPopulator : MonoBehaviour
                 {
                     int gold_discount, coin_discount;
 
-                    if (myMediator.IsDiscounted(eyu.uniqueTag, out gold_discount, out coin_discount))
+                    if (myMediator.IsDiscounted(consumable.uniqueTag, out gold_discount, out coin_discount))
                     {
                         NGUITools.SetActive(discount_icon.gameObject, true);
 
