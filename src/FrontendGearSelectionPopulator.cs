@@ -141,10 +141,10 @@ public class FrontendGearSelectionPopulator : MonoBehaviour
 
 	public void ForceSpringPanelToFinish()
 	{
-		SpringPanel component = this.parentDraggable.gameObject.GetComponent<SpringPanel>();
-		if (component != null)
+		SpringPanel springPanel = this.parentDraggable.gameObject.GetComponent<SpringPanel>();
+		if (springPanel != null)
 		{
-			component.ForceComplete();
+			springPanel.ForceComplete();
 		}
 	}
 

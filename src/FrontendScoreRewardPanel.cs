@@ -57,9 +57,9 @@ public class FrontendScoreRewardPanel : MonoBehaviour
     private static List<FrontendScoreRewardPanel> these = new List<FrontendScoreRewardPanel>();
     private void Awake()
     {
-        foreach (FrontendScoreRewardPanel current in these)
+        foreach (FrontendScoreRewardPanel panel in these)
         {
-            if (current == this)
+            if (panel == this)
             {
                 return;
             }
@@ -78,13 +78,13 @@ public class FrontendScoreRewardPanel : MonoBehaviour
         lastIsReplay = isReplay;
         wasLast = true;
 
-        foreach (FrontendScoreRewardPanel current in these)
+        foreach (FrontendScoreRewardPanel panel in these)
         {
             // Panels whose labels are not set up yet are skipped; their Start applies the stored
             // values instead.
-            if (current.isInitalised)
+            if (panel.isInitalised)
             {
-                current.SetUIElements(district, tower, floor, isReplay);
+                panel.SetUIElements(district, tower, floor, isReplay);
             }
         }
     }

@@ -231,9 +231,9 @@ public static class FrontendUtils
         float minDistance = float.MaxValue;
         
         // Find the panel that satisfies function.
-        for (int i = myTrans.GetChildCount(), tag = 0; tag < i; ++tag)
+        for (int i = myTrans.GetChildCount(), child = 0; child < i; ++child)
         {
-            GameObject item = myTrans.GetChild(tag).gameObject;
+            GameObject item = myTrans.GetChild(child).gameObject;
             T component = item.GetComponent<T>();
             if (identifier(component))
             {
@@ -282,9 +282,9 @@ public static class FrontendUtils
         float minDistance = float.MaxValue;
         
         // Find the panel that satisfies function.
-        for (int i = myTrans.GetChildCount(), tag = 0; tag < i; ++tag)
+        for (int i = myTrans.GetChildCount(), child = 0; child < i; ++child)
         {
-            GameObject item = myTrans.GetChild(tag).gameObject;
+            GameObject item = myTrans.GetChild(child).gameObject;
             T component = item.GetComponent<T>();
             if (identifier(component))
             {
