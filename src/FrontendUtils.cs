@@ -85,8 +85,7 @@ public static class FrontendUtils
 
                 if (withinRibbon(center, currentPosition, ribbon))
                 {
-                    T tag = currentChild.GetComponent<T>();
-                    return tag;
+                    return currentChild.GetComponent<T>();
                 }
             }
             return null;
@@ -121,8 +120,7 @@ public static class FrontendUtils
 
                 if (withinGrid(center, currentPosition, grid))
                 {
-                    T tag = currentChild.GetComponent<T>();
-                    return tag;
+                    return currentChild.GetComponent<T>();
                 }
             }
             return null;
