@@ -147,10 +147,10 @@ public class FriendProgressGlobalPopulator : MonoBehaviour
             statItemText.text = tp.TowerDisplayName;
         }
 
-        Transform statItem2 = t.FindChild("Label_FLOOR");
-        UILabel statItemText2 = statItem2.GetComponent<UILabel>();
+        Transform floorItem = t.FindChild("Label_FLOOR");
+        UILabel floorItemText = floorItem.GetComponent<UILabel>();
         // Floor is zero-based, so a stored 0 shows as "Floor:1".
-        statItemText2.text = Localization.instance.Get("Floor") + ":" + (Floor +1).ToString();
+        floorItemText.text = Localization.instance.Get("Floor") + ":" + (Floor +1).ToString();
     }
 
     private void UpdateButtonVisuals(Transform child)

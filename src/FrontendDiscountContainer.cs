@@ -13,10 +13,10 @@ public class FrontendDiscountContainer
 
 	public void AddDiscount(string swrveId, float discount)
 	{
-		Discount discount2 = new Discount();
-		discount2.swrveId = swrveId;
-		discount2.discount = discount;
-		discounts.Add(discount2);
+		Discount newDiscount = new Discount();
+		newDiscount.swrveId = swrveId;
+		newDiscount.discount = discount;
+		discounts.Add(newDiscount);
 	}
 
 	public void ClearDiscounts()
