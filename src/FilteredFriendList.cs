@@ -160,8 +160,8 @@ public class FilteredFriendList
 		{
 			return;
 		}
-		Transform transform = newElement.transform;
-		Transform imageTransform = transform.FindChild("IMG_FRIEND");
+		Transform elementTransform = newElement.transform;
+		Transform imageTransform = elementTransform.FindChild("IMG_FRIEND");
 		UITexture imageTexture = imageTransform.GetComponent<UITexture>();
 		// A new material is made only when the texture changed, so repeated updates do not pile up
 		// materials.
