@@ -105,9 +105,9 @@ public class FrontendAttachment : FrontendItem
 	/// </summary>
 	protected override void ApplyItemIndex(int index)
 	{
-		CustomisationMgr fromCustomisationCentral = CustomisationMgr.GetFromCustomisationCentral();
-		ValuePack valuePack = fromCustomisationCentral.allValuePacks[ValuePackIndex];
-		weaponType = fromCustomisationCentral.allWeaponTypes[valuePack.weaponIndices[0]];
+		CustomisationMgr customisationMgr = CustomisationMgr.GetFromCustomisationCentral();
+		ValuePack valuePack = customisationMgr.allValuePacks[ValuePackIndex];
+		weaponType = customisationMgr.allWeaponTypes[valuePack.weaponIndices[0]];
 		if (valuePack.weaponUpgradeIndices[0] != -1)
 		{
 			weaponUpgrade = weaponType.upgrades[valuePack.weaponUpgradeIndices[0]];

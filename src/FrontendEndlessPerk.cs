@@ -745,10 +745,10 @@ public class FrontendEndlessPerk : MonoBehaviour
 
 	public void SetPlayedStarAnimation(int levelToGet)
 	{
-		FrontendStarRewardMediator fromCustomisationCentral = FrontendStarRewardMediator.GetFromCustomisationCentral();
+		FrontendStarRewardMediator starRewardMediator = FrontendStarRewardMediator.GetFromCustomisationCentral();
 		if (this.CanPlayStarAnimation(levelToGet))
 		{
-			fromCustomisationCentral.SetLastStarTotal(this.perkGroup.consumables[levelToGet].starPrice);
+			starRewardMediator.SetLastStarTotal(this.perkGroup.consumables[levelToGet].starPrice);
 		}
 	}
 
@@ -758,8 +758,8 @@ public class FrontendEndlessPerk : MonoBehaviour
 	/// </summary>
 	public bool CanPlayStarAnimation(int levelToGet)
 	{
-		FrontendStarRewardMediator fromCustomisationCentral = FrontendStarRewardMediator.GetFromCustomisationCentral();
-		return this.perkGroup.consumables[levelToGet].starPrice > fromCustomisationCentral.LastStarTotalAnimated && !this.IsStarLocked(levelToGet);
+		FrontendStarRewardMediator starRewardMediator = FrontendStarRewardMediator.GetFromCustomisationCentral();
+		return this.perkGroup.consumables[levelToGet].starPrice > starRewardMediator.LastStarTotalAnimated && !this.IsStarLocked(levelToGet);
 	}
 
 	public bool IsAmmoMaxed()

@@ -279,8 +279,8 @@ public class FrontendEndlessResultsResolver : MonoBehaviour
 		// Ammo is only a default placeholder here; effect is always overwritten below.
 		effect = CustomisationMgr.ConsumedEffect.Ammo;
 		details = string.Empty;
-		CustomisationMgr fromCustomisationCentral = CustomisationMgr.GetFromCustomisationCentral();
-		fromCustomisationCentral.FindConsumableTypeBySlot(slot, out type);
+		CustomisationMgr customisationMgr = CustomisationMgr.GetFromCustomisationCentral();
+		customisationMgr.FindConsumableTypeBySlot(slot, out type);
 		effect = CustomisationMgr.ConsumableGroup.GetEffectFromSlot(slot, out details);
 	}
 

@@ -53,15 +53,15 @@ public class FrontendGearPurchaseButton : MonoBehaviour
 	{
 		// Reset first so a later Update or OnDisable cannot fire the same purchase a second time.
 		this.delay.Reset();
-		FrontendGearMediator fromCustomisationCentral = FrontendGearMediator.GetFromCustomisationCentral();
-		if (fromCustomisationCentral.RequestPurchase(this.paymentMethod == Frontend.PaymentMethod.Coins, this.paymentMethod == Frontend.PaymentMethod.Stars))
+		FrontendGearMediator gearMediator = FrontendGearMediator.GetFromCustomisationCentral();
+		if (gearMediator.RequestPurchase(this.paymentMethod == Frontend.PaymentMethod.Coins, this.paymentMethod == Frontend.PaymentMethod.Stars))
 		{
 			if (this.purchaseSuccessAudio != null)
 			{
 				NGUITools.PlaySound(this.purchaseSuccessAudio, this.volume, this.pitch);
 				// Gear type is captured now because the current selection may change before the
 				// delayed sound plays.
-				this.justBoughtGearType = fromCustomisationCentral.GetCurrentGearType();
+				this.justBoughtGearType = gearMediator.GetCurrentGearType();
 				// The gear-specific sound is scheduled only when a success clip is set; with no
 				// success clip, no follow-up sound plays.
 				base.Invoke("PlayGearSpecificSound", this.contextSpecificSoundDelay);

@@ -9,8 +9,8 @@ public class FrontendGearStarPanel : MonoBehaviour
 	/// </summary>
 	private void OnEnable()
 	{
-		FrontendGearMediator fromCustomisationCentral = FrontendGearMediator.GetFromCustomisationCentral();
-		this.starPrice = fromCustomisationCentral.GetStarPrice();
+		FrontendGearMediator gearMediator = FrontendGearMediator.GetFromCustomisationCentral();
+		this.starPrice = gearMediator.GetStarPrice();
 		Transform starsTransform = base.transform.FindChild("Label_Stars");
 		// The Label_Stars child is optional; without it nothing is written.
 		if (starsTransform != null)

@@ -32,9 +32,9 @@ public class FrontendPattern : FrontendItem
 	/// </summary>
 	protected override void ApplyItemIndex(int index)
 	{
-		CustomisationMgr fromCustomisationCentral = CustomisationMgr.GetFromCustomisationCentral();
-		ValuePack valuePack = fromCustomisationCentral.allValuePacks[index];
-		CustomisationMgr.WeaponType weaponType = fromCustomisationCentral.allWeaponTypes[valuePack.weaponIndices[0]];
+		CustomisationMgr customisationMgr = CustomisationMgr.GetFromCustomisationCentral();
+		ValuePack valuePack = customisationMgr.allValuePacks[index];
+		CustomisationMgr.WeaponType weaponType = customisationMgr.allWeaponTypes[valuePack.weaponIndices[0]];
 		if (valuePack.weaponUpgradeIndices[0] != -1)
 		{
 			CustomisationMgr.WeaponUpgrade weaponUpgrade = weaponType.upgrades[valuePack.weaponUpgradeIndices[0]];
