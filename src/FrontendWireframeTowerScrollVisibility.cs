@@ -41,10 +41,10 @@ public class FrontendWireframeTowerScrollVisibility : MonoBehaviour
 		{
 			if (!(frontendWireframeTowerScroll == null) && myScroll == frontendWireframeTowerScroll)
 			{
-				UIButton uIButton = frontendWireframeTowerScroll.gameObject.GetComponent<UIButton>();
-				if (uIButton != null && uIButton.isEnabled != frontendWireframeTowerScroll.GetDesiredVisibility())
+				UIButton button = frontendWireframeTowerScroll.gameObject.GetComponent<UIButton>();
+				if (button != null && button.isEnabled != frontendWireframeTowerScroll.GetDesiredVisibility())
 				{
-					uIButton.isEnabled = frontendWireframeTowerScroll.GetDesiredVisibility();
+					button.isEnabled = frontendWireframeTowerScroll.GetDesiredVisibility();
 				}
 			}
 		}
