@@ -91,18 +91,18 @@ public class TutorialStage
 				// Type names get ids spaced by the Provider count, starting after the Type count.
 				// Example: 3 Types and 4 Providers give 3, 7 and 11.
 				int length = Enum.GetNames(typeof(GameplayEvent.Type)).Length;
-				foreach (string current in Enum.GetNames(typeof(GameplayEvent.Type)))
+				foreach (string typeName in Enum.GetNames(typeof(GameplayEvent.Type)))
 				{
-					TutorialStage.evts.Add(current, length);
+					TutorialStage.evts.Add(typeName, length);
 					length += Enum.GetNames(typeof(GameplayEvent.Provider)).Length;
 				}
 			}
-			List<int> list = new List<int>();
-			foreach (string current2 in this.ExpectedEvents)
+			List<int> eventIds = new List<int>();
+			foreach (string eventName in this.ExpectedEvents)
 			{
-				list.Add(TutorialStage.evts[current2]);
+				eventIds.Add(TutorialStage.evts[eventName]);
 			}
-			return list;
+			return eventIds;
 		}
 	}
 
@@ -121,29 +121,29 @@ public class TutorialStage
 		if (TutorialStage.evts == null)
 		{
 			TutorialStage.evts = new Dictionary<string, int>();
-			int num = Enum.GetNames(typeof(GameplayEvent.Type)).Length;
+			int typeId = Enum.GetNames(typeof(GameplayEvent.Type)).Length;
 			string[] names = Enum.GetNames(typeof(GameplayEvent.Type));
 			for (int i = 0; i < names.Length; i++)
 			{
-				string key = names[i];
-				TutorialStage.evts.Add(key, num);
-				num += Enum.GetNames(typeof(GameplayEvent.Provider)).Length;
+				string typeName = names[i];
+				TutorialStage.evts.Add(typeName, typeId);
+				typeId += Enum.GetNames(typeof(GameplayEvent.Provider)).Length;
 			}
 		}
 		if (this.state == TutorialStage.Phase.Active)
 		{
-			foreach (int current in this.eventList)
+			foreach (int expectedId in this.eventList)
 			{
-				int num2 = (int)cEvent.ProviderID;
-				int item = (int)cEvent.EventID;
-				int item2 = (int)cEvent.EventProviderID;
-				if (num2 == current && !this.eventQueue.Contains(item))
+				int providerId = (int)cEvent.ProviderID;
+				int eventId = (int)cEvent.EventID;
+				int eventProviderId = (int)cEvent.EventProviderID;
+				if (providerId == expectedId && !this.eventQueue.Contains(eventId))
 				{
-					this.eventQueue.Add(item);
+					this.eventQueue.Add(eventId);
 				}
-				if (item2 == current && !this.eventQueue.Contains(item2))
+				if (eventProviderId == expectedId && !this.eventQueue.Contains(eventProviderId))
 				{
-					this.eventQueue.Add(item2);
+					this.eventQueue.Add(eventProviderId);
 				}
 			}
 			if (this.taps != null)
