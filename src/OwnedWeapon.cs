@@ -40,10 +40,10 @@ public class OwnedWeapon
 		{
 			string[] subArray = levelArray[index].Split( new char[] { '-' });
 			
-			int val;	//format 1 is just level#. this is obsolete save format.
-			if(subArray.Count()==1 && int.TryParse(levelArray[index], out val))
+			int level;	//format 1 is just level#. this is obsolete save format.
+			if(subArray.Count()==1 && int.TryParse(levelArray[index], out level))
 			{
-				this.levels.Add(new OwnedWeaponLevel(this.uniqueTag, val, 1));
+				this.levels.Add(new OwnedWeaponLevel(this.uniqueTag, level, 1));
 				continue;
 			}
 			else if(subArray.Count()!=2)

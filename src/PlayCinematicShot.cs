@@ -228,12 +228,12 @@ public class PlayCinematicShot : MonoBehaviour
 	/// <summary>
 	/// Callback.  Waits for the time specified, then plays the animation back.
 	/// </summary>
-	private IEnumerator TriggerShot(GameObject obj, CinematicShot shotData)
+	private IEnumerator TriggerShot(GameObject affectedObject, CinematicShot shotData)
 	{
 		// startTime counts from Start.
 		yield return new WaitForSeconds(shotData.startTime);
 		
-		obj.PlayAnimation(shotData.anim, (int)shotData.animLayer, shotData.blendTime);
+		affectedObject.PlayAnimation(shotData.anim, (int)shotData.animLayer, shotData.blendTime);
 	}
 	
 	/// <summary>

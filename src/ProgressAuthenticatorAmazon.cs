@@ -111,15 +111,15 @@ public class ProgressAuthenticatorAmazon : MonoBehaviour, ProgressAuthenticatorI
 			return null;
 		}
 
-		string text = www.text;
+		string responseText = www.text;
 
 		// A literal "null" body means no credentials were returned.
-		if (string.IsNullOrEmpty(text) || text == "null")
+		if (string.IsNullOrEmpty(responseText) || responseText == "null")
 		{
 			return null;
 		}
 
-		Dictionary<string, object> responseVars = text.dictionaryFromJson();
+		Dictionary<string, object> responseVars = responseText.dictionaryFromJson();
 
 		if (responseVars == null)
 		{

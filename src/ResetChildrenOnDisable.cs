@@ -4,14 +4,14 @@ public class ResetChildrenOnDisable : MonoBehaviour
 {
 	void OnDisable()
 	{
-		ParticleSystem[] list = gameObject.GetComponentsInChildren<ParticleSystem>();
-		foreach ( ParticleSystem item in list )
+		ParticleSystem[] particleSystems = gameObject.GetComponentsInChildren<ParticleSystem>();
+		foreach ( ParticleSystem particles in particleSystems )
 		{
 			// Clears particles and rewinds time so the effect plays from the start when
 			// re-enabled.
-			item.Stop();
-			item.Clear();
-			item.time = 0;
+			particles.Stop();
+			particles.Clear();
+			particles.time = 0;
 		}
 	}
 }

@@ -73,11 +73,11 @@ public class SpawnPrefab : MonoBehaviour
 		}
 		else if(NTExtensions.IsTagValid(spawnLocationObjectTag))
 		{
-			GameObject obj = GameObject.FindGameObjectWithTag(spawnLocationObjectTag);
+			GameObject taggedObject = GameObject.FindGameObjectWithTag(spawnLocationObjectTag);
 			
-			if(obj != null)
+			if(taggedObject != null)
 			{
-				spawnedObject = Instantiate(spawnPrefab, obj.transform.position, obj.transform.rotation);
+				spawnedObject = Instantiate(spawnPrefab, taggedObject.transform.position, taggedObject.transform.rotation);
 				objectSpawned = spawnedObject != null;
 			}
 		} 

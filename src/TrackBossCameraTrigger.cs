@@ -22,15 +22,15 @@ public class TrackBossCameraTrigger
 		Transform playerTransform = null;
 		Transform bossTransform = null;
 		// Takes the first object with each tag found; either transform may stay null.
-		GameObject gameObject = GameObject.FindGameObjectWithTag("Player");
-		if (gameObject != null)
+		GameObject playerObject = GameObject.FindGameObjectWithTag("Player");
+		if (playerObject != null)
 		{
-			playerTransform = gameObject.transform;
+			playerTransform = playerObject.transform;
 		}
-		GameObject gameObject2 = GameObject.FindGameObjectWithTag("Enemy");
-		if (gameObject2 != null)
+		GameObject bossObject = GameObject.FindGameObjectWithTag("Enemy");
+		if (bossObject != null)
 		{
-			bossTransform = gameObject2.transform;
+			bossTransform = bossObject.transform;
 		}
 		m_TrackBossEffect.AssignTransforms(playerTransform, bossTransform);
 		m_TrackBossEffect.Start();

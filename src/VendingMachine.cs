@@ -224,11 +224,11 @@ public class VendingMachine : MonoBehaviour
 	
 	void AssignColor(AnimationCurve curve, float evaluationTime)
 	{
-		float val = curve.Evaluate(evaluationTime);
+		float greyLevel = curve.Evaluate(evaluationTime);
 		// Curve output blends between the two grey levels. Example: low 0.2, high 1, curve 0.5
 		// gives 0.6.
-		val = Mathf.Lerp(lowLightValue, highLightValue, val);
-		material.SetColor("_Color", new Color(val, val, val));
+		greyLevel = Mathf.Lerp(lowLightValue, highLightValue, greyLevel);
+		material.SetColor("_Color", new Color(greyLevel, greyLevel, greyLevel));
 	}
 	
 	/// <summary>
