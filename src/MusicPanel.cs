@@ -127,7 +127,7 @@ public class MusicPanel : SingletonBehaviour<MusicPanel>
 				{
 					if(timeDif - newPiece.overlapStartDelay >= newPiece.fadeInTime)
 						percFadeIn = 1.0f;
-					else percFadeIn = (timeDif - newPiece.overlapStartDelay)/(float)newPiece.fadeInTime;
+					else percFadeIn = (timeDif - newPiece.overlapStartDelay)/newPiece.fadeInTime;
 				}
 		
 				newSource.volume = AudioManager.Instance.FadeInCurve.Evaluate(percFadeIn)*musicVolumeToUse;

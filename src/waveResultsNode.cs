@@ -38,17 +38,17 @@ public class waveResultsNode : MonoBehaviour {
 	
 	public void updateData(float _fElapsedTime, float _fRemainingTime, int _iMaxHits, int _iMaxMultiplier)
 	{
-		UILabel pLabel1 = m_timeElapsedLbl.GetComponent<UILabel>() as UILabel;
+		UILabel pLabel1 = m_timeElapsedLbl.GetComponent<UILabel>();
 		pLabel1.text = getTimeAsString(_fElapsedTime); 
 			
-		UILabel pLabel2 = m_timeRemainingLbl.GetComponent<UILabel>() as UILabel;
+		UILabel pLabel2 = m_timeRemainingLbl.GetComponent<UILabel>();
 		pLabel2.text = getTimeAsString(_fRemainingTime);
 		
-		UILabel pLabel3 = m_maxHitsLbl.GetComponent<UILabel>() as UILabel;
+		UILabel pLabel3 = m_maxHitsLbl.GetComponent<UILabel>();
 		// The localized NHits entry is used as a format string with the hit count as argument 0.
 		pLabel3.text = string.Format(Localization.instance.Get("NHits"), _iMaxHits);
 		
-		UILabel pLabel4 = m_maxMultiplierLbl.GetComponent<UILabel>() as UILabel;
+		UILabel pLabel4 = m_maxMultiplierLbl.GetComponent<UILabel>();
 		pLabel4.text = "X" + _iMaxMultiplier.ToString();
 	}
 }

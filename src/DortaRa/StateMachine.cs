@@ -22,7 +22,7 @@ namespace DortaRa
       m_InitialState = initialState;
 
       // A built-in empty state with no transitions and a do-nothing process, used by SetNoneState.
-      var parameters = UnityEngine.ScriptableObject.CreateInstance<StateParameters>() as StateParameters;
+      var parameters = UnityEngine.ScriptableObject.CreateInstance<StateParameters>();
       parameters.Transitions = new StateTransitionParameters[0];
       parameters.Process = UnityEngine.ScriptableObject.CreateInstance<StateProcess_NoneParameters>();
       m_NoneState = m_StateFactory.ConstructState(parameters);
