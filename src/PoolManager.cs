@@ -172,8 +172,7 @@ public class PoolManager : MonoBehaviour
 	{
 		if(!pool.ContainsKey(prefab.name))
         {
-            var list = new List<GameObject>();
-            pool.Add(prefab.name, list);
+            pool.Add(prefab.name, new List<GameObject>());
         }
 
         for(int i = 0; i < pool[prefab.name].Count; i++)

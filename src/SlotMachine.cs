@@ -143,8 +143,7 @@ public class SlotMachine
     {
         // rand.Next() is non-negative, so the result lies in 0..Count-1. An empty reel throws a
         // divide-by-zero error.
-        int generatedNumber = numberProvider.GetNumber() % ReelDefinition.Count;
-        return generatedNumber;
+        return numberProvider.GetNumber() % ReelDefinition.Count;
     }
 
     int GetTileIDFromReelPosition(int reelPosition, List<int> reelDefinition)

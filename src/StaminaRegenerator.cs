@@ -129,8 +129,7 @@ public class StaminaRegenerator
         double time = -1;
         if (UpdateABTestItem(ref time) && time >= 0)
         {
-            double newValue = (double)time;
-            TimeBetweenRegen = TimeSpan.FromSeconds(newValue);
+            TimeBetweenRegen = TimeSpan.FromSeconds(time);
         }
         // A timer already running keeps its start, so spending more stamina does not reset
         // progress.
@@ -168,8 +167,7 @@ public class StaminaRegenerator
     {
         this.isRegenerating = false;
         // Remember elapsed progress so Unpause can restore it; 0 when no timer exists.
-        double num = (RegenStartTime != null) ? (DateTime.UtcNow - RegenStartTime.Value).TotalSeconds : 0.0;
-        this.secondsAlreadyPassed = num;
+        this.secondsAlreadyPassed = (RegenStartTime != null) ? (DateTime.UtcNow - RegenStartTime.Value).TotalSeconds : 0.0;
 
         if (this.forGameMode != Mode.Arcade)
         {
