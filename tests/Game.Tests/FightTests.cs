@@ -28,7 +28,7 @@ namespace Game.Tests
 			return output.Substring(at, output.IndexOf('"', at) - at);
 		}
 
-		// Job 5: the first thug's punch is evaded by a swipe up as it comes; then its punches lower
+		// The first thug's punch is evaded by a swipe up as it comes; then its punches lower
 		// the health bar while the player's kicks, punches and wound-up punches show their damage,
 		// two kicks in a row make a combo whose reward adds to the score, and every thug of the
 		// first floor is beaten.
@@ -55,7 +55,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 6: with coins from the first floor a pistol is bought. On the second floor the
+		// With coins from the first floor a pistol is bought. On the second floor the
 		// gunner's bullet hits the player; the thug beaten drops a cash bag, which a tap collects;
 		// the weapon button starts weapon mode, a sweep of taps tags the gunner and the pistol
 		// shoots it; out of bullets, the gunner comes to fight and is beaten with the rest.

@@ -8,7 +8,7 @@ namespace Game.Tests
 	// press of its buy button, the settings, and the map's floor buttons.
 	public class MenuTests
 	{
-		// Job 20: a new player's map refuses the second floor and plays the first; after it the
+		// A new player's map refuses the second floor and plays the first; after it the
 		// rewards screen shows its figures; weapons, gear, clothing, tattoos, dojo and supplies each
 		// sell an item the profile then holds, the challenges open and their claim button answers,
 		// the settings' toggles are saved; on the map the second floor, now open, loads.

@@ -56,7 +56,7 @@ namespace Game.Tests
 				.Select(m => (m.Groups[1].Value == "^", int.Parse(m.Groups[2].Value.Replace(",", "")))).ToList();
 		}
 
-		// Job 7: on the first floor the first hit the player takes starts the tutorial stage; a tap
+		// On the first floor the first hit the player takes starts the tutorial stage; a tap
 		// is refused while it asks for a swipe to the right, two swipes to the right complete it,
 		// also after a pause, and once saved it does not start again.
 		[Fact]
@@ -80,7 +80,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 12: each floor started costs stamina once the first twenty minutes are played; with
+		// Each floor started costs stamina once the first twenty minutes are played; with
 		// none left the fight button opens the stamina panel instead; a point comes back after the
 		// regeneration time; ten can be bought.
 		[Fact]
@@ -112,7 +112,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 12: out of stamina, the stamina panel's supply, priced in gold only, is paid in gold and
+		// Out of stamina, the stamina panel's supply, priced in gold only, is paid in gold and
 		// refills stamina.
 		[Fact]
 		public void AStaminaSupplyIsPaidInTheCurrencyOfItsPrice()
@@ -146,7 +146,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 13: signed in, the player sends a friend today's gift and claims the one the friend
+		// Signed in, the player sends a friend today's gift and claims the one the friend
 		// sent (the first gift: cash); the slot machine's free attempts are given on the first
 		// visit, a pull of the handle spins the reels and pays the win set, and the attempts left
 		// outlive a restart; a vending machine in an endless run sells a perk.
@@ -197,7 +197,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 13 and 14: a slot machine attempt is refused with no coins; each spin pays its win in
+		// A slot machine attempt is refused with no coins; each spin pays its win in
 		// its currency, and the cash is collected toward the first challenge, whose reward is
 		// claimed once it is filled; the collecting achievement moves on, is posted, and keeps its
 		// progress after a restart; with the free attempts spent, one bought with coins spins again.
@@ -232,7 +232,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 15: entering the main menu raises the welcome message once, and its yes starts the
+		// Entering the main menu raises the welcome message once, and its yes starts the
 		// latest floor; finishing the first floor raises the pistol's discount, whose yes opens the
 		// weapons shop on it at half price.
 		[Fact]

@@ -23,7 +23,7 @@ namespace Game.Tests
 			return host;
 		}
 
-		// Job 16: signed in, the player invites friends, finishes the first tower and shares it
+		// Signed in, the player invites friends, finishes the first tower and shares it
 		// from its panel on the rewards screen, buys a vest (its Open Graph "buy" is posted) and
 		// signs out.
 		[Fact]
@@ -65,7 +65,7 @@ namespace Game.Tests
 			return file;
 		}
 
-		// Job 17: signed in, the friends and their progress load: the leaderboards rank them and last
+		// Signed in, the friends and their progress load: the leaderboards rank them and last
 		// week's best takes the crown; a finished floor is uploaded, the map shows where the friends
 		// and the player are, and an endless run (left to die on its first wave) is uploaded at its
 		// end, to the all-time and the weekly records.
@@ -121,7 +121,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 18: billing answers unpaid, so the gold purchase fails and the failure panel opens.
+		// Billing answers unpaid, so the gold purchase fails and the failure panel opens.
 		[Fact]
 		public void AnUnpaidGoldPurchaseShowsTheFailurePanel()
 		{
@@ -138,7 +138,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 19: the expansion file check leads on to the terms; the A/B tests, which have no data,
+		// The expansion file check leads on to the terms; the A/B tests, which have no data,
 		// leave the packs' amounts as they are; analytics events reach Flurry with their attributes;
 		// a newly unlocked tower asks for a rating and, once the first twenty minutes are over, a
 		// floor's stamina point schedules its notification, both of the device (Etcetera).
@@ -204,7 +204,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 18: set paid, the gold is credited once; the receipt check is sent and refused.
+		// Set paid, the gold is credited once; the receipt check is sent and refused.
 		[Fact]
 		public void APaidGoldPurchaseIsCreditedOnceAndItsReceiptIsRefused()
 		{

@@ -47,7 +47,7 @@ namespace Game.Tests
 			return string.Join(" ", output.Split('\n').Where(l => l.StartsWith("[screen] Label_Coins")).Select(l => l.Substring(l.LastIndexOf(']') + 1).Trim()));
 		}
 
-		// Job 8: two floors pay coins, XP and the tower's gold; a vest is bought; after a restart the
+		// Two floors pay coins, XP and the tower's gold; a vest is bought; after a restart the
 		// menu shows the same money and level, and the profile it saves again holds the vest.
 		[Fact]
 		public void TheProfileComesBackAfterARestart()
@@ -70,7 +70,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 9: with no coins the pistol is refused; after a floor the pistol, its upgrade, an
+		// With no coins the pistol is refused; after a floor the pistol, its upgrade, an
 		// attachment, a pattern and ammo are bought, the base pistol equipped again, and each price
 		// comes off the coins.
 		[Fact]
@@ -101,7 +101,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 10: a vest, a cap and a tattoo are bought and worn (the tattoo, once owned, is not
+		// A vest, a cap and a tattoo are bought and worn (the tattoo, once owned, is not
 		// offered for sale again), a dojo skill raised, and a cash supply and a cash perk bought;
 		// the next floor pays its money three times over.
 		[Fact]
@@ -132,7 +132,7 @@ namespace Game.Tests
 			}
 		}
 
-		// Job 11: a floor pays its figures and a level-up shows; the map offers the next floor's
+		// A floor pays its figures and a level-up shows; the map offers the next floor's
 		// recommended vest, which opens the clothing shop on it; a withdrawn perk in a profile that the
 		// previous version saved is paid back once after the update.
 		[Fact]
