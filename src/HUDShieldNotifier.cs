@@ -26,10 +26,10 @@ public class HUDShieldNotifier : MonoBehaviour
 		{
 			watchedStrikeReceiver.VestDamaged += DamageTaken;
 			targetShieldBar_FilledSprite = this.gameObject.GetComponent<UISprite>();
-			int dummy1, dummy2;
-			watchedStrikeReceiver.GetLiveVestCondition(out dummy1, out dummy2);
+			int vestHealth, vestDurability;
+			watchedStrikeReceiver.GetLiveVestCondition(out vestHealth, out vestDurability);
 			// Shows the starting vest state without sound or effects.
-			NotifyVestValue(dummy1, dummy2, false);
+			NotifyVestValue(vestHealth, vestDurability, false);
 		}
 		
 	}

@@ -42,13 +42,13 @@ public class HUDWeaponCooldownLeft : MonoBehaviour
 			m_Label.enabled = true;
 			cooldownStarted = true;
 			
-			int num = Mathf.CeilToInt(cooldownLeft);
+			int secondsLeft = Mathf.CeilToInt(cooldownLeft);
 			
-			if(num <= weaponCountdownSounds.Length && num > 0)
+			if(secondsLeft <= weaponCountdownSounds.Length && secondsLeft > 0)
 			{
 				// Example with 3 clips: 3 seconds left plays index 0, 1 second left plays index 2.
 				// Counts above the clip count play nothing.
-				NGUITools.PlaySound(weaponCountdownSounds[weaponCountdownSounds.Length - num]);
+				NGUITools.PlaySound(weaponCountdownSounds[weaponCountdownSounds.Length - secondsLeft]);
 			}
 		}
 		else
