@@ -17,7 +17,7 @@ public class IGM_IsSpecificLevelComplete : IGMConditionEvent
         {
             return false;
         }
-        FrontendRewardMediator rewardMediator = (FrontendRewardMediator)FrontendRewardMediator.GetFromCustomisationCentral();
+        FrontendRewardMediator rewardMediator = FrontendRewardMediator.GetFromCustomisationCentral();
         FrontendReportCard reportCard = rewardMediator.GetReportCard();
         if (reportCard.district == district &&
             reportCard.tower == tower &&
@@ -47,7 +47,7 @@ public class IGM_IsSpecificLevelFailed : IGMConditionEvent
         {
             return false;
         }
-        FrontendRewardMediator rewardMediator = (FrontendRewardMediator)FrontendRewardMediator.GetFromCustomisationCentral();
+        FrontendRewardMediator rewardMediator = FrontendRewardMediator.GetFromCustomisationCentral();
         FrontendReportCard reportCard = rewardMediator.GetReportCard();
         if (reportCard.district == district &&
             reportCard.tower == tower &&

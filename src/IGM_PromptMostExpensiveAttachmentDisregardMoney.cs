@@ -18,7 +18,7 @@ public class IGM_PromptMostExpensiveAttachmentDisregardMoney : IGMActionEvent
         {
             return false;
         }
-        FrontendWeaponsMediator mediator = (FrontendWeaponsMediator)FrontendWeaponsMediator.GetFromCustomisationCentral();
+        FrontendWeaponsMediator mediator = FrontendWeaponsMediator.GetFromCustomisationCentral();
         CustomisationPlayer player = CustomisationPlayer.GetPersistentInstance();
         CustomisationMgr customisationManager = CustomisationMgr.GetFromCustomisationCentral();
         string weaponTag = player.GetEquippedWeaponTag();

@@ -20,7 +20,7 @@ public class IGM_PromptMostExpensiveAttachmentForHighestWeaponInCategoryDisregar
         }
         CustomisationPlayer player = CustomisationPlayer.GetPersistentInstance();
         CustomisationMgr customisationManager = CustomisationMgr.GetFromCustomisationCentral();
-        FrontendWeaponsMediator mediator = (FrontendWeaponsMediator)FrontendWeaponsMediator.GetFromCustomisationCentral();
+        FrontendWeaponsMediator mediator = FrontendWeaponsMediator.GetFromCustomisationCentral();
         int highestOwned = -1;
         CustomisationMgr.WeaponType weapon;
         int mostExpensiveCoin = -1;

@@ -17,7 +17,7 @@ public class IGM_PromptMostExpensiveWeapon : IGMActionEvent
         }
         CustomisationMgr customisationManager = CustomisationMgr.GetFromCustomisationCentral();
         CustomisationPlayer player = CustomisationPlayer.GetPersistentInstance();
-        FrontendWeaponsMediator mediator = (FrontendWeaponsMediator)FrontendWeaponsMediator.GetFromCustomisationCentral();
+        FrontendWeaponsMediator mediator = FrontendWeaponsMediator.GetFromCustomisationCentral();
         int currentCoins = player.GetCurrentCoins();
         int currentGold = player.GetCurrentGold();
         int stars = SingletonBehaviour<LevelProgressionData>.Instance.GetTotalStarCount();

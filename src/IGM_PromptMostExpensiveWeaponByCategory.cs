@@ -19,7 +19,7 @@ public class IGM_PromptMostExpensiveWeaponByCategory : IGMActionEvent
         }
         CustomisationMgr customisationManager = CustomisationMgr.GetFromCustomisationCentral();
         CustomisationPlayer player = CustomisationPlayer.GetPersistentInstance();
-        FrontendWeaponsMediator mediator = (FrontendWeaponsMediator)FrontendWeaponsMediator.GetFromCustomisationCentral();
+        FrontendWeaponsMediator mediator = FrontendWeaponsMediator.GetFromCustomisationCentral();
         int currentCoins = player.GetCurrentCoins();
         int currentGold = player.GetCurrentGold();
         int stars = SingletonBehaviour<LevelProgressionData>.Instance.GetTotalStarCount();

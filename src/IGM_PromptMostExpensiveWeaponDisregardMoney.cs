@@ -18,7 +18,7 @@ public class IGM_PromptMostExpensiveWeaponDisregardMoney : IGMActionEvent
         }
         CustomisationMgr customisationManager = CustomisationMgr.GetFromCustomisationCentral();
         CustomisationPlayer player = CustomisationPlayer.GetPersistentInstance();
-        FrontendWeaponsMediator mediator = (FrontendWeaponsMediator)FrontendWeaponsMediator.GetFromCustomisationCentral();
+        FrontendWeaponsMediator mediator = FrontendWeaponsMediator.GetFromCustomisationCentral();
         int stars = SingletonBehaviour<LevelProgressionData>.Instance.GetTotalStarCount();
         string weaponToPrompt = string.Empty;
         int weaponLevel = -1;

@@ -18,7 +18,7 @@ public class IGM_PromptMostExpensiveWeaponInCategoryDisregardMoney : IGMActionEv
         }
         CustomisationMgr customisationManager = CustomisationMgr.GetFromCustomisationCentral();
         CustomisationPlayer player = CustomisationPlayer.GetPersistentInstance();
-        FrontendWeaponsMediator mediator = (FrontendWeaponsMediator)FrontendWeaponsMediator.GetFromCustomisationCentral();
+        FrontendWeaponsMediator mediator = FrontendWeaponsMediator.GetFromCustomisationCentral();
         int stars = SingletonBehaviour<LevelProgressionData>.Instance.GetTotalStarCount();
         // Only the matching type reaches the upgrade loop, so this counts its upgrades from 1 even
         // though it is declared outside the loop.

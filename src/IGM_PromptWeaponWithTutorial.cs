@@ -13,7 +13,7 @@ public class IGM_PromptWeaponWithTutorial : IGMActionEvent
             return false;
         }
 
-        FrontendWeaponsMediator mediator = (FrontendWeaponsMediator)FrontendWeaponsMediator.GetFromCustomisationCentral();
+        FrontendWeaponsMediator mediator = FrontendWeaponsMediator.GetFromCustomisationCentral();
 
         // These are set before the button is clicked, so whatever OnClick triggers sees this item
         // and level. They stay set even if the button is not found.
