@@ -51,7 +51,7 @@ public class AndroidFlurryAnalyticsProvider : IAnalyticsSolutionProvider, IDispo
 	public AndroidFlurryAnalyticsProvider ()
 	{
 		CurrentUnityContext = FindActivityContext();
-		PluginClass.CallStatic("onStartSession", CurrentUnityContext, BuildPublisherSettings.GetFlurryIOSKey());
+		PluginClass.CallStatic("onStartSession", CurrentUnityContext, BuildPublisherSettings.GetFlurryAndroidKey());
 	}
 	#endregion
 	

@@ -16,6 +16,7 @@ public static class BuildPublisherSettings
 	private const int SwrveGameId = 0;
 	private const string SwrveApiKey = "YOUR_SWRVE_API_KEY";
 	private const string FlurryApiKey = "YOUR_FLURRY_API_KEY";
+	private const string FlurryAndroidApiKey = "YOUR_FLURRY_ANDROID_API_KEY";
 	private const string IdentifierName = "game";
 	private const string PopTheOfferAndroidStore = "google";
 
@@ -49,6 +50,11 @@ public static class BuildPublisherSettings
 	public static string GetFlurryIOSKey()
 	{
 		return FlurryApiKey;
+	}
+
+	public static string GetFlurryAndroidKey()
+	{
+		return FlurryAndroidApiKey;
 	}
 
 	/// <summary>

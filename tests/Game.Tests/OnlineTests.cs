@@ -139,7 +139,8 @@ namespace Game.Tests
 		}
 
 		// The expansion file check leads on to the terms; the A/B tests, which have no data,
-		// leave the packs' amounts as they are; analytics events reach Flurry with their attributes;
+		// leave the packs' amounts as they are; analytics events reach Flurry, in a session started
+		// with the Android key, with their attributes;
 		// a newly unlocked tower asks for a rating and, once the first twenty minutes are over, a
 		// floor's stamina point schedules its notification, both of the device (Etcetera).
 		[Fact]
@@ -155,6 +156,7 @@ namespace Game.Tests
 				Assert.Contains("passed through: Startup, TermsAndConditions, TitleScreen, MainMenu", output);
 				Assert.Contains("[screen] Button_BuyGold_1/Label_GOLD_AMOUNT: [FFFFFF]^[-][FBC321]30", output);
 				Assert.Contains("[screen] Button_BuyCash_1/Label_CASH_AMOUNT: [FFFFFF]{[-][D8D4D5]5,000", output);
+				Assert.Contains("FlurryAgent.onStartSession(com.unity3d.player.UnityPlayerActivity, \"" + BuildPublisherSettings.GetFlurryAndroidKey() + "\")", output);
 				string login = output.Substring(output.IndexOf("[fsm] Button_SignInToFacebook: Facebook_Login_Success"));
 				Assert.Contains("new java.lang.String(\"session_id\")", login);
 				Assert.Contains("FlurryAgent.logEvent(\"Social.Facebook_Login\", java.util.HashMap)", login);
