@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// One row of a friend list; the populators set item and endlessRank after they create it.
 /// </summary>
-public class FriendProgressButton : MonoBehaviour 
+public class FriendProgressButton : MonoBehaviour, IFrontendSelectorButton
 {
     public FriendProgressItem item;
     public int endlessRank;

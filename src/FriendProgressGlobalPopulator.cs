@@ -79,12 +79,11 @@ public class FriendProgressGlobalPopulator : MonoBehaviour
 
     public bool GetCenteredElementTag(out string centerTag)
     {
-        // Looks up the centre cell as FrontendWeaponsSelectorButton, not FriendProgressButton.
-        FrontendWeaponsSelectorButton currWeapon = FrontendUtils.GetCenteredElementTag<FrontendWeaponsSelectorButton>(gameObject);
+        FriendProgressButton currFriend = FrontendUtils.GetCenteredElementTag<FriendProgressButton>(gameObject);
         
-        if (currWeapon != null)
+        if (currFriend != null)
         {
-            centerTag = currWeapon.GetWeaponName();
+            centerTag = currFriend.item.playerID;
             return true;
         } else 
         {
@@ -97,7 +96,7 @@ public class FriendProgressGlobalPopulator : MonoBehaviour
     {
         // The tag match ignores case by upper-casing both sides.
         string upperElementTag = elementTag.ToUpper();
-        FrontendUtils.SpringCellToCenter<FrontendWeaponsSelectorButton>(gameObject, parentDraggable, x => x.GetUniqueTag().ToUpper() == upperElementTag);
+        FrontendUtils.SpringCellToCenter<FriendProgressButton>(gameObject, parentDraggable, x => x.item.playerID.ToUpper() == upperElementTag);
     }
     
     public bool IsSettled()

@@ -57,11 +57,11 @@ public class FriendProgressPopulator : MonoBehaviour
 
 	public bool GetCenteredElementTag(out string centerTag)
 	{
-		FrontendWeaponsSelectorButton button = FrontendUtils.GetCenteredElementTag<FrontendWeaponsSelectorButton>(gameObject);
+		FriendProgressButton button = FrontendUtils.GetCenteredElementTag<FriendProgressButton>(gameObject);
 
 		if (button != null)
 		{
-			centerTag = button.GetWeaponName();
+			centerTag = button.item.playerID;
 			return true;
 		}
 
@@ -74,7 +74,7 @@ public class FriendProgressPopulator : MonoBehaviour
 		// Tags are compared upper-cased on both sides, so the match ignores letter case.
 		string upperElementTag = elementTag.ToUpper();
 		
-		FrontendUtils.SpringCellToCenter<FrontendWeaponsSelectorButton>(gameObject, parentDraggable, x=>x.GetUniqueTag().ToUpper()==upperElementTag);
+		FrontendUtils.SpringCellToCenter<FriendProgressButton>(gameObject, parentDraggable, x=>x.item.playerID.ToUpper()==upperElementTag);
 	}
 	
 	public bool IsSettled()
