@@ -270,10 +270,11 @@ public class FrontendGearMediator : MonoBehaviour, IFrontendShopMediator
 	{
 		isMenuActive = false;
 		CustomisationMgr.GearItem gearItem;
-		// The lookup result is used without a null check, so this assumes the current gear is
-		// still in the catalogue.
-		customisationMgr.FindGearItem(currentGearType, currentGear, out gearItem);
-		TimeOnCurrentGearAnalytics(gearItem.swrveID);
+		// Before any item has settled there is no current gear to time.
+		if(customisationMgr.FindGearItem(currentGearType, currentGear, out gearItem))
+		{
+			TimeOnCurrentGearAnalytics(gearItem.swrveID);
+		}
 
 		DestroyPedastalObject();
 		currentGear = string.Empty;
@@ -500,7 +501,8 @@ public class FrontendGearMediator : MonoBehaviour, IFrontendShopMediator
 				            gearItem.durability,
 				            gearItem.shieldProtection,
 							gearItem.maxSlots,
-							gearItem.defaultPerks);
+							gearItem.defaultPerks,
+							currentGearType);
 
 				NotifyEventDistributor(currentGearType);
 				AnimateGearEquip(gearItem.equipAnimName);
@@ -741,7 +743,7 @@ public class FrontendGearMediator : MonoBehaviour, IFrontendShopMediator
 		CustomisationMgr.GearItem gearItem;
 		if (customisationMgr.FindGearItem(currentGearType, currentGear, out gearItem))
 		{
-			DeliverGear(gearTag, bodySlot, purchaseXPBonus, durability, shieldProtection, slots, defaultPerks);
+			DeliverGear(gearTag, bodySlot, purchaseXPBonus, durability, shieldProtection, slots, defaultPerks, gearType);
 			NotifyEventDistributor(currentGearType);
             AnimateGearEquip(gearItem.equipAnimName);
             UpdateShieldValues();
@@ -750,7 +752,7 @@ public class FrontendGearMediator : MonoBehaviour, IFrontendShopMediator
 	}
 
 	/// <summary>
-	/// Works on currentGearType, so callers must set it to the delivered item's type first.
+	/// The item is accepted and its discount cleared as gearType; the shown item stays current.
 	/// </summary>
 	void DeliverGear(string gearTag, 
 	                 string bodySlot,
@@ -758,9 +760,10 @@ public class FrontendGearMediator : MonoBehaviour, IFrontendShopMediator
 	                 int durability,
 	                 int shieldProtection,
 					 int slots,
-	                 string[] defaultPerks)
+	                 string[] defaultPerks,
+	                 CustomisationPlayer.GearType gearType)
 	{
-		if(currentGearType == CustomisationPlayer.GearType.Tattoos)
+		if(gearType == CustomisationPlayer.GearType.Tattoos)
 		{
 			isGearOwned = playerInstanceState.AcceptBoughtTattoo(bodySlot, gearTag, slots, defaultPerks);
 			if (tattooPanel != null)
@@ -770,7 +773,7 @@ public class FrontendGearMediator : MonoBehaviour, IFrontendShopMediator
 		}
 		else
 		{
-			isGearOwned = playerInstanceState.AcceptBoughtGear(gearTag, currentGearType, bodySlot, durability, shieldProtection);
+			isGearOwned = playerInstanceState.AcceptBoughtGear(gearTag, gearType, bodySlot, durability, shieldProtection);
 		}
 
 		// The purchase XP bonus applies only when the player state accepted the item.
@@ -780,7 +783,7 @@ public class FrontendGearMediator : MonoBehaviour, IFrontendShopMediator
 		}
 
 		// Owning the item ends its discount.
-		ClearDiscount(gearTag, currentGearType);
+		ClearDiscount(gearTag, gearType);
 		Transform	childPadLock = gearPedastal.FindChild("PADLOCK");
 		if(childPadLock != null)
 			NGUITools.SetActive(childPadLock.gameObject, !isGearOwned);
@@ -911,8 +914,7 @@ public class FrontendGearMediator : MonoBehaviour, IFrontendShopMediator
 
 	void ClearDiscount(string gearName, CustomisationPlayer.GearType gearType)
 	{
-		// Matches on currentGearType, not the gearType argument.
-		discounts.RemoveAll(x => x.gearType == currentGearType && x.gearName == gearName);
+		discounts.RemoveAll(x => x.gearType == gearType && x.gearName == gearName);
 	}
 
 	public bool HasDiscounts()
@@ -982,7 +984,8 @@ public class FrontendGearMediator : MonoBehaviour, IFrontendShopMediator
 							refGear.durability,
 							refGear.shieldProtection,
 							refGear.maxSlots,
-							refGear.defaultPerks);
+							refGear.defaultPerks,
+							gearType);
 			}
 		}
 	}

@@ -101,9 +101,10 @@ namespace Game.Tests
 			}
 		}
 
-		// A vest, a cap and a tattoo are bought and worn (the tattoo, once owned, is not
-		// offered for sale again), a dojo skill raised, and a cash supply and a cash perk bought;
-		// the next floor pays its money three times over.
+		// The clothing shop left before its first item settles; a vest, a cap and a tattoo are
+		// bought and worn (the tattoo, once owned, is not offered for sale again), a dojo skill
+		// raised, and a cash supply and a cash perk bought; the next floor pays its money three
+		// times over.
 		[Fact]
 		public void TheGearShopDojoSuppliesAndPerksTakeEffect()
 		{
@@ -112,6 +113,7 @@ namespace Game.Tests
 				string output = host.Run(Commands(ToMainMenu, PlayLatestFloor,
 					new[]
 					{
+						"click Button_JumpToClothing", "click Button_JumpToSettings", "frames 5",
 						"click Button_JumpToClothing", "frames 20", "click Button_BuyGear", "frames 20",
 						"click Button_JumpToGear", "frames 20", "click Button_BuyGear", "frames 20",
 						"click Button_JumpToTattoos", "frames 20", "click Button_BuyGear", "frames 20", "click Button_BuyGear", "frames 20",
