@@ -301,7 +301,7 @@ namespace Host
 	// The HUD's copy of the front end's menu bar, which the HUD spawns as it wakes
 	// (HUDPrefabSpawner): in a floor its pause button hides itself, its in-game purchase button and
 	// the purchase panel's close button track the purchase, its not-enough-gold popup answers a
-	// refused paid revive, and the back key reaches every graph.
+	// refused paid revive, its stamina fail panel closes, and the back key reaches every graph.
 	public sealed class ObjectivesMenuBar : MonoBehaviour
 	{
 		HUDRevivePanel revive;
@@ -340,6 +340,9 @@ namespace Host
 			ClosingButton(close, purchase, null);
 			ClosingButton(new GameObject("Button_CloseGoldFailure"), popup, null);
 			ClosingButton(new GameObject("Button_BuyGold"), popup, purchase);
+			GameObject staminaFail = bar.transform.Find("Panel_StaminaFail").gameObject;
+			staminaFail.AddComponent<Scenes.MenuShownOnScreen>().shownAs = staminaFail.name;
+			ClosingButton(new GameObject("Button_CloseStaminaFail"), staminaFail, null);
 		}
 
 		// A button on a panel that a click closes, opening the next panel; with none, a revive

@@ -18,6 +18,7 @@ public class HUDStaminaFailAction : MonoBehaviour
 			{
 				return; 
 			}
+			staminaFailPanel = prefabSpawner.menuBar.GetComponent<FrontendStaminaFailContainer>().staminaFailPanel;
 		}
 		else
 		{
