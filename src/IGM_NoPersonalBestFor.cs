@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// True only at exact multiples of amount, not from then on. Sessions with amount 3 is true at 3,
-/// 6, 9.
+/// 6, 9; Days with amount 2 is true through the second, fourth and sixth whole day.
 /// </summary>
 public class IGM_NoPersonalBestFor : IGMConditionEvent
 {
@@ -16,15 +16,14 @@ public class IGM_NoPersonalBestFor : IGMConditionEvent
         if (timeType == IGMTimeType.Days)
         {
             System.TimeSpan timeSpan = currentTime - player.TimeHighestWaveReached;
-            // Total* values are doubles, so 2.0 days passes with amount 1 but 2.5 days does not.
-            // Amount 0 gives NaN, so the result is false. The > 0 check excludes a personal best
-            // set just now.
-            return timeSpan.TotalDays % amount == 0 && timeSpan.TotalDays > 0;
+            // Whole units are counted, so 2.5 days counts as 2. The > 0 check excludes a personal
+            // best set less than a unit ago.
+            return (int)timeSpan.TotalDays % amount == 0 && (int)timeSpan.TotalDays > 0;
         }
         else if (timeType == IGMTimeType.Hours)
         {
             System.TimeSpan timeSpan = currentTime - player.TimeHighestWaveReached;
-            return timeSpan.TotalHours % amount == 0 && timeSpan.TotalHours > 0;
+            return (int)timeSpan.TotalHours % amount == 0 && (int)timeSpan.TotalHours > 0;
         }
         else if (timeType == IGMTimeType.Sessions)
         {
@@ -33,7 +32,7 @@ public class IGM_NoPersonalBestFor : IGMConditionEvent
         else if (timeType == IGMTimeType.Minutes)
         {
             System.TimeSpan timeSpan = currentTime - player.TimeHighestWaveReached;
-            return timeSpan.TotalMinutes % amount == 0 && timeSpan.TotalMinutes > 0;
+            return (int)timeSpan.TotalMinutes % amount == 0 && (int)timeSpan.TotalMinutes > 0;
         }
         
         return false;
