@@ -174,8 +174,8 @@ public class TutorialStage
 		}
 		else if (this.state == TutorialStage.Phase.Inactive && waveNumber >= this.MustDoWave)
 		{
-			this.state = TutorialStage.Phase.Active;
 			this.Reset();
+			this.state = TutorialStage.Phase.Active;
 		}
 		return this.state;
 	}
