@@ -235,6 +235,10 @@ public class AchievementManager : SingletonBehaviour<AchievementManager>
 		foreach (Challenge challenge in allAchievements)
 		{
 			challenge.HardReset();
+			if (!activeAchievements.Contains(challenge))
+			{
+				activeAchievements.Add(challenge);
+			}
 		}
 
 		// Persist the reset so the next Load does not restore the old progress.
