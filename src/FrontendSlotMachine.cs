@@ -146,10 +146,7 @@ public class FrontendSlotMachine : MonoBehaviour
 
     public bool CanBeUsed { get { return slotMachine.CanBeUsed && !isAnimating; } }
 
-    /// <summary>
-    /// Returns CanAttemptsBeAdded itself, not its opposite.
-    /// </summary>
-    public bool MaxAttemptsReached { get { return slotMachine.CanAttemptsBeAdded; } }
+    public bool MaxAttemptsReached { get { return !slotMachine.CanAttemptsBeAdded; } }
 
     /// <summary>
     /// Formatted with the current culture, so the decimal separator depends on the device.
