@@ -109,15 +109,15 @@ public class IGM_CanBuyBetterWeapon : IGMConditionEvent
 	}
 	
 	/// <summary>
-	/// Level 0 gives base prices; otherwise an upgrade whose level equals weaponLevel is used. No
-	/// match leaves both at -1.
+	/// Config level 1 gives base prices; otherwise an upgrade whose level equals weaponLevel is
+	/// used. No match leaves both at -1.
 	/// </summary>
 	private void GetPrices( CustomisationMgr.WeaponType type, int weaponLevel, out int coinPrice, out int goldPrice )
 	{
 		coinPrice = -1;
 		goldPrice = -1;
 		
-		if (weaponLevel == 0) {
+		if (weaponLevel == 1) {
 			coinPrice = type.coinPrice;
 			goldPrice = type.goldPrice;
 		} else {
