@@ -55,8 +55,7 @@ public class TargetWithinRadius : TargetSelector
 
             if (SearchDirection == Facing.Undecided)
                 yield return enemy;
-
-            if((enemy.transform.position.x < attackerTransform.position.x) == 
+            else if((enemy.transform.position.x < attackerTransform.position.x) == 
                 (SearchDirection == Facing.Left))
                 yield return enemy;
         }
