@@ -25,7 +25,7 @@ public class EndlessBootstrapper : MonoBehaviour
     private bool blockRenderUpdate = false;
     private bool injectedTileset = false; // Mustn't call render.Update() until this is written
     /// <summary>
-    /// Holds a delegate registered before the renderer exists. SetupEndlessScene hands it over.
+    /// Holds the registered delegate. SetupEndlessScene hands it to each renderer it builds.
     /// </summary>
     private Action<float, float> tileRemoveDel;
 
@@ -209,12 +209,13 @@ public class EndlessBootstrapper : MonoBehaviour
     }
 
     /// <summary>
-    /// Stored until the renderer exists if called too early.
+    /// Stored for the renderers that SetupEndlessScene builds later, and handed to the current one.
     /// </summary>
     public void RegisterTileRemoveDelegate(Action<float, float> inDel)
     {
         if(render != null)
         {
+            tileRemoveDel = inDel;
             render.RegisterTileRemoveDelegate(inDel);
         }
         else
