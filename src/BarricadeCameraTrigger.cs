@@ -12,9 +12,17 @@ public class BarricadeCameraTrigger
         m_BarricadeCamera = barricadeCamera;
 
         // Static events, so these handlers run for every barricade flow, not only one tied to this
-        // instance.
+        // instance; the level-ended listener removes them with the level's camera.
         BarricadeFlow.BarricadeFlowStarted += OnBarricadeFlowStarted;
         BarricadeFlow.BarricadeFlowStopped += OnBarricadeFlowStopped;
+        PlayerController.AddLevelEndedListener(OnLevelEnded);
+    }
+
+    private void OnLevelEnded(PlayerController player)
+    {
+        BarricadeFlow.BarricadeFlowStarted -= OnBarricadeFlowStarted;
+        BarricadeFlow.BarricadeFlowStopped -= OnBarricadeFlowStopped;
+        PlayerController.RemoveLevelEndedListener(OnLevelEnded);
     }
 
     private void OnBarricadeFlowStarted()
