@@ -232,6 +232,27 @@ namespace Game.Tests
 			}
 		}
 
+		// An achievement completed in play is posted at 100%; once the profile is cleared, its
+		// kills count again from the start.
+		[Fact]
+		public void AnAchievementCompletedInPlayCountsAgainAfterTheProfileIsCleared()
+		{
+			using (HostRun host = new HostRun())
+			{
+				host.Run(Play());
+				SetPrefs(host, prefs => prefs["AchievementState"]["v"] = prefs["AchievementState"]["v"].ToString()
+					.Replace("ACH_KILL_50|SuccessesLeft|50", "ACH_KILL_50|SuccessesLeft|1"));
+				string output = host.Run(Play(new[] { "click Button_PlayLatestLevel", "frames 400" }.Concat(Fight(50))
+					.Concat(new[] { "frames 100", "click Button_JumpToSettings", "frames 5", "click Button_Debug_ClearAll", "frames 5",
+						"click Button_JumpToCharacter", "frames 5", "click Button_PlayLatestLevel", "frames 130" })
+					.Concat(Fight(40)).ToArray()));
+				int cleared = output.LastIndexOf("[scene] Tower1_Floor");
+				Assert.Contains("achievement ACH_KILL_50 at 100%", output.Substring(0, cleared));
+				Assert.Contains("achievement ACH_KILL_50 at 2%", output.Substring(cleared));
+				Assert.DoesNotContain("[exception]", HostRun.Played(output));
+			}
+		}
+
 		// Entering the main menu raises the welcome message once, and its yes starts the
 		// latest floor; finishing the first floor raises the pistol's discount, whose yes opens the
 		// weapons shop on it at half price.
