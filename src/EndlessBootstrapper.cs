@@ -213,14 +213,10 @@ public class EndlessBootstrapper : MonoBehaviour
     /// </summary>
     public void RegisterTileRemoveDelegate(Action<float, float> inDel)
     {
+        tileRemoveDel = inDel;
         if(render != null)
         {
-            tileRemoveDel = inDel;
             render.RegisterTileRemoveDelegate(inDel);
-        }
-        else
-        {
-            tileRemoveDel = inDel;
         }
     }
 
